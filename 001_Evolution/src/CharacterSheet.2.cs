@@ -1,0 +1,4 @@
+namespace Evolution
+{
+    public delegate void CharacterSheetSlotChanged(CharacterSheetSlot slot);
+}

@@ -1,0 +1,71 @@
+using System.Collections.Generic;
+using Evolution.IndianHunter.Types;
+
+namespace Evolution.IAP
+{
+    public static class IAPIdentifierGameToObjectMapper
+    {
+        public static Dictionary<short, string> IDTOGAMEOBJECTMAP = new Dictionary<short, string>()
+        {
+            {0, "NA_Unspecified"},
+            {1, "ItemStore_child_wachsamer_luchs"},
+            {2, "ItemStore_child_adlerauge"},
+            {3, "ItemStore_child_wind_im_haar"},
+            {4, "NA_UpgradeToInfiniteSpearCount"},
+            {5, "NA_UpgradeToInfiniteArrowCount"},
+            {6, "NA_UpgradeToInfiniteTomahawksCount"},
+            {7, "NA_UpgradeToInfiniteTrails"},
+            {8, "ItemStore_child_wind_im_haar"},
+            {9, "ItemStore_child_schlauer_fuchs"},
+            {10, "ItemStore_child_schneller_falke"},
+            {11, "ItemStore_child_maechtiger_adler"},
+            {12, "ItemStore_child_blatt_im_wind"},
+            {13, "NA_Riding"},
+            {14, "NA_Jumping"},
+            {15, "NA_Spear0"},
+            {16, "NA_Spear1"},
+            {17, "NA_Spear2"},
+            {18, "NA_Spear3"},
+            {19, "NA_Spear4"},
+            {20, "NA_Spear5"},
+            {21, "NA_Spear6"},
+            {22, "NA_Spear7"},
+            {23, "NA_Spear8"},
+            {24, "NA_Spear9"},
+            {25, "NA_Spear10"},
+            {26, "NA_Bow0"},
+            {27, "NA_Bow1"},
+            {28, "NA_Bow2"},
+            {29, "NA_Bow3"},
+            {30, "NA_Bow4"},
+            {31, "NA_Bow5"},
+            {32, "NA_Bow6"},
+            {33, "NA_Bow7"},
+            {34, "NA_Bow8"},
+            {35, "NA_Bow9"},
+            {36, "NA_Bow10"},
+            {37, "NA_Tomahawk0"},
+            {38, "NA_Tomahawk1"},
+            {39, "NA_Tomahawk2"},
+            {40, "NA_Tomahawk3"},
+            {41, "NA_Tomahawk4"},
+            {42, "NA_Tomahawk5"},
+            {43, "NA_Tomahawk6"},
+            {44, "NA_Tomahawk7"},
+            {45, "NA_Tomahawk8"},
+            {46, "NA_Tomahawk9"},
+            {47, "NA_Tomahawk10"},
+            {48, "NA_Arrow0"},
+            {49, "NA_Arrow1"},
+            {50, "NA_Arrow2"},
+            {51, "NA_Arrow3"},
+            {52, "NA_Arrow4"},
+            {53, "NA_Arrow5"},
+            {54, "NA_Level13"},
+            {55, "NA_ShootRiding"},
+            {56, "NA_UpgradeSpiritAnimal"},
+            {57, "NA_ChallengeMap2"},
+            {58, "NA_ChallengeMap3"}
+        };
+    }
+}

@@ -1,0 +1,23 @@
+using Evolution.IndianHunter.Stories.StoryEngine.Fsm;
+using Lanvovio.Core;
+using Lanvovio.Extensions;
+using Lanvovio.Mobile.UI.Converter;
+using Lanvovio.Objects.Collections;
+
+namespace Evolution.IndianHunter.Character.NPC.AI.BehaviourTree
+{
+	/// <summary>
+	/// Adds no behaviour of its own; it exists so the parser can create a node of this name.
+	/// </summary>
+	public class AttackAction : ActionNode
+	{
+		/// <summary>
+		/// constructor
+		/// </summary>
+		/// <param name="name">name of the Node</param>
+		public AttackAction(string name = null)
+			: base(name)
+		{
+		}
+	}
+}

@@ -1,0 +1,30 @@
+using UnityEngine;
+using Lanvovio.Mobile;
+using Evolution.IndianHunter.GUI.Controls;
+using Lanvovio.Mobile.UI;
+
+namespace Evolution.IndianHunter.GUI.Behaviours
+{
+	public class NextDifficultyBehaviour : BehaviourGenericBase<IHButton>
+	{
+		#region implemented abstract members of Lanvovio.Mobile.BehaviourGenericBase[Evolution.IndianHunter.GUI.Controls.IHButton]
+		protected override void Initialize (IHButton target)
+		{
+			target.Click += this.HandleTargetClicked;
+			var textBlock = UIContext.Instance.GetComponent<TextBlock>("difficultyTextBlock", true);
+			textBlock.TextKey = "" + Difficulty.Chosen.Stage;
+		}
+
+		protected override void Deinitialize (IHButton target)
+		{
+			target.Click -= this.HandleTargetClicked;
+		}
+		#endregion
+
+		private void HandleTargetClicked ()
+		{
+			DifficultyStats chosen = Difficulty.Chosen;
+			Difficulty.Chosen = Difficulty.Stats[chosen.Next];
+		}
+	}
+}

@@ -1,0 +1,22 @@
+using System;
+using Lanvovio.Mobile.UI.Converter;
+using Evolution.IAP;
+
+namespace Evolution.IndianHunter.GUI
+{   
+	public class PurchaseManagementConverter : IXmlTypeConverter
+	{
+		public object ConvertTo(string value, IFormatProvider provider = null)
+		{
+			// Case is ignored when parsing; an unknown name throws instead of falling back to a
+			// default.
+			return Enum.Parse(typeof(PurchaseManagementIdentifier), value, true);
+		}
+		
+		public string ConvertBack(object value, IFormatProvider provider = null)
+		{
+			// Throws unless value is already a string.
+			return (string)value;
+		}
+	}
+}

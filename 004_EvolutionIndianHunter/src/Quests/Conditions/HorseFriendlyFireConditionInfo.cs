@@ -1,0 +1,20 @@
+namespace Evolution.IndianHunter.Quests.Conditions
+{
+    using Evolution;
+    using Evolution.Components.Character.Quests;
+    using Evolution.Common;
+    using Evolution.Quests;
+    using Evolution.IndianHunter.Input.Actions;
+    using Evolution.IndianHunter.Types;
+
+	/// <summary>
+	/// Factory that binds this info to a new HorseFriendlyFireCondition.
+	/// </summary>
+	public class HorseFriendlyFireConditionInfo : ConditionInfo
+	{		
+        protected override Condition CreateConditionObject(QuestContext context)
+		{
+            return new HorseFriendlyFireCondition(context, this);
+		}
+	}
+}

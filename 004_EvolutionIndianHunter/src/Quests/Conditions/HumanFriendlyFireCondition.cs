@@ -1,0 +1,91 @@
+namespace Evolution.IndianHunter.Quests.Conditions
+{
+    using Evolution.IndianHunter.GUI;
+	using Evolution.IndianHunter.Input;
+	using Evolution.IndianHunter.Character.Player;
+	using Evolution.IndianHunter.Character.Player.Actions;
+	using Evolution.IndianHunter.Character;
+	using Evolution.IndianHunter.Character.Enemies;
+	using Evolution.IndianHunter.Character.Humans;
+	using Evolution.IndianHunter.GUI.Communication;
+	using Evolution.IndianHunter.World;
+
+	using Evolution;
+	using Evolution.Quests;
+	using Evolution.Common;
+	using Evolution.Common.Actions;
+	using Evolution.Common.Input;
+	using Evolution.Common.Input.Actions;
+	using Evolution.Common.Input.Areas;
+	using Evolution.Common.Controllers.Components;
+	using Evolution.Components.Character.Controllers;
+	using Evolution.Components.World;
+	using Evolution.Components.Character.Quests;
+    using Evolution.Components.Character.Actions;
+	using Evolution.Components.Character.Actions.Humans;
+	
+    using UnityEngine;
+	
+	using Evolution.IndianHunter.Types;
+    using Evolution.IndianHunter.World.States;
+
+	/// <summary>
+	/// Quest condition that completes when a friendly-fire event reports an object tagged "Humans".
+	/// </summary>
+	public class HumanFriendlyFireCondition : Condition
+    {
+        public HumanFriendlyFireConditionInfo Info
+        {
+            get;
+            private set;
+        }
+
+        public HumanFriendlyFireCondition(QuestContext context, HumanFriendlyFireConditionInfo info) :
+            base(context)
+        {
+            Info = info;
+        }
+
+        protected override void Start()
+        {
+			base.Start();
+            Resume();
+			// The static event holds this instance until Stop unsubscribes it.
+			StateManager.FriendlyFire += HandleStateManagerFriendlyFire;
+        }
+
+        void HandleStateManagerFriendlyFire(GameObject obj)
+        {
+			if(obj != null)
+			{
+				if(obj.tag == "Humans")
+				{
+					// Completion is one-way here; later events leave it set.
+					Completed = true;
+				}
+			}
+        }
+
+        void HandleCameraAction(ActionData data)
+        {
+
+        }
+
+        protected override void Stop() 
+		{
+			StateManager.FriendlyFire -= HandleStateManagerFriendlyFire;
+		}
+
+        protected override void Pause()
+        {
+            // Pausing unsubscribes, and because Resume re-subscribes nothing, a paused condition
+            // stays deaf unless Start runs again.
+            Stop();
+        }
+
+        protected override void Resume()
+        { 
+			
+        }
+	}
+}

@@ -1,0 +1,41 @@
+using Evolution.Quests;
+using UnityEngine;
+
+
+
+namespace Evolution.IndianHunter.Quests.Triggers
+{
+    internal class WolfFleeTrigger : Trigger
+    {
+        public WolfFleeTriggerInfo Info { get; private set; }
+
+        public WolfFleeTrigger(QuestContext context, WolfFleeTriggerInfo info)
+            : base(context)
+        {
+            this.Info = info;
+        }
+
+        /// <summary>
+        /// Every wolf must exist and have a WolfExtension, or the loop throws.
+        /// </summary>
+        protected override void Execute()
+        {
+            int x_xtra_wolfenabstand = 0;
+            // These names differ from the ones SpawnWolfesTrigger looks up, since there is no
+            // underscore before the number.
+            GameObject[] wolfes = new GameObject[]
+        {
+            GameObject.Find("anml_wolf1"),
+            GameObject.Find("anml_wolf2"),
+            GameObject.Find("anml_wolf3"),
+            GameObject.Find("anml_wolf4"),
+            GameObject.Find("anml_lead_wolf")
+        };
+            foreach (GameObject wolf in wolfes)
+            {
+                WolfExtension wolfscript = wolf.GetComponent<WolfExtension>();
+                wolfscript.IsFleeing = true;
+            }
+        }
+    }
+}
