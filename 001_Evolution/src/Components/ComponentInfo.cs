@@ -9,7 +9,7 @@ namespace Evolution.Components {
     [Special(SpecialAttributeType.Description)]
     public string Description { get; set; }
 
-    [Special(SpecialAttributeType.ShortDescription)]
+    [Special(SpecialAttributeType.DescriptionShort)]
     public string ShortDescription { get; set; }
 
     [Special(SpecialAttributeType.Name)]
