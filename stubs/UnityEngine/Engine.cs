@@ -255,6 +255,7 @@ namespace UnityEngine
 			Input.NextFrame();
 			Broadcast("FixedUpdate");
 			Physics.Step(Time.deltaTime);
+			AdvanceMedia(Time.deltaTime);
 			foreach (Component c in _Behaviours.ToArray())
 			{
 				var b = c as Behaviour;
