@@ -7,8 +7,6 @@ using Lanvovio.Mobile.UI;
 
 namespace Lanvovio.Mobile
 {
-	public delegate void ChildHandler (object sender, object child, int index);
-	
 	public abstract class Component : IComponent, IDisposable, IBehaviourContainer, IContainer
 	{     
 		protected List<object> _Children = new List<object> ();
@@ -222,9 +220,8 @@ namespace Lanvovio.Mobile
 
 		public void Update ()
 		{
-			// _IsUpdating stops re-entry while UpdateInternal runs. It is cleared before the
-			// children update, so they run after this component. A disabled component skips its
-			// children too.
+			// _IsUpdating stops re-entry while UpdateInternal runs, which updates the children
+			// (Control.UpdateInternal). A disabled component skips its children too.
 			if (!_IsUpdating &&Enabled) {
 				try {
 					_IsUpdating = true;
@@ -232,8 +229,6 @@ namespace Lanvovio.Mobile
 				} finally {
 					_IsUpdating = false;
 				}
-				foreach (IComponent child in _Children)
-					child.Update ();
 			}
 		}
 		
@@ -285,8 +280,6 @@ namespace Lanvovio.Mobile
 		{
 		}
 	}
-	
-	public delegate void UIContextEventHandler (object sender, IComponent component);
 
 	public sealed class UIContext : IEnumerable<IComponent>
 	{

@@ -25,14 +25,6 @@ namespace Lanvovio.Mobile.UI
         }
 		#endregion
 
-		protected override void DrawInternal ()
-		{
-			// Draws from a snapshot of the children so the list can change during drawing.
-			foreach (Control element in _Children.ToArray()) {
-				Draw (element);
-			}
-		}
-		
 		/// <summary>
 		/// Each child gets its own copy of the touch. A child that is not ignoring input receives
 		/// it if it contains the point, or always if InputIgnoreSize is set.

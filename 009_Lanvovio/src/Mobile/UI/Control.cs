@@ -5,17 +5,7 @@ using System.Linq;
 
 namespace Lanvovio.Mobile.UI
 {
-    public delegate void VisibleChangedHandler(object sender, bool visible);
-
-    public delegate void SizeChangedHandler(Vector2 newSize, Vector2 oldSize);
-
-    public delegate void PositionChangedHandler(Vector2 newPosition, Vector2 oldPosition);
-
-    public delegate void TouchEventHandler(TouchEvent args);
-
-    public delegate void ParentChangedEvent(object oldParent, object newParent);
-
-    public abstract class Control : Component, IVisualComponent
+    public abstract class Control : Component, IVisualComponent, IChild
     {
         // the internal position of the element
         private Vector2 _Position = new Vector2(0, 0);

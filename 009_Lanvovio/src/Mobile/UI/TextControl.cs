@@ -3,10 +3,6 @@ using Lanvovio.Mobile.UI.Converter;
 namespace Lanvovio.Mobile.UI
 {
 	/// <summary>
-	/// Text changed event.
-	/// </summary>
-	public delegate void TextChangedHandler(string newText, string oldText);
-	/// <summary>
 	/// An object that contains text
 	/// </summary>
 	public class TextControl : Control

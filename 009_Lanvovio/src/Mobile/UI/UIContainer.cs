@@ -332,7 +332,7 @@ namespace Lanvovio.Mobile.UI
 		
 		#region IComponent
 		public String	Name																				{ get { return "GameHUD"; } set { } }
-		public Object	Tag																					{ get { return null; } set { } }
+		public object	Tag																					{ get { return null; } set { } }
 		
 		void IComponent.Update ()
 		{

@@ -5,6 +5,7 @@ using Lanvovio.Mobile.UI.Converter;
 using System.Xml.XPath;
 using System.Xml;
 using System.IO;
+using System.Globalization;
 using UnityEngine;
 
 namespace Lanvovio.Mobile.UI {
@@ -61,15 +62,13 @@ namespace Lanvovio.Mobile.UI {
 			});
 			ParseHandlers.Add(typeof(float), (v, i, p) => {
 				float o;
-				// Single.TryParse uses the current culture, so a value like "0.5" can fail where
-				// the decimal separator is a comma.
-				if (Single.TryParse(v, out o)) {
+				if (Single.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out o)) {
 					p.SetValue(i, o, null);
 				}
 			});
 			ParseHandlers.Add(typeof(double), (v, i, p) => {
 				double o;
-				if (Double.TryParse(v, out o)) {
+				if (Double.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out o)) {
 					p.SetValue(i, o, null);
 				}
 			});

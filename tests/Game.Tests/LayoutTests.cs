@@ -1,0 +1,110 @@
+using System.IO;
+using System.Linq;
+using System.Text;
+using Lanvovio;
+using Lanvovio.Mobile;
+using Lanvovio.Mobile.UI;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class LayoutTests
+    {
+        public class ClickCounter : BehaviourGenericBase<Button>
+        {
+            public static int Clicks;
+            protected override void Initialize(Button target) { target.Click += () => Clicks++; }
+            protected override void Deinitialize(Button target) { }
+        }
+
+        private const string Layout =
+            "<UI>" +
+            "<Container name='lt_box' Position='100;50' Size='400;300'>" +
+            "<Image name='lt_img' Size='40;20' HAlign='Right' VAlign='Bottom'/>" +
+            "<Button name='lt_btn' Position='10;10' Size='100;40'><ClickCounter/></Button>" +
+            "<TextBlock name='lt_text' Position='0;100' Size='200;30' TextKey='LT_TITLE'/>" +
+            "</Container>" +
+            "</UI>";
+
+        [Fact]
+        public void LayoutPlacesDrawsAndClicksItsControls()
+        {
+            LanguageDictionary.GetInstance().LoadFromStream(new MemoryStream(Encoding.UTF8.GetBytes("LT_TITLE=Hunting grounds\n")));
+            var ui = new GameObject("lt_ui", typeof(UIContainer)).GetComponent<UIContainer>();
+            ui.LoadXml(new MemoryStream(Encoding.UTF8.GetBytes(Layout.Replace('\'', '"'))), p =>
+            {
+                p.RegisterType<Image>("Image");
+                p.RegisterType<Button>("Button");
+                p.RegisterType<TextBlock>("TextBlock");
+                p.RegisterType<ClickCounter>("ClickCounter");
+            });
+            try
+            {
+                Engine.Frame();
+                var image = (Image)UIContext.Instance["lt_img"];
+                Assert.Equal(new Vector2(460, 330), image.GlobalPosition);
+                Assert.Equal("Hunting grounds", ((TextBlock)UIContext.Instance["lt_text"]).Text);
+                Assert.Single(Engine.GuiDraws, d => d.Kind == "Button");
+                Assert.Single(Engine.GuiDraws, d => d.Text == "Hunting grounds");
+
+                ClickCounter.Clicks = 0;
+                Engine.Tap(300, 300);
+                Engine.Frame();
+                Engine.Frame();
+                Assert.Equal(0, ClickCounter.Clicks);
+                Engine.Tap(150, 80);
+                Engine.Frame();
+                Engine.Frame();
+                Engine.Frame();
+                Assert.Equal(1, ClickCounter.Clicks);
+            }
+            finally
+            {
+                Object.DestroyImmediate(ui.gameObject);
+                foreach (string name in new[] { "lt_box", "lt_img", "lt_btn", "lt_text" })
+                    ((Lanvovio.Mobile.Component)UIContext.Instance[name]).Dispose();
+            }
+        }
+    
+        private class Listener : ITouchListener
+        {
+            public int Priority { get; set; }
+            public bool Takes;
+            public string Log;
+            public bool IsInRange(Touch touch) { return touch.position.x < 500; }
+            public bool ProcessTouchInput(Touch touch) { Log += touch.phase + ";"; return Takes; }
+        }
+
+        [Fact]
+        public void TouchManagerHandsTouchesOnByPriorityUntilOneTakesThem()
+        {
+            var low = new Listener { Priority = 1, Takes = true };
+            var high = new Listener { Priority = 5, Takes = false };
+            TouchManager.Instance.AddListener(low);
+            TouchManager.Instance.AddListener(high);
+            try
+            {
+                Engine.Tap(100, 100);
+                Engine.Frame();
+                Engine.Frame();
+                Engine.Tap(900, 100);
+                Engine.Frame();
+                Engine.Frame();
+                Assert.Equal("Began;Ended;", high.Log);
+                Assert.Equal("Began;Ended;", low.Log);
+                high.Takes = true;
+                Engine.Tap(100, 100);
+                Engine.Frame();
+                Assert.Equal("Began;Ended;Began;", high.Log);
+                Assert.Equal("Began;Ended;", low.Log);
+            }
+            finally
+            {
+                TouchManager.Instance.RemoveListener(low);
+                TouchManager.Instance.RemoveListener(high);
+                Engine.Frame();
+            }
+        }
+    }
+}
