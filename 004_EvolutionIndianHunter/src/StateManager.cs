@@ -369,6 +369,7 @@ namespace Evolution.IndianHunter
 			LevelSucceededStates = new SavedLevelSucceededStates();
             LevelSucceededStates.LevelSucceededStateChanged += HandleLevelSucceededStateChanged;
 			LevelStates.PointsEarned += PointsEarned;
+			LevelLoading += LevelStates.Reset;
 
 			LoadPurchasedItems();
 
