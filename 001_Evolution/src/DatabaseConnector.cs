@@ -255,7 +255,7 @@ namespace Evolution
 			
 			// The overall board reads per-user totals from ranking_overallpoints. Other levels
 			// read per-mission points and reach the user through mission.
-			if (levelID == LevelID.LVLOverall)
+			if (levelID == LevelID.AllLevels)
 			{
                 table = "ranking_overallpoints";
 				
@@ -315,7 +315,7 @@ namespace Evolution
 			
 			string table = "missiontopointtype";
 			
-			if (levelID == LevelID.LVLOverall)
+			if (levelID == LevelID.AllLevels)
 			{
                 table = "ranking_overallpoints";
                 query = getSelectColumnMultipleJoinQuery(new string[] { table },
@@ -423,7 +423,7 @@ namespace Evolution
 				checkTableID((int)PointType.Feather, PointType.Feather.ToString(), "PointType"),
 				checkTableID((int)PointType.Hunt, PointType.Hunt.ToString(), "PointType"),
 				checkTableID((int)PointType.Misc, PointType.Misc.ToString(), "PointType"),
-				checkTableID((int)PointType.Time, PointType.Time.ToString(), "PointType"),
+				checkTableID((int)PointType.Timer, PointType.Timer.ToString(), "PointType"),
 				checkTableID((int)PointType.Track, PointType.Track.ToString(), "PointType"),
 				checkTableID((int)PointType.Overall, PointType.Overall.ToString(), "PointType") };
 			
@@ -472,7 +472,7 @@ namespace Evolution
 			query += getInsertQuery("missions_start", new string[] { "MissionID" }, new int[] { m_iDatabaseMissionID }) + ";";
 			switch (missionState)
 			{
-			case MissionState.Lose:
+			case MissionState.Lost:
 				query += getInsertQuery("missions_lost", new string[] { "MissionID" }, new int[] { m_iDatabaseMissionID });
 				break;
 			case MissionState.Quit:
@@ -540,7 +540,7 @@ namespace Evolution
 			string join = "";
 			// Overall ranks use per-user totals; a single level uses per-mission points joined to
 			// mission and user.
-			if (levelID == LevelID.LVLOverall)
+			if (levelID == LevelID.AllLevels)
 			{
                 join = "ranking_overallpoints";
 				
@@ -590,7 +590,7 @@ namespace Evolution
 			string query = "";
 			string table  = "";
 
-            if (levelID == LevelID.LVLOverall)
+            if (levelID == LevelID.AllLevels)
             {
                 table = "ranking_overallpoints";
 					

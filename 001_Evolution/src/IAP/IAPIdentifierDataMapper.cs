@@ -5,7 +5,6 @@ using System.IO;
 using System;
 using Evolution.IndianHunter.Types;
 using Evolution.Components.Character;
-using Evolution.Forge;
 
 namespace Evolution.IAP
 {
@@ -203,9 +202,9 @@ namespace Evolution.IAP
         {
             IAPIdentifier result = default(IAPIdentifier);
 			
-            // Walks every value from the default up to __identifierCount, so this assumes the enum
+            // Walks every value from the default up to NumberOfUpgradePossibilities, so this assumes the enum
             // values are contiguous and that member comes last.
-            for (IAPIdentifier identifier = default(IAPIdentifier); identifier < IAPIdentifier.__identifierCount; ++identifier) {
+            for (IAPIdentifier identifier = default(IAPIdentifier); identifier < IAPIdentifier.NumberOfUpgradePossibilities; ++identifier) {
                 if (String.Equals(identifier.ToString(), WeaponIdentifier, StringComparison.InvariantCultureIgnoreCase)) {
                     result = identifier;
                     Debug.Log("IAPIdentifier::identifierFromStringfound: " + result);

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Evolution.IAP;
-using Evolution.IAP.Data;
 using UnityEngine;
 
 namespace Evolution.IAP

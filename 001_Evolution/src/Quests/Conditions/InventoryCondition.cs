@@ -3,7 +3,6 @@ using System.Linq;
 using UnityEngine;
 using Evolution;
 using Evolution.Components.Character.Quests.Conditions;
-using Evolution.Quests.Objectives.Conditions;
 
 namespace Evolution.Quests.Conditions
 {

@@ -5,7 +5,7 @@ using Evolution.IndianHunter.Types;
 
 namespace Evolution.Components.Character.Abilities
 {
-    public class CharacterAbilities : Evolution.Components.Character.Items.ItemInfo
+    public class CharacterAbilities : ItemInfo
     {
         #region Constructors & Overrides
         public CharacterAbilities(UInt32 id)

@@ -1,4 +1,3 @@
-using Evolution.Forge;
 using Evolution.IndianHunter.Types;
 
 namespace Evolution.Components.Character.Abilities

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Lanvovio;
 using Evolution.Components.Character.Quests.Triggers;
-using Evolution.Components.Character.Quests.Rewards;
 using Evolution.Quests;
 
 namespace Evolution.Components.Character.Quests

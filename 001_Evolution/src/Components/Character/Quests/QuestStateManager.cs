@@ -1,10 +1,6 @@
 using Evolution.Quests;
-using Evolution.Components.Library;
 using Lanvovio;
-using Evolution.Components.Character.Events;
 using Evolution;
-using Evolution.Nodes.IndianHunter.Scenes;
-using Evolution.Nodes.Shared.Quests.Conditions;
 using Evolution.Components.Character.Quests;
 
 namespace Evolution.Components.Character.Quests

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Lanvovio;
-using Evolution.Life;
 using Evolution.Quests;
 
 namespace Evolution.Components.Character.Quests.Conditions

@@ -1,4 +1,3 @@
-using Evolution.Core.Entities.Actions;
 using Evolution.Quests;
 using Evolution.Quests.Triggers;
 

@@ -1,10 +1,7 @@
 using UnityEngine;
 using Lanvovio;
 
-using Evolution.Life.Animals.Behaviors;
-using Evolution.Life.Animals;
 
-using Evolution.Life;
 using Evolution.Quests;
 using Evolution.Components.Character.Quests;
 using Evolution.Components.Character.Quests.Conditions;
