@@ -1,7 +1,9 @@
 // Stand-in for the iOS StoreKit billing plugin (StoreKitManager, StoreKitBinding, StoreKitTransaction,
-// StoreKitProduct, StoreKitDownload): nothing is paid; no transaction is saved, nothing is listed, purchases fail.
+// StoreKitProduct, StoreKitDownload): nothing is paid; the requested products are listed, no transaction is saved, every
+// purchase fails.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public class StoreKitManager : MonoBehaviour
@@ -41,7 +43,7 @@ public static class StoreKitBinding
 
 	public static void requestProductData(string[] productIdentifiers)
 	{
-		StoreKitManager.OnProductListReceived(new List<StoreKitProduct>());
+		StoreKitManager.OnProductListReceived(productIdentifiers.Select(p => new StoreKitProduct { productIdentifier = p }).ToList());
 	}
 
 	public static void purchaseProduct(string productIdentifier, int quantity)
