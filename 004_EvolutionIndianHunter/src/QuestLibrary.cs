@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Evolution.Components.Character.Quests;
-using Evolution.Reflection;
 
 namespace Evolution.IndianHunter
 {

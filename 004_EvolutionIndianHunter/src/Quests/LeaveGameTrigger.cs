@@ -1,10 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Evolution.Components.Level;
 using Evolution.Quests;
 using Evolution.Components.Character.Quests;
-using Evolution.Components.Character.Qests;
 using Evolution.IndianHunter;
 using Evolution.IndianHunter.Character.Player;
 using Lanvovio;

@@ -1,7 +1,6 @@
 namespace Evolution.IndianHunter.Quests {
     using System;
     using System.Collections.Generic;
-    using Lanvovio.Mobile.Controller;
     using Lanvovio.Mobile.UI;
     using UnityEngine;
     using Debug = UnityEngine.Debug;

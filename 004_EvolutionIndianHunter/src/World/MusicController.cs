@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using Evolution.Common.Quests;
 using Evolution.IndianHunter.Types;
-using Evolution.IndianHunter.Rendering;
 
 namespace Evolution.IndianHunter.World
 {

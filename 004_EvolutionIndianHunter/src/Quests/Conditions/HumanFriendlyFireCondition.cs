@@ -1,33 +1,18 @@
 namespace Evolution.IndianHunter.Quests.Conditions
 {
     using Evolution.IndianHunter.GUI;
-	using Evolution.IndianHunter.Input;
 	using Evolution.IndianHunter.Character.Player;
-	using Evolution.IndianHunter.Character.Player.Actions;
 	using Evolution.IndianHunter.Character;
-	using Evolution.IndianHunter.Character.Enemies;
-	using Evolution.IndianHunter.Character.Humans;
-	using Evolution.IndianHunter.GUI.Communication;
 	using Evolution.IndianHunter.World;
 
 	using Evolution;
 	using Evolution.Quests;
 	using Evolution.Common;
-	using Evolution.Common.Actions;
-	using Evolution.Common.Input;
-	using Evolution.Common.Input.Actions;
-	using Evolution.Common.Input.Areas;
-	using Evolution.Common.Controllers.Components;
-	using Evolution.Components.Character.Controllers;
-	using Evolution.Components.World;
 	using Evolution.Components.Character.Quests;
-    using Evolution.Components.Character.Actions;
-	using Evolution.Components.Character.Actions.Humans;
 	
     using UnityEngine;
 	
 	using Evolution.IndianHunter.Types;
-    using Evolution.IndianHunter.World.States;
 
 	/// <summary>
 	/// Quest condition that completes when a friendly-fire event reports an object tagged "Humans".

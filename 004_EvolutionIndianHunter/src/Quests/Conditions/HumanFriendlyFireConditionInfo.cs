@@ -4,7 +4,6 @@ namespace Evolution.IndianHunter.Quests.Conditions
     using Evolution.Components.Character.Quests;
     using Evolution.Common;
     using Evolution.Quests;
-    using Evolution.IndianHunter.Input.Actions;
     using Evolution.IndianHunter.Types;
 
 	/// <summary>

@@ -1,10 +1,8 @@
 using System.Linq;
 using Evolution.Quests;
 using Evolution.IndianHunter.GUI.Controls;
-using Evolution.IndianHunter.Components.Character.States;
 using Evolution.IndianHunter.Character.Player;
 using Evolution.IndianHunter.Character;
-using Evolution.IndianHunter.Character.Torch;
 using Evolution.Components.Character;
 using UnityEngine;
 using Lanvovio.Mobile;

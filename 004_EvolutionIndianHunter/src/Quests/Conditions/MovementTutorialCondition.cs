@@ -3,7 +3,6 @@ using Evolution.Quests;
 using Evolution.IndianHunter.Character.Player;
 using Evolution.IndianHunter.Character; //required for event handler
 using Lanvovio.Mobile;
-using Evolution.IndianHunter.States;
 using UnityEngine;
 
 namespace Evolution.IndianHunter.Quests.Conditions

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Evolution.Quests;
-using Evolution.IndianHunter.States;
 using Evolution.IndianHunter.Character.Player;
 using Evolution.IndianHunter.Character; //required for event handler
 using Lanvovio.Mobile;

@@ -1,5 +1,4 @@
 using Evolution.Quests;
-using Evolution.IndianHunter.States;
 
 namespace Evolution.IndianHunter.Quests.Conditions
 {

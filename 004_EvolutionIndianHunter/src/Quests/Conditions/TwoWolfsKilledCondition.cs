@@ -3,7 +3,6 @@ using System.Linq;
 using Evolution.Quests;
 using UnityEngine;
 using Evolution.Components.Character.Quests;
-using Evolution.Mapping;
 
 
 namespace Evolution.IndianHunter.Quests.Conditions

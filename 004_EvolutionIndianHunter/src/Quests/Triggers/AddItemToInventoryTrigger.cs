@@ -1,8 +1,6 @@
 using Evolution.Quests;
 using Evolution.Components.Character;
 using Evolution.Components.Character.Items;
-using Evolution.IndianHunter.Preloader.Quests;
-using Lanvovio.SerializationDomain;
 
 namespace Evolution.IndianHunter.Quests.Triggers
 {

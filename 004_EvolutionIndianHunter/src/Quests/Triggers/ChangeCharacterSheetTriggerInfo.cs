@@ -1,12 +1,9 @@
 using Evolution.Quests;
 using Evolution.Components.Character.Quests;
 using Evolution.Data;
-using Evolution.IndianHunter.Preloader.Quests;
 using Evolution.Components.Character;
-using Lanvovio.SerializationDomain;
 
 using Evolution.Components.Character.Items;
-using Evolution.Components.Character.Spells;
 
 namespace Evolution.IndianHunter.Quests.Triggers
 {

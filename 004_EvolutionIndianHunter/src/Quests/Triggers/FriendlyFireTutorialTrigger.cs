@@ -3,9 +3,6 @@ namespace Evolution.IndianHunter.Quests.Triggers
     using Evolution;
     using Evolution.Quests;
     using Evolution.Components.Character.Quests;
-    using Evolution.Common.Actions;
-    using Evolution.IndianHunter.Input.Actions;
-	using Evolution.IndianHunter.World.States;
 	using Evolution.IndianHunter.Types;
 
     /// <summary>

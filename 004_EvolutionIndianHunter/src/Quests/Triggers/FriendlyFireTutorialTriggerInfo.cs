@@ -1,8 +1,6 @@
 namespace Evolution.IndianHunter.Quests.Triggers
 {
     using Evolution;
-    using Evolution.IndianHunter.Input.Actions;
-    using Evolution.Common.Input.Actions;
     using Evolution.Components.Character.Quests;
     using Evolution.Common;
     using Evolution.Quests;

@@ -3,16 +3,11 @@ using Evolution.Quests;
 using UnityEngine;
 using Evolution.Components.Character;
 using Evolution.Components.Character.Items;
-using Evolution.Components.Character.Spells;
 using Evolution.IndianHunter;
 using Evolution.IndianHunter.Character;
 using Evolution.IndianHunter.Character.NPC;
-using Evolution.IndianHunter.Items;
-using Lanvovio.IO;
 using Lanvovio;
-using Lanvovio.SerializationDomain;
 using Evolution.IndianHunter.Quests;
-using Evolution.Components.Level;
 using Evolution.IndianHunter.Character.Player;
 
 namespace Evolution.IndianHunter.Quests.Triggers

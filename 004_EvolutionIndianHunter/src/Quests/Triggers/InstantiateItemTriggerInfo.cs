@@ -1,9 +1,7 @@
 using Evolution.Quests;
 using Evolution.Components.Character.Quests;
 using Evolution.Data;
-using Evolution.IndianHunter.Preloader.Quests;
 using Evolution.Components.Character;
-using Lanvovio.SerializationDomain;
 
 using UnityEngine;
 using Evolution.Components.Character.Items;

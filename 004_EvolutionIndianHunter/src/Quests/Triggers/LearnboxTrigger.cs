@@ -1,7 +1,6 @@
 using System;
 using Evolution.Quests;
 using Evolution.Components.Character;
-using Evolution.IndianHunter.Preloader.Quests;
 using Evolution.Components.Character.Items;
 
 namespace Evolution.IndianHunter.Quests.Triggers

@@ -1,5 +1,4 @@
 using Evolution.Components.Character.Quests;
-using Evolution.IndianHunter.Types.ItemTypes;
 using Evolution.Quests;
 
 namespace Evolution.IndianHunter.Quests.Triggers

@@ -1,8 +1,6 @@
 using System;
 using Evolution.Achievements;
-using Evolution.Characters.Events;
 using Evolution.Components.Character.Quests;
-using Evolution.IndianHunter.Achievements;
 using Evolution.Quests;
 
 namespace Evolution.IndianHunter.Quests.Triggers

@@ -1,6 +1,5 @@
 using Evolution.Quests;
 using UnityEngine;
-using Lanvovio.IO;
 using Lanvovio;
 using Evolution.IndianHunter.GUI.Controls;
 

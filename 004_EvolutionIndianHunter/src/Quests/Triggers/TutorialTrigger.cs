@@ -1,14 +1,9 @@
-using Evolution.Components.Level;
 using Evolution.IndianHunter.Character.Player;
 using Evolution.IndianHunter.GUI.Controls;
-using Evolution.IndianHunter.NPC;
-using Evolution.IndianHunter.Preloader.Level;
-using Evolution.IndianHunter.Quests.CalviLin.Azteca;
 using Evolution.IndianHunter.World;
 using Evolution.Quests;
 using Lanvovio.Mobile;
 using UnityEngine;
-using Evolution.CalviLin.Character;
 
 namespace Evolution.IndianHunter.Quests.Triggers
 {

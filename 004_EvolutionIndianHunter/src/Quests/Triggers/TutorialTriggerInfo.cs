@@ -1,7 +1,6 @@
 using Evolution.Components.Character.Quests;
 using Evolution.IndianHunter.Character.Player;
 using Evolution.Quests;
-using Lanvovio.SerializationDomain;
 
 namespace Evolution.IndianHunter.Quests.Triggers
 {

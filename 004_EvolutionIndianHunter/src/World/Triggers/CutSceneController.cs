@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using Evolution.IndianHunter.Character.Level;
 using Evolution.IndianHunter.Character.Player;
-using Evolution.IndianHunter.Settings;
 using System;
 using Evolution.IndianHunter.Character.NPC;
 

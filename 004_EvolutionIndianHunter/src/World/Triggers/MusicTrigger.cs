@@ -3,7 +3,6 @@ using UnityEngine;
 namespace Evolution.IndianHunter.World.Triggers
 {
 	using Evolution.IndianHunter.Character.Player;
-	using Evolution.Common.Quests;
 	using Evolution.Common;
 	using Evolution.IndianHunter.Character;
 	
