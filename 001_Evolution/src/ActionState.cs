@@ -9,6 +9,11 @@ namespace Evolution {
 		Stopped,
 		Paused,
 		Continued,
-		Cancelled
+		Cancelled,
+		Enter,
+		Exit,
+		Updated,
+		On,
+		Off
 	} 
 }
