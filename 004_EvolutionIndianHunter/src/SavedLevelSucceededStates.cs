@@ -3,7 +3,6 @@ namespace Evolution.IndianHunter
     using System; 
     using System.Collections.Generic;
     using UnityEngine;
-    using Evolution.Common.Parser;
     using Evolution.IndianHunter.Types;
 
 

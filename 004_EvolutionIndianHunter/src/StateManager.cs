@@ -18,7 +18,6 @@ using Evolution.IndianHunter.Character.Player;
 using Evolution.IndianHunter.GUI;
 using Evolution.IndianHunter.GUI.Behaviours;
 using Evolution.IndianHunter.GUI.Controls;
-using Evolution.IndianHunter.Http;
 using Evolution.IndianHunter.Misc;
 using Evolution.IndianHunter.Preloader;
 using Evolution.Components.Character.Items;

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Lanvovio.Mobile;
-using Lanvovio.Mobile.Event;
 using Lanvovio.Mobile.UI;
 using System.Xml.Serialization;
 using System.Xml.XPath;

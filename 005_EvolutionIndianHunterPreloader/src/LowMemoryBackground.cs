@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Lanvovio.Mobile;
-using Lanvovio.Mobile.Event;
 using Lanvovio.Mobile.UI;
 using System.Xml.Serialization;
 using System.Xml.XPath;

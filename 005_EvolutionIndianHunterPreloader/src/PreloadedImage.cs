@@ -2,7 +2,6 @@ using System.Xml.Serialization;
 using Lanvovio.Mobile;
 using Lanvovio.Mobile.UI;
 using UnityEngine;
-using Lanvovio.Mobile.Event;
 using System.Xml.XPath;
 
 namespace Evolution.IndianHunter.Preloader

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Lanvovio;
 using Lanvovio.Mobile;
-using Lanvovio.Mobile.Event;
 using Lanvovio.Mobile.UI;
 using UnityEngine;
 using System.Xml.Serialization;

@@ -4,7 +4,6 @@ using System;
 using System.IO;
 using Evolution.Components.Character.Items;
 using Evolution.IndianHunter.Character;
-using Evolution.IndianHunter.Character.Items;
 using Evolution.IndianHunter.Components;
 using Evolution.IndianHunter.GUI.Behaviours;
 using Evolution.IndianHunter.GUI.Controls;
@@ -12,8 +11,6 @@ using Evolution.IndianHunter.Preloader;
 using Evolution.IndianHunter.Types;
 using Lanvovio.Mobile.UI;
 using UnityEngine;
-using Animation = Evolution.IndianHunter.GUI.Behaviours.Animation;
-using Font = Lanvovio.Mobile.UI.Font;
 using Image = Lanvovio.Mobile.UI.Image;
 
 #endregion

@@ -3,7 +3,6 @@ using Lanvovio.Mobile.UI;
 
 using Evolution.IndianHunter;
 using Evolution.IndianHunter.GUI.Controls;
-using Evolution.IndianHunter.GUI.Windows;
 
 namespace Evolution.IndianHunter.GUI.Behaviours
 {

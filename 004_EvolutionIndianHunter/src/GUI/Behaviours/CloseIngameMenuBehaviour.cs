@@ -1,6 +1,5 @@
 using Lanvovio.Mobile;
 using Evolution.IndianHunter.GUI.Controls;
-using Evolution.IndianHunter.GUI.Widgets;
 
 using Evolution.IndianHunter.World;
 using UnityEngine;

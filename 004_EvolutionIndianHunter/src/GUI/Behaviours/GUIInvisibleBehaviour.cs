@@ -4,7 +4,6 @@ using Lanvovio.Mobile.UI.Converter;
 using UnityEngine;
 
 using Evolution.IndianHunter.GUI.Controls;
-using Evolution.IndianHunter.GUI.Widgets;
 
 namespace Evolution.IndianHunter.GUI.Behaviours
 {

@@ -1,4 +1,3 @@
-using Evolution.IndianHunter.Controllers;
 using Evolution.IndianHunter.GUI.Controls;
 using Lanvovio.Mobile;
 using Lanvovio.Mobile.UI;

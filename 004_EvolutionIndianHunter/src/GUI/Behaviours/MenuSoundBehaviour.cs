@@ -24,6 +24,9 @@ namespace Evolution.IndianHunter.GUI.Behaviours
 
 		protected override void Initialize(Container target)
 		{
+			// The behaviour's SoundTrack children make its setting.
+			Setting = new SoundSetting();
+			Setting.AddChild(Children);
 			target.VisibleChanged += HandleVisibleChanged;
 		}
 		

@@ -2,25 +2,16 @@ namespace Evolution.IndianHunter.GUI.Behaviours
 {
     using Lanvovio;
     using Lanvovio.Mobile;
-    using Lanvovio.Mobile.Input;
-    using Lanvovio.Mobile.Input.Touches;
-    using Lanvovio.Mobile.Input.Gestures;
-    using Lanvovio.Mobile.Input.Touches.TargetSelector;
     using Lanvovio.Mobile.UI;
-    using Lanvovio.Mobile.UI.Contents;
     using Lanvovio.Mobile.UI.Converter;
     using Evolution;
     using Evolution.IndianHunter;
     using Evolution.IndianHunter.GUI.Controls;
     using Evolution.IndianHunter.Character;
     using Evolution.IndianHunter.Character.Player;
-    using Evolution.IndianHunter.Character.Enemies;
     using Evolution.IndianHunter.Quests;
-    using Evolution.IndianHunter.World.States;
     using UnityEngine;
     using Evolution.IndianHunter.Quests.Conditions;
-    using Evolution.IndianHunter.Input;
-    using Evolution.Common.Input;
     using Evolution.IndianHunter.GUI;
 	
 	/// <summary>

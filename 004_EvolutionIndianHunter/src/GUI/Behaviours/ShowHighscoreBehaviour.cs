@@ -1,5 +1,4 @@
 using Evolution.IndianHunter.GUI.Controls;
-using Evolution.IndianHunter.GUI.Widgets;
 using Lanvovio.Mobile;
 using UnityEngine;
 

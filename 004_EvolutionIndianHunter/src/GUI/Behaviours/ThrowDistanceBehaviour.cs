@@ -1,5 +1,4 @@
 using Evolution.IndianHunter.GUI.Controls;
-using Evolution.IndianHunter.Weapons;
 using Lanvovio.Mobile;
 using Lanvovio.Mobile.UI;
 using UnityEngine;

@@ -7,9 +7,6 @@ using Evolution.IndianHunter.GUI.Utilities;
 using Lanvovio.Mobile.UI;
 using Evolution.IndianHunter.Character.Player;
 using Evolution.IndianHunter.World;
-using Evolution.IndianHunter.Character.Enemies.Animal;
-using Evolution.Components.Miscellaneous.Weather;
-using Evolution.IndianHunter.Forms;
 using Evolution.IndianHunter.Character.NPC;
 using Evolution.IndianHunter.Types;
 

@@ -9,7 +9,6 @@ using Evolution.IndianHunter.GUI.Behaviours;
 
 using Lanvovio.Mobile.UI;
 
-using Lanvovio.Mobile.UIAutomation;
 
 namespace Evolution.IndianHunter.GUI.Controls
 {

@@ -4,9 +4,7 @@ using Lanvovio.Mobile.UI;
 using Lanvovio.Mobile;
 using Evolution.IndianHunter.Character.Player;
 using Lanvovio;
-using Evolution.ParticleSystem;
 using Evolution.IndianHunter.GUI.Behaviours;
-using Evolution.IndianHunter.Animation;
 
 namespace Evolution.IndianHunter.GUI.Controls
 {

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Lanvovio;
-using Lanvovio.Mobile.Behaviours;
 using Lanvovio.Mobile.UI;
 using Lanvovio.Mobile.UI.Converter;
 using UnityEngine;

@@ -4,20 +4,14 @@ using System.Linq;
 using UnityEngine;
 using Lanvovio;
 using Lanvovio.Mobile;
-using Lanvovio.Mobile.Behaviours;
 using Lanvovio.Mobile.UI;
 using Lanvovio.Mobile.UI.Converter;
-using Evolution.IndianHunter.Character.NPC.Shaman;
 using Evolution.IndianHunter.Types;
 using Evolution.IndianHunter.Character.Player;
 using Evolution.IndianHunter.Character;
-using Evolution.IndianHunter.Audio;
-using Evolution.ParticleSystem;
 using Evolution.IndianHunter.GUI.Behaviours;
-using Evolution.Components.Inventory;
 using Evolution.IndianHunter.Quests;
 using Evolution.Achievements;
-using Evolution.DataAccess;
 namespace Evolution.IndianHunter.GUI.Controls
 {
     /// <summary>

@@ -3,7 +3,6 @@ using UnityEngine;
 using Lanvovio;
 using Lanvovio.Mobile;
 using Lanvovio.Mobile.UI;
-using Lanvovio.Mobile.UIAutomation;
 
 namespace Evolution.IndianHunter.GUI.Controls
 {

@@ -10,12 +10,8 @@ using Evolution.IndianHunter.GUI.Utilities;
 using Evolution.Data;
 using Evolution.IndianHunter.Types;
 using UnityEngine;
-using Evolution.Components.Tracy;
-using Evolution.Components.Tracy.Debug;
 using Evolution.Quests;
 using Evolution.Components.Character.Quests;
-using Evolution.IndianHunter.Character.AI;
-using Lanvovio.Mobile.Scene;
 
 namespace Evolution.IndianHunter.GUI.Controls
 {

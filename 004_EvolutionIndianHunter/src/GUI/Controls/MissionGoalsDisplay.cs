@@ -5,12 +5,10 @@ using Lanvovio.Mobile.UI;
 using Lanvovio.Mobile.UI.Converter;
 using UnityEngine;
 using Evolution.Components;
-using Evolution.Components.Quests;
 using Evolution.Quests;
 using Evolution.IndianHunter.Character.Player;
 using Evolution.IndianHunter.Quests.Conditions;
 using Evolution.Components.Character.Quests;
-using Evolution.Components.Misc.References;
 
 namespace Evolution.IndianHunter.GUI.Controls
 {

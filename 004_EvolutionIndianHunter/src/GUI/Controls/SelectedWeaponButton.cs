@@ -4,7 +4,6 @@ using System;
 using System.Linq;
 using Evolution.IndianHunter.Character.Player;
 using Evolution.Components.Character;
-using Lanvovio.Mobile.ResourceSystem;
 
 namespace Evolution.IndianHunter.GUI.Controls
 {

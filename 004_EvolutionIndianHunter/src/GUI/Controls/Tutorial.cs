@@ -1,6 +1,5 @@
 using UnityEngine;
 using Evolution.IndianHunter.Quests;
-using Evolution.CutScenes.Actions;
 using Lanvovio.Mobile.UI;
 using Lanvovio;
 using Evolution.IndianHunter.GUI.Behaviours;

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Evolution.IndianHunter.Quests;
-using Evolution.CutScenes.Actions;
 using Lanvovio.Mobile.UI;
 using Lanvovio;
 using Evolution.IndianHunter.GUI.Behaviours;

@@ -1,11 +1,8 @@
 using System.Xml.Serialization;
 using Lanvovio.Mobile;
 using Lanvovio.Mobile.UI;
-using Lanvovio.Mobile.Input;
 using Lanvovio.Mobile.UI.Converter;
 using Evolution.Common;
-using Evolution.Common.Input;
-using Evolution.Common.Input.UI;
 
 namespace Evolution.IndianHunter.GUI.Controls
 {

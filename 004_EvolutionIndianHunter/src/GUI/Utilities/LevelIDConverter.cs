@@ -9,7 +9,6 @@ using Lanvovio.Mobile;
 using Lanvovio.Mobile.UI;
 using Lanvovio;
 using Evolution.IndianHunter.GUI.Utilities;
-using Lanvovio.Mobile.Scene;
 
 namespace Evolution.IndianHunter.GUI.Utilities
 {

@@ -1,9 +1,7 @@
 using System;
-using Lanvovio.Mobile.UI.Reflection;
 using UnityEngine;
 
 using Evolution;
-using Evolution.IndianHunter.Data;
 
 namespace Lanvovio.Mobile.UI {
   /// <summary>
