@@ -426,6 +426,7 @@ namespace UnityEngine
 
 		public CollisionFlags Move(Vector3 motion)
 		{
+			if (!enabled) return CollisionFlags.None;
 			Vector3 start = transform.position;
 			transform.position = start + motion;
 			_Flags = CollisionFlags.None;

@@ -133,6 +133,14 @@ namespace Evolution.IndianHunter.Character.NPC.AI.BehaviourTree
 		}
 
 		/// <summary>
+		/// Runs the node once per tick. A node without behaviour of its own reports its State.
+		/// </summary>
+		public virtual NodeState Execute()
+		{
+			return State;
+		}
+
+		/// <summary>
 		/// Base stop method for cleanup and node removal. Should only be called by a parent node.
 		/// </summary>
 		public virtual void Stop()
