@@ -100,7 +100,6 @@ namespace Game.Tests
         public void InventoryConditionCompletesWhenOneSlotHoldsTheCount()
         {
             var character = new TestCharacter();
-            EvoApplication.PlayerCharacter = character;
             var stone = new MiscItem(7) { Name = "stone" };
             character.Inventory.CreateSlot(stone).Count = 1;
             Quest collect = character.Quests.Add(new QuestInfo(1, conditions: new[] { new InventoryConditionInfo(stone, 2) }));

@@ -23,9 +23,10 @@ namespace Evolution.Quests.Conditions
     	{
     		base.Start();
 			
-    		// Checks the inventory as it stands before listening, so a condition already met at
-    		// start completes without waiting for a change event.
-    		var count = (Info.Exactly) ? EvoApplication.PlayerCharacter.Inventory.Count(slot => slot.Item == Info.ItemType && slot.Count == Info.Count) : EvoApplication.PlayerCharacter.Inventory.Count(slot => slot.Item == Info.ItemType && slot.Count >= Info.Count);
+    		// Checks the inventory it listens to as it stands before listening, so a condition
+    		// already met at start completes without waiting for a change event.
+    		var inventory = Context.Manager.Character.Inventory;
+    		var count = (Info.Exactly) ? inventory.Count(slot => slot.Item == Info.ItemType && slot.Count == Info.Count) : inventory.Count(slot => slot.Item == Info.ItemType && slot.Count >= Info.Count);
 			
     		if (count > 0)
 			{

@@ -8,6 +8,9 @@ namespace Evolution.Components.Character.Items
 	[Serializable]
 	public class WeaponInfo : ItemInfo
 	{
+		/// <summary>
+		/// Arrows are shot with the bow, so an arrow weapon is classified Bow.
+		/// </summary>
 		public enum WeaponClassification
 		{
 			Spear, Bow, Tomahawk, Ring
