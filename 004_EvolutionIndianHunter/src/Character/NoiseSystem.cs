@@ -106,7 +106,7 @@ namespace Evolution.IndianHunter.Character
     			Noise = Mathf.SmoothDamp(Noise, (float)noise, ref _CurrentNoiseSpeed, 1);
 			
 			var data = new ActionData(_Character, "CURRENT", ActionState.Single, Noise);
-			data.Send(NetworkMessageType.NOISE.ToString());
+			data.Send(ActionChannels.NOISE);
 
 			var handler = _NoiseChanged;
 			if (handler != null)
