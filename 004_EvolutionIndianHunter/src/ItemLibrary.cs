@@ -46,7 +46,7 @@ namespace Evolution.IndianHunter
 			uint itemTypeValue = 0;
 
 			// Set all items to the item libary
-			AllItems[(int)IH_ItemType.IH_Stone] = new MiscItem(itemTypeValue++) {Name = "IH_Stone"};
+			AllItems[(int)IH_ItemType.TEST_Stone] = new MiscItem(itemTypeValue++) {Name = "IH_Stone"};
 
 			// itemTypeValue is handed out in statement order, not taken from the enum. Moving,
 			// inserting or removing any creation line shifts the value of every item after it.
@@ -190,7 +190,7 @@ namespace Evolution.IndianHunter
 				AnimationOffset = .3f,
 				lookAt = new Vector3(0, 0, 1)
 			};
-			AllItems[(int)IH_ItemType.WEAPON_Ring] = ring;
+			AllItems[(int)IH_ItemType.IH_LEVEL_01_WEIDENRING] = ring;
 
 			AllItems[(int)IH_ItemType.IH_LEVEL_05_BISON_DEAD] = new MiscItem(itemTypeValue++) {Name = "IH_LEVEL_05_BISON_DEAD", IconLarge = "UI/lernboxen/22_Fell_des_Bisons"};
 			AllItems[(int)IH_ItemType.IH_LEVEL_05_BISON_SKIN] = new MiscItem(itemTypeValue++) {Name = "IH_LEVEL_05_BISON_SKIN", IconLarge = "UI/lernboxen/23_Fleisch_des_Bisons"};
@@ -212,7 +212,7 @@ namespace Evolution.IndianHunter
 
 			// item must refer to the waterbag when the BuildResources lines below run, because
 			// they add to item.
-			AllItems[(int)IH_ItemType.IH_LEVEL_05_WATERBAG] = item = new MiscItem(itemTypeValue++)
+			AllItems[(int)IH_ItemType.ITEM_WATERBAG] = item = new MiscItem(itemTypeValue++)
 			{
 				Name = "ITEM_WATERBAG",
 				Icon = (Texture)Resources.Load("UI/items/bottel_solo"),
@@ -293,7 +293,7 @@ namespace Evolution.IndianHunter
 			AllItems[(int)IH_ItemType.IH_LEVEL_10_TUGENDEN_DER_LAKOTA] = item;
 
 			item = new MiscItem(itemTypeValue++) {Name = "IH_LEVEL_10_MUTPROBEN_UND_RITUALE", IconLarge = "UI/lernboxen/36_Mutproben_und_Initiationsritus"};
-			AllItems[(int)IH_ItemType.IH_LEVEL_10_MUTPROBEN_UND_INITIATIONSRITUAL] = item;
+			AllItems[(int)IH_ItemType.IH_LEVEL_10_MUTPROBEN_UND_RITUALE] = item;
 
 			item = new MiscItem(itemTypeValue++) {Name = "IH_LEVEL_10_DOTTED_BLAZING_STAR", IconLarge = "UI/lernboxen/37_Dotted_Blazing_Star"};
 			AllItems[(int)IH_ItemType.IH_LEVEL_10_DOTTED_BLAZING_STAR] = item;
@@ -317,7 +317,7 @@ namespace Evolution.IndianHunter
 			AllItems[(int)IH_ItemType.IH_LEVEL_08_INFOWOLF] = item;
 
 			item = new MiscItem(itemTypeValue++) {Name = "IH_Bow", IconLarge = "UI/lernboxen/43_Wolf"};
-			AllItems[(int)IH_ItemType.IH_BOW] = item;
+			AllItems[(int)IH_ItemType.WEAPON_Bow] = item;
 
 			item = new MiscItem(itemTypeValue++) {Name = "IH_LEVEL_07_KOYOTE", IconLarge = "UI/lernboxen/45_Koyote"};
 			AllItems[(int)IH_ItemType.IH_LEVEL_07_KOYOTE] = item;
@@ -332,7 +332,7 @@ namespace Evolution.IndianHunter
 			AllItems[(int)IH_ItemType.IH_LEVEL_02_WASCHBAER] = item;
 
 			item = new MiscItem(itemTypeValue++) {Name = "IH_LEVEL_07_BIBER", IconLarge = "UI/lernboxen/52_Biber"};
-			AllItems[(int)IH_ItemType.IH_LEVEL_07_BEAVER] = item;
+			AllItems[(int)IH_ItemType.IH_LEVEL_07_BIBER] = item;
 
 			item = new MiscItem(itemTypeValue++) {Name = "IH_LEVEL_16_SCHWARZBAER", IconLarge = "UI/lernboxen/55_Schwarzbaer"};
 			AllItems[(int)IH_ItemType.IH_LEVEL_16_SCHWARZBAER] = item;
@@ -476,10 +476,9 @@ namespace Evolution.IndianHunter
 			// comparison. The first entry whose Name matches wins, so a later entry with the same
 			// Name can never be found this way.
 			foreach (var info in AllItems)
-				if (info.Name == name)
+				if (info != null && info.Name == name)
 					return info;
-			// Reached only when no entry matches. Every slot must hold an item, because a null
-			// slot reached before a match would throw on info.Name.
+			// Reached only when no entry matches; empty slots are skipped.
 			return null;
 		}
 

@@ -31,15 +31,13 @@ namespace Evolution.IndianHunter.World
 					_TimeToWait = _TrackLength - (audio.time % _TrackLength);
 				}	
 
-				// Stopping by name only affects coroutines started by name, and these are started
-				// by IEnumerator.
 				StopCoroutine("_WaitForMusic");
 				StopCoroutine("_WaitForNextMusic");	
 				
 				_Loop = Loop;
 				_Index = Index;
 
-				StartCoroutine(_WaitForMusic());
+				StartCoroutine("_WaitForMusic");
 				
 				if(StartNext == true)
 				{					
@@ -47,7 +45,7 @@ namespace Evolution.IndianHunter.World
 					{
 						if((Index + 1) < MusicTracks.Length)
 						{
-							StartCoroutine(_WaitForNextMusic());	
+							StartCoroutine("_WaitForNextMusic");	
 						}
 					}
 				}
@@ -90,7 +88,7 @@ namespace Evolution.IndianHunter.World
 		{
 			audio.clip = MusicTracks[_Index];
 			audio.loop = _Loop;
-			audio.volume = Evolution.IndianHunter.World.States.StateManager.MusicVolume;
+			audio.volume = StateManager.MusicVolume;
 			_TrackLength = audio.clip.length;
 			audio.Play ();	
 		}

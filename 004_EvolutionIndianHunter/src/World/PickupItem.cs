@@ -17,17 +17,15 @@ namespace Evolution.IndianHunter.World
 
             if (RaycastListener.Instance.Active)
             {
-                // Points are credited before the distance check, so a click from farther than 3.5
-                // units still scores.
-                if (Points != 0)
-                {
-                    StateManager.LevelStates.MiscPoints += Points;
-                }
                 var player = EvoApplication.PlayerCharacter as Character.Player.PlayerCharacter;
-                // The item only goes to the inventory and is destroyed within 3.5 units of the
-                // player.
+                // The item only scores, goes to the inventory and is destroyed within 3.5 units of
+                // the player.
                 if (Vector3.Distance(transform.position, player.transform.position) < 3.5f)
                 {
+                    if (Points != 0)
+                    {
+                        StateManager.LevelStates.MiscPoints += Points;
+                    }
                     player.PlayFeedbackSound(Character.Player.PlayerCharacter.FeedbackSound.ItemPickedUp);
                     // Requires an ItemTypeInfo on the same object; each pickup adds one to the
                     // matching slot.

@@ -80,6 +80,7 @@ namespace Evolution.IndianHunter.Quests.Conditions
         }
         protected override void Resume()
         {
+            _Paused = false;
         }
 
         private void HandlePlayerHit()

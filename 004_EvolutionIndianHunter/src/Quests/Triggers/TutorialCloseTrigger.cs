@@ -16,9 +16,9 @@ namespace Evolution.IndianHunter.Quests.Triggers
 
 		protected override void Execute ()
 		{
-            // The Exit state on the "TUTORIAL" channel tells the tutorial UI to close the hint
+            // The On state on the "TUTORIAL" channel tells the tutorial UI to close the hint
             // with this ID.
-            ActionData TutorialActionData = new ActionData(this, Info.TutorialID, ActionState.Exit);
+            ActionData TutorialActionData = new ActionData(this, Info.TutorialID, ActionState.On);
             TutorialActionData.Send("TUTORIAL");
 
         }

@@ -21,14 +21,12 @@ namespace Evolution.IndianHunter.Quests.Triggers
         protected override void Execute()
         {
             int x_xtra_wolfenabstand = 0;
-            // These names differ from the ones SpawnWolfesTrigger looks up, since there is no
-            // underscore before the number.
             GameObject[] wolfes = new GameObject[]
         {
-            GameObject.Find("anml_wolf1"),
-            GameObject.Find("anml_wolf2"),
-            GameObject.Find("anml_wolf3"),
-            GameObject.Find("anml_wolf4"),
+            GameObject.Find("anml_wolf_1"),
+            GameObject.Find("anml_wolf_2"),
+            GameObject.Find("anml_wolf_3"),
+            GameObject.Find("anml_wolf_4"),
             GameObject.Find("anml_lead_wolf")
         };
             foreach (GameObject wolf in wolfes)

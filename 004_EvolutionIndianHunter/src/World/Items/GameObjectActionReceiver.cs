@@ -17,7 +17,7 @@ namespace Evolution.IndianHunter.World.Items
 		
 
 		/// <summary>
-		/// Objects start hidden from the info system until a BEGIN action for ActionName arrives.
+		/// Objects start hidden from the info system until a Started action for ActionName arrives.
 		/// </summary>
 		private void Awake()
 		{
@@ -44,9 +44,9 @@ namespace Evolution.IndianHunter.World.Items
 		
 		private void HandleActionData(ActionData data)
 		{
-			// BEGIN shows and enables the object; COMPLETE hides it; other states are ignored.
+			// Started shows and enables the object; Stopped hides it; other states are ignored.
 			if(data.Name == ActionName){
-				if(data.State == ActionState.BEGIN){
+				if(data.State == ActionState.Started){
 					if(_Renderer != null){
 						_Renderer.enabled = true;
 					}
@@ -57,7 +57,7 @@ namespace Evolution.IndianHunter.World.Items
 					{
 						_InfoItem.Active = true;	
 					}
-				}else if(data.State == ActionState.COMPLETE){
+				}else if(data.State == ActionState.Stopped){
 					if(_Renderer != null){
 						_Renderer.enabled = false;
 					}

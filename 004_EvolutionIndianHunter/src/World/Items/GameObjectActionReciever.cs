@@ -36,14 +36,14 @@ namespace Evolution.IndianHunter.World.Items
         private void HandleActionData( ActionData data )
         {
             // Only the action whose name equals ActionName switches visuals; other states than
-            // Start and Stop change nothing.
+            // Started and Stopped change nothing.
             if ( data.Name == ActionName )
             {
-                if( data.State == ActionState.Start )
+                if( data.State == ActionState.Started )
                 {
                     SetVisualComponents(transform,true);
                 }
-                else if( data.State == ActionState.Stop )
+                else if( data.State == ActionState.Stopped )
                 {
                     SetVisualComponents(transform,false);
                 }

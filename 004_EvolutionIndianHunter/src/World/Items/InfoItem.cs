@@ -31,8 +31,8 @@ namespace Evolution.IndianHunter.World.Items {
 		private Collider _Collider;
 
 		void Awake() {
-			if (StateManager.IsUpgradeAvailable(Types.IAPIdentifier.HintDevice)) {
-				// The HintDevice upgrade replaces any inspector value with 100 points.
+			if (StateManager.IsUpgradeAvailable(Types.IAPIdentifier.UpgradeLearningBoxScoring)) {
+				// The learning box scoring upgrade replaces any inspector value with 100 points.
 				this.Points = 100;
 			}
 

@@ -35,11 +35,6 @@ namespace Evolution.IndianHunter.World.Items
                 }
                 yield return new WaitForSeconds(Random.Range(0.2f, 1.0f));
             }
-            // Keeps the coroutine alive without ending it after the flash.
-            while (true)
-            {
-                yield return null;
-            }
         }
     }
 }

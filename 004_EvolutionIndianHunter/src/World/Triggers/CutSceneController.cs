@@ -184,7 +184,7 @@ namespace Evolution.IndianHunter.World.Triggers
             {
                 if(CameraPositionStart != null && CutSceneTarget != null)
                 {
-                    StartCoroutine(StartAbortTimer());
+                    StartCoroutine("StartAbortTimer");
 
                     if(ColliderToDeactive != null)
                     {

@@ -53,10 +53,12 @@ namespace Evolution.IndianHunter.World.Triggers
                 }
             }
 
-            // The collider is disabled even when SingleUse is false or the action was skipped for
-            // a missing Target, so the trigger fires at most once.
-            collider.enabled = false;
-            alreadyUsed = true;
+            // A single-use trigger is spent even when the action was skipped for a missing Target.
+            if (SingleUse)
+            {
+                collider.enabled = false;
+                alreadyUsed = true;
+            }
         }
 
     }
