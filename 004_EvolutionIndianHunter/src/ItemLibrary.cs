@@ -153,7 +153,7 @@ namespace Evolution.IndianHunter
 
 			// The arrow is stored before its build resources are attached, and the parts list
 			// hangs off the same instance that GetItem returns.
-			var arrow = new RangedWeaponInfo(itemTypeValue++, WeaponInfo.WeaponClassification.Arrow)
+			var arrow = new RangedWeaponInfo(itemTypeValue++, WeaponInfo.WeaponClassification.Bow)
 			{
 				Name = "IH_Arrow",
 				Icon = (Texture)Resources.Load("UI/bogen"),
