@@ -27,6 +27,7 @@ namespace Evolution.IndianHunter.Types
         Challenge_01,
         Challenge_02,
         Challenge_03,
-        AllLevels
+        AllLevels,
+        Undefined
     }
 }
