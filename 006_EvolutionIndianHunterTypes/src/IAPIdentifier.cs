@@ -69,6 +69,14 @@ namespace Evolution.IndianHunter.Types
         UpgradeSpiritAnimal,
         ChallengeMap2,
         ChallengeMap3,
+        /// <summary>
+        /// Not in the store's product list (the restore loops stop at ChallengeMap3): the painted
+        /// skin, the login bonus and the two speargun upgrades.
+        /// </summary>
+        g_paintedSkin,
+        indHunt,
+        SPEARGUN_I_UPGRADE,
+        SPEARGUN_II_UPGRADE,
         NumberOfUpgradePossibilities
     }
 }
