@@ -28,6 +28,12 @@ namespace Evolution.IndianHunter.Types
         Challenge_02,
         Challenge_03,
         AllLevels,
-        Undefined
+        Undefined,
+        /// <summary>
+        /// Hub maps that the aim-trail button names; no level of this game has them.
+        /// </summary>
+        LEVEL_00_hub,
+        LEVEL_01_hub,
+        LEVEL_02_hub
     }
 }
