@@ -57,7 +57,7 @@ namespace Evolution.IndianHunter
                 // With no saved choice the default is Mittel; a saved int with no matching stage
                 // makes the lookup throw.
                 if(currDif<0)
-                    m_chosen = Stats[DifficultyStages.Mittel];
+                    m_chosen = Stats[DifficultyStages.IH_DIFF_NORMAL];
                 else
                 m_chosen = Stats[(DifficultyStages)currDif];
 
@@ -119,11 +119,11 @@ namespace Evolution.IndianHunter
             List<DifficultyStats> defaultstats = new List<DifficultyStats>();
 
             DifficultyStats Leicht = new DifficultyStats();
-            Leicht.Stage = DifficultyStages.Leicht;
+            Leicht.Stage = DifficultyStages.IH_DIFF_EASY;
             // Previous and Next link the three stages in a ring: Leicht → Mittel → Schwer →
             // Leicht.
-            Leicht.Previous = DifficultyStages.Schwer;
-            Leicht.Next = DifficultyStages.Mittel;
+            Leicht.Previous = DifficultyStages.IH_DIFF_HARD;
+            Leicht.Next = DifficultyStages.IH_DIFF_NORMAL;
             Leicht.SeeSense = .5f;
             Leicht.HearSense = .5f;
             Leicht.SmellSense = .5f;
@@ -138,9 +138,9 @@ namespace Evolution.IndianHunter
             defaultstats.Add(Leicht);
 
             DifficultyStats mittel = new DifficultyStats();
-            mittel.Stage = DifficultyStages.Mittel;
-            mittel.Previous = DifficultyStages.Leicht;
-            mittel.Next = DifficultyStages.Schwer;
+            mittel.Stage = DifficultyStages.IH_DIFF_NORMAL;
+            mittel.Previous = DifficultyStages.IH_DIFF_EASY;
+            mittel.Next = DifficultyStages.IH_DIFF_HARD;
             mittel.SeeSense = 1f;
             mittel.HearSense = 1f;
             mittel.SmellSense = 1f;
@@ -152,9 +152,9 @@ namespace Evolution.IndianHunter
             defaultstats.Add(mittel);
 
             DifficultyStats schwer = new DifficultyStats();
-            schwer.Stage = DifficultyStages.Schwer;
-            schwer.Previous = DifficultyStages.Mittel;
-            schwer.Next = DifficultyStages.Leicht;
+            schwer.Stage = DifficultyStages.IH_DIFF_HARD;
+            schwer.Previous = DifficultyStages.IH_DIFF_NORMAL;
+            schwer.Next = DifficultyStages.IH_DIFF_EASY;
             schwer.SeeSense = 1.5f;
             schwer.HearSense = 1.5f;
             schwer.SmellSense = 1.5f;

@@ -121,7 +121,7 @@ namespace Evolution.IndianHunter
             {
                 try
                 {
-                    users = IndianHunter.DatabaseConnector.Instance.GetTopHighscoreUsers(10, (IndianHunter.Types.LevelID)key, IndianHunter.Types.PointType.TotalPoints, true);
+                    users = DatabaseConnector.Instance.GetTopHighscoreUsers(10, (IndianHunter.Types.LevelID)key, IndianHunter.Types.PointType.Overall, true);
                 }
                 catch (Exception e)
                 {

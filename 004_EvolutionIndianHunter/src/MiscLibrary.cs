@@ -49,8 +49,8 @@ namespace Evolution.IndianHunter
             DefaultCharacterSheet = new CharacterSheetInfo(counter++, new[]
                 {
                     new CharacterSheetSlotInfo(counter++){Name = "LEFT_HAND", TransformName = "Bone_Lf_Hand_Att", SlotUsage = UsageType.Weapon},
-                    new CharacterSheetSlotInfo(counter++){Name = "RIGHT_HAND", TransformName = "Bone_Rt_Hand_Att", SlotUsage = UsageType.Spell},
-                    new CharacterSheetSlotInfo(counter++){Name = "ABILITIES", SlotUsage = UsageType.Spell}});
+                    new CharacterSheetSlotInfo(counter++){Name = "RIGHT_HAND", TransformName = "Bone_Rt_Hand_Att", SlotUsage = UsageType.Ability},
+                    new CharacterSheetSlotInfo(counter++){Name = "ABILITIES", SlotUsage = UsageType.Ability}});
 
             #endregion
 

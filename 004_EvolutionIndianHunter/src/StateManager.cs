@@ -626,19 +626,19 @@ namespace Evolution.IndianHunter
 				if(itemInfo is WeaponInfo)
 				{
 					WeaponInfo weaponInfo = itemInfo as WeaponInfo;
-					// Any classification not listed keeps a_ProductId0, so the answer then depends
+					// Any classification not listed keeps Unspecified, so the answer then depends
 					// on that identifier's stored flag.
-					IAPIdentifier aPIdentifier = IAPIdentifier.a_ProductId0;
+					IAPIdentifier aPIdentifier = IAPIdentifier.Unspecified;
 					switch(weaponInfo.Classification)
 					{
 						case WeaponInfo.WeaponClassification.Spear:
-							aPIdentifier = IAPIdentifier.e_InfiniteSpears;
+							aPIdentifier = IAPIdentifier.UpgradeToInfiniteSpearCount;
 							break;
 						case WeaponInfo.WeaponClassification.Tomahawk:
-							aPIdentifier = IAPIdentifier.f_InfiniteTomahawks;
+							aPIdentifier = IAPIdentifier.UpgradeToInfiniteTomahawksCount;
 							break;
 						case WeaponInfo.WeaponClassification.Bow:
-							aPIdentifier = IAPIdentifier.d_InfiniteArrows;
+							aPIdentifier = IAPIdentifier.UpgradeToInfiniteArrowCount;
 							break;
 					}
 					available = StateManager.IsUpgradeAvailable(aPIdentifier);
@@ -905,26 +905,26 @@ namespace Evolution.IndianHunter
 				}
 				
 				var achievementsIdentiferProgressPairs = new List<KeyValuePair<AchievementIdentifier, Double>>();
-				var achievementId = AchievementIdentifier.Null;
+				var achievementId = AchievementIdentifier.Unspecified;
 				if (currentLevel.LevelID == LevelID.Level_01)
-					achievementId = AchievementIdentifier.FindBearBison;
+					achievementId = AchievementIdentifier.Level_1_Done;
 				else if (currentLevel.LevelID == LevelID.Level_03)
-					achievementId = AchievementIdentifier.BearDispute;
+					achievementId = AchievementIdentifier.Level_3_Done;
 				else if (currentLevel.LevelID == LevelID.Level_06)
-					achievementId = AchievementIdentifier.RescueSiblings;
+					achievementId = AchievementIdentifier.Level_6_Done;
 				else if (currentLevel.LevelID == LevelID.Level_07)
-					achievementId = AchievementIdentifier.KillPack;
+					achievementId = AchievementIdentifier.Level_7_Done;
 				else if (currentLevel.LevelID == LevelID.Level_08)
-					achievementId = AchievementIdentifier.RescueFamily;
+					achievementId = AchievementIdentifier.Level_8_Done;
 				else if (currentLevel.LevelID == LevelID.Level_09)
-					achievementId = AchievementIdentifier.GoToWindigo;
+					achievementId = AchievementIdentifier.Level_9_Done;
 				else if (currentLevel.LevelID == LevelID.Level_10)
-					achievementId = AchievementIdentifier.SaveStarving;
+					achievementId = AchievementIdentifier.Level_10_Done;
 				else if (currentLevel.LevelID == LevelID.Level_11)
-					achievementId = AchievementIdentifier.DefeatGangOfRenegades;
+					achievementId = AchievementIdentifier.Level_11_Done;
 				// Only levels mapped above grant an achievement. An already completed achievement
 				// adds nothing, and then no window is shown for it.
-				if (achievementId != AchievementIdentifier.Null)
+				if (achievementId != AchievementIdentifier.Unspecified)
 				{
 					if (!AchievementManager.Instance.IsAchievementComplete(achievementId))
 						achievementsIdentiferProgressPairs.Add(new KeyValuePair<AchievementIdentifier, Double>(achievementId, 100.0));
@@ -1200,8 +1200,8 @@ namespace Evolution.IndianHunter
 
 		private static void HandleIAPManagerInstanceProductSuccessfullyPurchased(IAPIdentifier productIdentifier, int quantity)
 		{
-			// a_ProductId0 is ignored: it is neither stored, granted nor announced.
-			if(productIdentifier != IAPIdentifier.a_ProductId0)
+			// Unspecified is ignored: it is neither stored, granted nor announced.
+			if(productIdentifier != IAPIdentifier.Unspecified)
 			{
 				RegisterPurchasedProduct(productIdentifier, quantity);
 				AbilityManager.AddAbilityToCharacter(CurrentPlayerCharacter, productIdentifier);
@@ -1261,8 +1261,8 @@ namespace Evolution.IndianHunter
 		{
 			get
 			{
-                // Owning i_BuildingSpeed doubles the multiplier: 2 instead of 1.
-                if (StateManager.IsUpgradeAvailable(IAPIdentifier.i_BuildingSpeed)) return 2;
+                // Owning UpgradeItemConstructionSpeed doubles the multiplier: 2 instead of 1.
+                if (StateManager.IsUpgradeAvailable(IAPIdentifier.UpgradeItemConstructionSpeed)) return 2;
 				else return 1;
 			}
 		}

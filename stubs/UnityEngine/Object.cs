@@ -60,7 +60,14 @@ namespace UnityEngine
 
 		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null, null); }
 
-		public static Object[] FindObjectsOfType(Type type) { return Engine.FindObjects(type).ToArray(); }
+		/// <summary>The array's element type is the type asked for, so "as T[]" on it works, as in Unity.</summary>
+		public static Object[] FindObjectsOfType(Type type)
+		{
+			List<Object> found = Engine.FindObjects(type).ToList();
+			Object[] result = (Object[])Array.CreateInstance(type, found.Count);
+			found.CopyTo(result);
+			return result;
+		}
 
 		public static T[] FindObjectsOfType<T>() where T : Object { return Engine.FindObjects(typeof(T)).Cast<T>().ToArray(); }
 

@@ -51,7 +51,10 @@ namespace Evolution.IndianHunter.GUI
 		ChallengeHighscores,
 
 		Ranking_Main,
-		RankingSelectionMenu
+		RankingSelectionMenu,
+
+		SummaryButcher,
+		SummaryTrapper
 	}
 
 

@@ -29,7 +29,7 @@ namespace Evolution.IndianHunter.GUI.Behaviours
 
         private void HandleAction(ActionData data)
         {
-            if ("ChallengeTimer" == data.Name && data.State == ActionState.Start)
+            if ("ChallengeTimer" == data.Name && data.State == ActionState.Started)
             {
                 ChallengeTimerConditionInfo conditionInfo = (ChallengeTimerConditionInfo)data.Tag;
                 _MaxTime = conditionInfo.MaxTime;
@@ -38,12 +38,12 @@ namespace Evolution.IndianHunter.GUI.Behaviours
                 _StartTime = UnityEngine.Time.time;
             }
 
-            if("ChallengeTimer" == data.Name && data.State == ActionState.Stop)
+            if("ChallengeTimer" == data.Name && data.State == ActionState.Stopped)
             {
                 _Target.Visible = false;
             }
 
-            if("ChallengeTimerpoints" == data.Name && data.State == ActionState.Start)
+            if("ChallengeTimerpoints" == data.Name && data.State == ActionState.Started)
             {
                 // Timer punkte verrechnen
                 if (data.Tag is int)

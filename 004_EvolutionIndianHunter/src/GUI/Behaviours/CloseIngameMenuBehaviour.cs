@@ -34,7 +34,7 @@ namespace Evolution.IndianHunter.GUI.Behaviours
         private void HandleTargetClicked()
         {
             // The tutorial channel gets this message first, even when the menu is not open.
-            new ActionData(this, "senses2", ActionState.Run, null).Send("TUTORIAL");
+            new ActionData(this, "senses2", ActionState.On, null).Send("TUTORIAL");
             StateManager.ButtonClicked();
 
             if (StateManager.UIType == UIType.IngameMenu)
@@ -59,13 +59,13 @@ namespace Evolution.IndianHunter.GUI.Behaviours
         /// </param>
         private void HandlePauseAction(ActionData data)
         {
-            // Only the first pausing sender is kept, by type name. Only a Stop from that same type
+            // Only the first pausing sender is kept, by type name. Only a Stopped from that same type
             // clears it; anything else just logs.
-            if (data.State == ActionState.Start && _PausedSourceName == null)
+            if (data.State == ActionState.Started && _PausedSourceName == null)
             {
                 _PausedSourceName = data.Sender.GetType().Name;
             }
-            else if (data.State == ActionState.Stop
+            else if (data.State == ActionState.Stopped
                 && _PausedSourceName == data.Sender.GetType().Name)
             {
                 _PausedSourceName = null;

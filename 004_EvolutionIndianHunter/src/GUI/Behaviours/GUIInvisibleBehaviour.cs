@@ -37,16 +37,16 @@ namespace Evolution.IndianHunter.GUI.Behaviours
         {
 
             StateManager.ButtonClicked();
-            // The Run state here shows the interface again and None hides it.
+            // The Off state here shows the interface again and On hides it.
             if (invisible)
             {
-                new ActionData(this, null, ActionState.Run, null).Send("GUIINVISIBLE");
+                new ActionData(this, null, ActionState.Off, null).Send("GUIINVISIBLE");
                 _Target.Texture = VisibleTexture;
                 invisible = false;
             }
             else
             {
-                new ActionData(this, null, ActionState.None, null).Send("GUIINVISIBLE");
+                new ActionData(this, null, ActionState.On, null).Send("GUIINVISIBLE");
                 _Target.Texture = InvisibleTexture;
                 invisible = true;
             }
@@ -57,7 +57,7 @@ namespace Evolution.IndianHunter.GUI.Behaviours
         /// Initialize and Deinitialize.
         /// </summary>
         public void resetButton(){
-             new ActionData(this, null, ActionState.Run, null).Send("GUIINVISIBLE");
+             new ActionData(this, null, ActionState.Off, null).Send("GUIINVISIBLE");
             _Target.Texture = VisibleTexture;
             invisible = false;
         }

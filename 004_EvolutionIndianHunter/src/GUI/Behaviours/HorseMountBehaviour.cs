@@ -86,7 +86,7 @@ namespace Evolution.IndianHunter.GUI.Behaviours
 
         void HandleMountHorseChanged(bool available)
         {
-			// Requires the HorseMount upgrade and is never shown in IH_LEVEL_12.
+			// Requires the Riding upgrade and is never shown in Level_12.
 			if(_IsAvailable())
             {
 				Debug.Log("HandleMountHorseChanged: " + available);
@@ -138,7 +138,7 @@ namespace Evolution.IndianHunter.GUI.Behaviours
 		
 		private bool _IsAvailable()
 		{
-			return (StateManager.IsUpgradeAvailable(IAPIdentifier.HorseMount) && (LevelID.IH_LEVEL_12 != StateManager.LevelStates.Level.LevelID));
+			return (StateManager.IsUpgradeAvailable(IAPIdentifier.Riding) && (LevelID.Level_12 != StateManager.LevelStates.Level.LevelID));
 		}
 
         void HandleTargetClicked()

@@ -116,12 +116,12 @@ namespace Evolution.IndianHunter.GUI.Behaviours
 
 				if (!FixedAlpha)
 				{
-					if (data.State == ActionState.Activated)
+					if (data.State == ActionState.On)
 					{
 						if (_Active)
 						{
-							// Saved here so Deactivated can restore it; a second Activated before
-							// Deactivated saves the already dimmed alpha instead.
+							// Saved here so Off can restore it; a second On before
+							// Off saves the already dimmed alpha instead.
 							_OriginalAlpha = _Target.Alpha;
 							_Target.Alpha = MinAlpha;
 						}
@@ -129,7 +129,7 @@ namespace Evolution.IndianHunter.GUI.Behaviours
 						// control already dimmed.
 						forceInvisible = true;
 					}
-					else if (data.State == ActionState.Deactivated)
+					else if (data.State == ActionState.Off)
 					{
 						forceInvisible = false;
 						if (_Active)

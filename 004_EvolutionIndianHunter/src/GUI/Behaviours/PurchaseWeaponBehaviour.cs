@@ -31,7 +31,7 @@ namespace Evolution.IndianHunter.GUI.Behaviours
 				Debug.LogWarning("No Target in + " +this);
 			}
 			
-			if (!StateManager.IsUpgradeAvailable(_Target.Identifier) && _Target.Identifier != IAPIdentifier.thro && _Target.Identifier != IAPIdentifier.fish && _Target.Identifier != IAPIdentifier.trap && _Target.Identifier != IAPIdentifier.arro)
+			if (!StateManager.IsUpgradeAvailable(_Target.Identifier) && _Target.Identifier != IAPIdentifier.Tomahawk0 && _Target.Identifier != IAPIdentifier.Spear0 && _Target.Identifier != IAPIdentifier.Bow0 && _Target.Identifier != IAPIdentifier.Arrow0)
 			{
 				IAPManager iapm = IAPManager.Instance;
 				if(iapm != null)

@@ -52,7 +52,7 @@ namespace Evolution.IndianHunter.GUI.Behaviours
 			
 			// The title is a child of the button, so it hides whenever the button hides.
 			title = new IHTextBlock(null);
-			title.VAlign = VerticalAlignment.VA_BOTTOM;
+			title.VAlign = VerticalAlignment.Bottom;
 			title.Position = new Vector2(400,0);
 			title.Size = new Vector2(200,200);
 

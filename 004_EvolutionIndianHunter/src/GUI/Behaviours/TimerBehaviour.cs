@@ -34,17 +34,17 @@ namespace Evolution.IndianHunter.GUI.Behaviours {
 		}
 
 		private void HandleAction(ActionData data) {
-			if ("timer" == data.Name && data.State == ActionState.ACTION_STARTED) {
+			if ("timer" == data.Name && data.State == ActionState.Started) {
 				var info = (Evolution.Components.Character.Quests.Conditions.TimerConditionInfo)data.Tag;
 				_CountDownTime = info.Time;
 				Debug.Log("set timer to " + _CountDownTime + " from " + data.Sender);
 				_Target.Visible = true;
 				_StartTime = Time.time;
 			}
-			if ("timer" == data.Name && data.State == ActionState.ACTION_FINISHED) {
+			if ("timer" == data.Name && data.State == ActionState.Stopped) {
 				_Target.Visible = false;
 			}
-			if ("timerpoints" == data.Name && data.State == ActionState.ACTION_STARTED && data.Tag is int) {
+			if ("timerpoints" == data.Name && data.State == ActionState.Started && data.Tag is int) {
 				// The +1 keeps the last partial second on screen and in scoring. Example: 30s
 				// timer, 10s elapsed gives 21.
 				float time = _CountDownTime - (Time.time - _StartTime) + 1;

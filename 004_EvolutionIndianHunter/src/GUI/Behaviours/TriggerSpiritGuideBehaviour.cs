@@ -55,7 +55,7 @@ namespace Evolution.IndianHunter.GUI.Behaviours
 		{
 			// The long cooldown is fixed when the behaviour is built: 15 seconds with the upgrade,
 			// otherwise 45.
-			LongCooldown = StateManager.IsUpgradeAvailable( IAPIdentifier.ExtendedSpiritGuide) ? 15f : 45f; 
+			LongCooldown = StateManager.IsUpgradeAvailable( IAPIdentifier.UpgradeSpiritAnimal) ? 15f : 45f; 
 		}
 		
 		protected override void Deinitialize (IHButton target)

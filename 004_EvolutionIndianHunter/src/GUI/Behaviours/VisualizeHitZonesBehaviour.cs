@@ -71,7 +71,7 @@ namespace Evolution.IndianHunter.GUI.Behaviours
         {
             // Only NPCs in the scene at click time are updated; ones spawned later keep their own
             // setting.
-            NPCBaseWithBodyParts[] theBisonArray = FindObjectsOfType(typeof(NPCBaseWithBodyParts)) as NPCBaseWithBodyParts[];
+            NPCBaseWithBodyParts[] theBisonArray = UnityEngine.Object.FindObjectsOfType(typeof(NPCBaseWithBodyParts)) as NPCBaseWithBodyParts[];
             if (theBisonArray != null)
             {
                 if (theBisonArray.Length > 0)

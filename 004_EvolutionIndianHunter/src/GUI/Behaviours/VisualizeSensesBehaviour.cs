@@ -104,7 +104,7 @@ namespace Evolution.IndianHunter.GUI.Behaviours
 
         private void _VisualizeSeeSense()
         {
-            NPCSeeSense[] theSeeSenseComponents = FindObjectsOfType(typeof(NPCSeeSense)) as NPCSeeSense[];
+            NPCSeeSense[] theSeeSenseComponents = UnityEngine.Object.FindObjectsOfType(typeof(NPCSeeSense)) as NPCSeeSense[];
             if (theSeeSenseComponents != null)
             {
                 if (theSeeSenseComponents.Length > 0)
@@ -122,7 +122,7 @@ namespace Evolution.IndianHunter.GUI.Behaviours
 
         private void _VisualizeHearSense()
         {
-            NPCHearSense[] theHearSenseComponents = FindObjectsOfType(typeof(NPCHearSense)) as NPCHearSense[];
+            NPCHearSense[] theHearSenseComponents = UnityEngine.Object.FindObjectsOfType(typeof(NPCHearSense)) as NPCHearSense[];
             if (theHearSenseComponents != null)
             {
                 if (theHearSenseComponents.Length > 0)
@@ -140,7 +140,7 @@ namespace Evolution.IndianHunter.GUI.Behaviours
 
         private void _VisualizeSmellSense()
         {
-            NPCSmellSense[] theSmellSenseComponents = FindObjectsOfType(typeof(NPCSmellSense)) as NPCSmellSense[];
+            NPCSmellSense[] theSmellSenseComponents = UnityEngine.Object.FindObjectsOfType(typeof(NPCSmellSense)) as NPCSmellSense[];
             if (theSmellSenseComponents != null)
             {
                 if (theSmellSenseComponents.Length > 0)
@@ -161,8 +161,8 @@ namespace Evolution.IndianHunter.GUI.Behaviours
             if (data.Name == "VisualizeSenses")
             {
                 Debug.Log("Activating Senses");
-                // Any state other than Activate turns the display off.
-                DoVisualizeSenses = (data.State == ActionState.Activate);
+                // Any state other than On turns the display off.
+                DoVisualizeSenses = (data.State == ActionState.On);
 
                 if (_TargetButton != null)
                 {
@@ -183,7 +183,7 @@ namespace Evolution.IndianHunter.GUI.Behaviours
         private void HandleTargetClicked()
         {
             // Sends the tutorial notice before the toggle, on every click.
-            new ActionData(this, "senses2").Send("TUTORIAL");
+            new ActionData(this, "senses2", ActionState.On).Send("TUTORIAL");
             Debug.Log("Visualzie Sense Button Clicked");
             DoVisualizeSenses = !_DoVisualizeSenses;
 

@@ -213,7 +213,7 @@ namespace Evolution.IndianHunter.GUI.Controls
                     // per frame and finishes in about 10 frames.
                     Time.timeScale = 0;
                     RaycastListener.Instance.Active = false;
-                    ActionData pData = new ActionData(this, "pause", ActionState.ENTERED, null);
+                    ActionData pData = new ActionData(this, "pause", ActionState.Started, null);
                     pData.Send("PAUSE");
                 }
                 if (_BlendTime == 0)
@@ -285,7 +285,7 @@ namespace Evolution.IndianHunter.GUI.Controls
                     Time.timeScale = 1;
                     RaycastListener.Instance.Active = true;
                 }
-                ActionData pData = new ActionData(this, "pause", ActionState.RESUMED, null);
+                ActionData pData = new ActionData(this, "pause", ActionState.Stopped, null);
                 pData.Send("PAUSE");
             }
             _Closed?.Invoke();

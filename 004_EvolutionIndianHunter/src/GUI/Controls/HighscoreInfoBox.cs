@@ -40,7 +40,7 @@ namespace Evolution.IndianHunter.GUI.Controls
                 {
                     if (behaviour is SceneChangeBehaviour)
                     {
-                        ((SceneChangeBehaviour)behaviour).Scene=(Level)Evolution.IndianHunter.Types.LevelID.LEVEL_03;
+                        ((SceneChangeBehaviour)behaviour).Scene=(Level)Evolution.IndianHunter.Types.LevelID.Level_03;
                     }
                 }
 
@@ -61,7 +61,7 @@ namespace Evolution.IndianHunter.GUI.Controls
                 // Hides "next level" on the last level in the list, on a failed level, on Level_11
                 // in the light version, and on LEVEL_11 in any version. Otherwise it targets the
                 // level whose ID is one higher, e.g. LEVEL_05 leads to LEVEL_06.
-                if (currentLVL.ArrayIndex == (Level.Count - 1)||StateManager.LevelStates.Failed||((StateManager.IsLightVersion)&& currentLVL==Level.Level_11)||currentLVL.LevelID==Evolution.IndianHunter.Types.LevelID.LEVEL_11)
+                if (currentLVL.ArrayIndex == (Level.Count - 1)||StateManager.LevelStates.Failed||((StateManager.IsLightVersion)&& currentLVL==Level.Level_11)||currentLVL.LevelID==Evolution.IndianHunter.Types.LevelID.Level_11)
                 {
                     nextLvlButton.Visible = false;
                 }
@@ -201,15 +201,15 @@ namespace Evolution.IndianHunter.GUI.Controls
                 {
                     featherImage.Texture = (Texture)Resources.Load("UI/lr_5");
 
-                    // Five feathers on LEVEL_05 sets MASTER_HUMBLE_HUNTER progress to 100 unless
+                    // Five feathers on Level_05 sets Level_5_Learn progress to 100 unless
                     // it is already complete. An empty list is passed when it is.
-                    if(currentLVL.LevelID==Evolution.IndianHunter.Types.LevelID.LEVEL_05)
+                    if(currentLVL.LevelID==Evolution.IndianHunter.Types.LevelID.Level_05)
                     {
                         List<KeyValuePair<AchievementIdentifier, double>> achievements = new List<KeyValuePair<AchievementIdentifier, double>>();
                         
-                        if(!AchievementManager.Instance.IsAchievementComplete((AchievementIdentifier)(int)Evolution.IndianHunter.Character.AchievementType.MASTER_HUMBLE_HUNTER))
+                        if(!AchievementManager.Instance.IsAchievementComplete(AchievementIdentifier.Level_5_Learn))
                         {
-                            achievements.Add(new KeyValuePair<AchievementIdentifier, double>((AchievementIdentifier)(int)Evolution.IndianHunter.Character.AchievementType.MASTER_HUMBLE_HUNTER,100));
+                            achievements.Add(new KeyValuePair<AchievementIdentifier, double>(AchievementIdentifier.Level_5_Learn,100));
                         }
                         AchievementManager.Instance.AddAchievementsProgress(achievements);
 

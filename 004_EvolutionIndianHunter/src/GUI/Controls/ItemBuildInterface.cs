@@ -249,7 +249,7 @@ namespace Evolution.IndianHunter.GUI.Controls
                 // come from it.
                 CreateBuildUI();
                 _BuildFinished = false;
-                new ActionData(this, "BUILD_ACTION", ActionState.Begin, 
+                new ActionData(this, "BUILD_ACTION", ActionState.Started, 
                     null).Send("GAMEOBJECTS");
                 return true;
             }
@@ -257,13 +257,13 @@ namespace Evolution.IndianHunter.GUI.Controls
         }
 
         /// <summary>
-        /// Also runs on every level load, and always sends Abort, even if no build was open.
+        /// Also runs on every level load, and always sends Cancelled, even if no build was open.
         /// </summary>
         public void StopBuilding()
         {
             Visible = false;
             RemoveChilds(true);
-            new ActionData(this, "BUILD_ACTION", ActionState.Abort,
+            new ActionData(this, "BUILD_ACTION", ActionState.Cancelled,
                 null).Send("GAMEOBJECTS");
         }
 
@@ -307,7 +307,7 @@ namespace Evolution.IndianHunter.GUI.Controls
 
         /// <summary>
         /// Clicks on the target are ignored until the build has finished. After that, a click
-        /// closes the overlay and sends End.
+        /// closes the overlay and sends Stopped.
         /// </summary>
         private void HandleButtonClick()
         {
@@ -315,7 +315,7 @@ namespace Evolution.IndianHunter.GUI.Controls
             {
                 Visible = false;
                 RemoveChilds(true);
-                new ActionData(this, "BUILD_ACTION", ActionState.End,
+                new ActionData(this, "BUILD_ACTION", ActionState.Stopped,
                     null).Send("GAMEOBJECTS");
             }
         }

@@ -183,7 +183,7 @@ namespace Evolution.IndianHunter.GUI.Controls
 
                 switch (pState)
                 {
-                    case QuestState.Running:
+                    case QuestState.Active:
                         string[] pKeys = EvoApplication.Language.GetKeys(pQuest.Info.Name + "_GOAL");
                         if (pKeys.Length > 0)
                         {
@@ -250,13 +250,13 @@ namespace Evolution.IndianHunter.GUI.Controls
         }
 
         /// <summary>
-        /// Restores visibility on LEFT only if the control was visible when ENTERED hid it.
+        /// Restores visibility on Exit only if the control was visible when Enter hid it.
         /// </summary>
         private void HandleGUIInvisibleAction(ActionData data)
         {
             if ((string)data.Name == "GUI_VISIBLE_CHANGED")
             {
-                if (data.State == ActionState.ENTERED)
+                if (data.State == ActionState.Enter)
                 {
                     if (this.Visible)
                     {
@@ -266,7 +266,7 @@ namespace Evolution.IndianHunter.GUI.Controls
                     else
                         _WasVisible = false;
                 }
-                else if (data.State == ActionState.LEFT)
+                else if (data.State == ActionState.Exit)
                 {
                     if(_WasVisible){
                         this.Visible = true;

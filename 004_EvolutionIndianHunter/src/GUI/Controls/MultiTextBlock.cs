@@ -115,7 +115,7 @@ namespace Evolution.IndianHunter.GUI.Controls
 					// only on click.
 					Time.timeScale = 0;
 					RaycastListener.Instance.Active = false;
-					new ActionData(this, "pause", ActionState.ACTION_ACTIVATED_RESTORE).Send("PAUSE");
+					new ActionData(this, "pause", ActionState.Started).Send("PAUSE");
 				}
 				if (_BlendTime == 0) {
 					_InternalAlpha = _MaxAlpha;
@@ -169,7 +169,7 @@ namespace Evolution.IndianHunter.GUI.Controls
 					Time.timeScale = 1f;
 					RaycastListener.Instance.Active = true;
 				}
-				new ActionData(this, "pause", ActionState.ACTION_DEACTIVATED_RESTORE).Send("PAUSE");
+				new ActionData(this, "pause", ActionState.Stopped).Send("PAUSE");
 			}
 			if (_Closed != null) {
 				_Closed.Invoke();

@@ -147,13 +147,13 @@ namespace Evolution.IndianHunter.GUI.Controls {
 						HighscoreUser user = new HighscoreUser();
 						string name = DatabaseConnector.Instance.Username ?? "Guest";
 						user.SetUser(name, points);
-						this.highscoreArray = DatabaseConnector.Instance.GetSurroundingUser(user, StateManager.LevelStates.Level.LevelID, PointType.Points, 5);
+						this.highscoreArray = DatabaseConnector.Instance.GetSurroundingUser(user, StateManager.LevelStates.Level.LevelID, PointType.Overall, 5);
 					}
 					else
 					{
 						HighscoreUser user = new HighscoreUser();
 						user.SetUser("Guest", points);
-						this.highscoreArray = DatabaseConnector.Instance.GetSurroundingUser(user, StateManager.LevelStates.Level.LevelID, PointType.Points, 5);
+						this.highscoreArray = DatabaseConnector.Instance.GetSurroundingUser(user, StateManager.LevelStates.Level.LevelID, PointType.Overall, 5);
 					}
 
 				}
@@ -187,16 +187,16 @@ namespace Evolution.IndianHunter.GUI.Controls {
 						HighscoreUser user = new HighscoreUser();
 						string name = DatabaseConnector.Instance.Username ?? "Guest";
 						user.SetUser(name, points);
-						this.highscoreArray = DatabaseConnector.Instance.GetSurroundingUser(user, LevelID.Overall, PointType.Points, 5);
+						this.highscoreArray = DatabaseConnector.Instance.GetSurroundingUser(user, LevelID.AllLevels, PointType.Overall, 5);
 					}
 					else
 					{
 						HighscoreUser user = new HighscoreUser();
 						user.SetUser("Guest", points);
-						this.highscoreArray = DatabaseConnector.Instance.GetSurroundingUser(user, LevelID.Overall, PointType.Points, 5);
+						this.highscoreArray = DatabaseConnector.Instance.GetSurroundingUser(user, LevelID.AllLevels, PointType.Overall, 5);
 					}
 
-				}else if(StateManager.PlayerData.GetCachedHighscore(LevelID.Overall) != null && StateManager.PlayerData.GetCachedHighscore(LevelID.Overall).Length > 0){
+				}else if(StateManager.PlayerData.GetCachedHighscore(LevelID.AllLevels) != null && StateManager.PlayerData.GetCachedHighscore(LevelID.AllLevels).Length > 0){
 						//Get the Playername
 						string name = DatabaseConnector.Instance.Username ?? "Guest";
 						int points = StateManager.Highscores.OverallScore;
@@ -204,7 +204,7 @@ namespace Evolution.IndianHunter.GUI.Controls {
 						user.SetUser(name, points);
 					// The cached array is cloned first so the insert below never reorders the
 					// stored cache.
-					this.highscoreArray = InsertSort( StateManager.PlayerData.GetCachedHighscore(LevelID.Overall).Clone() as HighscoreUser[],user);
+					this.highscoreArray = InsertSort( StateManager.PlayerData.GetCachedHighscore(LevelID.AllLevels).Clone() as HighscoreUser[],user);
 				}else{
 					// With neither a connection nor cached scores, the box stays as it was and no
 					// table is built.

@@ -111,16 +111,16 @@ namespace Evolution.IndianHunter.GUI.Controls
                 }
             }
 
-            DisplayWeaponCount(_sheetCount, _inventoryCount, EvoApplication.PlayerCharacter.SelectedWeapon);
+            DisplayWeaponCount(_sheetCount, _inventoryCount, (EvoApplication.PlayerCharacter as PlayerCharacter).SelectedWeapon);
 
             Texture = info != null ? info.Icon : null;
         }
 
         public void HandleCharacterSheetSlotChanged(CharacterSheetSlot slot)
         {
-            // Flag test, so any slot whose usage includes RIGHT_HAND qualifies, even alongside
+            // Flag test, so any slot whose usage includes Weapon qualifies, even alongside
             // other usage bits.
-            if ((slot.Info.SlotUsage & CharacterSheet.SlotType.RIGHT_HAND) == CharacterSheet.SlotType.RIGHT_HAND)
+            if ((slot.Info.SlotUsage & UsageType.Weapon) == UsageType.Weapon)
             {
                 if (slot.Item == (EvoApplication.PlayerCharacter as PlayerCharacter).SelectedWeapon)
                 {

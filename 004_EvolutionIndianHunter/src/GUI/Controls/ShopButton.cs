@@ -136,7 +136,7 @@ namespace Evolution.IndianHunter.GUI.Controls
 			this.price = new IHTextBlock(null);
 			this.price.Size = new Vector2(90, 20);
 			this.price.Position = new Vector2(215, 100);
-			this.price.VAlign = VerticalAlignment.Middle;			
+			this.price.VAlign = VerticalAlignment.Center;			
 			this.price.Style = IHData.Instance.RegularText_18;
 			
 			this.AddChild(ItemPic);
@@ -156,7 +156,7 @@ namespace Evolution.IndianHunter.GUI.Controls
 			// button alive.
 			IAPManager.Instance.ProductListReceivedFromServer += this.HandleProductsReceivedFromServer;
 			StateManager.ShopItemPurchased += this.HandleProductPurchasedSuccessfully;
-            Behaviours.ValidateCodeBehaviour.ShopItemPurchased += this.HandleProductPurchasedSuccessfully;
+            GUI.Behaviours.ValidateCodeBehaviour.ShopItemPurchased += this.HandleProductPurchasedSuccessfully;
         }
 
         public event ActiveStateTextureChangedHandler ActiveStateTextureChanged
@@ -177,7 +177,7 @@ namespace Evolution.IndianHunter.GUI.Controls
         {
 			IAPManager.Instance.ProductListReceivedFromServer -= this.HandleProductsReceivedFromServer;
 			StateManager.ShopItemPurchased -= this.HandleProductPurchasedSuccessfully;
-            Behaviours.ValidateCodeBehaviour.ShopItemPurchased -= this.HandleProductPurchasedSuccessfully;
+            GUI.Behaviours.ValidateCodeBehaviour.ShopItemPurchased -= this.HandleProductPurchasedSuccessfully;
             base.Dispose();
         }
 		

@@ -34,7 +34,7 @@ namespace Evolution.IndianHunter.GUI.Controls
         /// </summary>
         protected override void DrawInternal()
         {
-            GUIStyle mystyle = new GUIStyle(GUI.skin.toggle);
+            GUIStyle mystyle = new GUIStyle(UnityEngine.GUI.skin.toggle);
             mystyle.font = _Style.font;
             mystyle.fontSize = _Style.fontSize;
 
@@ -44,7 +44,7 @@ namespace Evolution.IndianHunter.GUI.Controls
             Vector2 size = Size;
 
             // A leading space separates the label from the check box graphic.
-            StateManager.TutorialsEnabled = GUI.Toggle(new Rect(pos.x, pos.y, size.x, size.y), StateManager.TutorialsEnabled," "+Text,mystyle);
+            StateManager.TutorialsEnabled = UnityEngine.GUI.Toggle(new Rect(pos.x, pos.y, size.x, size.y), StateManager.TutorialsEnabled," "+Text,mystyle);
 
         }
 

@@ -80,7 +80,7 @@ namespace Evolution.IndianHunter.GUI.Controls
 				bool result = false;
 				// Base-tier items count as owned even if StateManager does not report them as
 				// available, so they never show a store price.
-				if (StateManager.IsUpgradeAvailable(Identifier) || Identifier == IAPIdentifier.IHMT_WEAPON_ARROW_TIER1 || Identifier == IAPIdentifier.IHMT_WEAPON_BOW_TIER0 || Identifier == IAPIdentifier.IHMT_WEAPON_TOMAHAWK_TIER0 || Identifier == IAPIdentifier.IHMT_WEAPON_SPEAR_TIER0)
+				if (StateManager.IsUpgradeAvailable(Identifier) || Identifier == IAPIdentifier.Arrow0 || Identifier == IAPIdentifier.Bow0 || Identifier == IAPIdentifier.Tomahawk0 || Identifier == IAPIdentifier.Spear0)
 				{ 
 					result = true;
 				}
@@ -185,7 +185,7 @@ namespace Evolution.IndianHunter.GUI.Controls
 			weaponPic = new Image(null);
 			weaponPic.Position = new Vector2(25f, 0f);
 			weaponPic.Size = new Vector2(200f, 200f);
-			weaponPic.VAlign = VerticalAlignment.CENTER;
+			weaponPic.VAlign = VerticalAlignment.Center;
 
 			nonActiveBorder = new Image(null);
 			nonActiveBorder.Position = new Vector2(0f, 0f);
@@ -250,7 +250,7 @@ namespace Evolution.IndianHunter.GUI.Controls
 			price = new IHTextBlock(null);
 			price.Size = new Vector2(90f, 20f);
 			price.Position = new Vector2(220f, 100f);
-			price.VAlign = VerticalAlignment.BOTTOM;
+			price.VAlign = VerticalAlignment.Bottom;
 			price.Style = IHData.Instance.RegularText_18;
 
 			this.AddChild(weaponPic);

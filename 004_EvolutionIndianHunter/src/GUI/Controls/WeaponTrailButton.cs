@@ -50,7 +50,7 @@ namespace Evolution.IndianHunter.GUI.Controls
 
         private void DisplayWeaponCount(int countWithinInventory)
         {
-            bool iapPurchased = StateManager.IsUpgradeAvailable(Evolution.IndianHunter.Types.IAPIdentifier.UNLIMITED_TRAILS);
+            bool iapPurchased = StateManager.IsUpgradeAvailable(Evolution.IndianHunter.Types.IAPIdentifier.UpgradeToInfiniteTrails);
             _block.Text = iapPurchased == true?"∞":countWithinInventory.ToString();
         }
 
