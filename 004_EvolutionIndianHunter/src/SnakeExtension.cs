@@ -4,8 +4,6 @@ using Evolution.IndianHunter.Types;
 
 using Evolution.IndianHunter.Character.NPC;
 
-using Evolution.IndianHunter.StateManager.GameController;
-using Evolution.IndianHunter.StateManager.LevelStates;
 
 /// <summary>
 /// Snake behaviour: a waiting attacker with a short approach threshold and short waypoint waits.

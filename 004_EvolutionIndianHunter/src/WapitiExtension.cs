@@ -4,8 +4,6 @@ using Evolution.IndianHunter.Types;
 
 using Evolution.IndianHunter.Character.NPC;
 
-using Evolution.IndianHunter.StateManager.GameController;
-using Evolution.IndianHunter.StateManager.LevelStates;
 
 public class WapitiExtension : EscapeBehaviour
 {

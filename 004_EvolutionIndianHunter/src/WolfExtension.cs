@@ -170,7 +170,7 @@ public class WolfExtension : AttackBehaviour
 			
 			PrepareRestorePrePostPlayAnimationState(true);
 			
-			AnimationState attendiveAnimation = _GetRandomAttendiveAnimation();
+			Animation attendiveAnimation = _GetRandomAttendiveAnimation();
 			
 			// Example: a 2 s clip with timesPlayed 1.5 stays attendive for at least 3 s.
 			float playUntilTime = Time.time + (attendiveAnimation.clip.length * timesPlayed);
@@ -453,9 +453,9 @@ public class WolfExtension : AttackBehaviour
 		List<KeyValuePair<global::Evolution.Achievements.AchievementIdentifier, double>> unlockedAchievements = new List<KeyValuePair<global::Evolution.Achievements.AchievementIdentifier, double>>();
 		
 		// if wolf is dead, update kill wolf achievement
-		if (!global::Evolution.Achievements.AchievementManager.Instance.IsAchievementComplete(global::Evolution.Achievements.AchievementIdentifier.kill_wolf))
+		if (!global::Evolution.Achievements.AchievementManager.Instance.IsAchievementComplete(global::Evolution.Achievements.AchievementIdentifier.General_Kill_Wolf))
 		{
-			unlockedAchievements.Add(new KeyValuePair<global::Evolution.Achievements.AchievementIdentifier, double>(global::Evolution.Achievements.AchievementIdentifier.kill_wolf, 100));
+			unlockedAchievements.Add(new KeyValuePair<global::Evolution.Achievements.AchievementIdentifier, double>(global::Evolution.Achievements.AchievementIdentifier.General_Kill_Wolf, 100));
 		}		
 		
 		// The list may be empty here.

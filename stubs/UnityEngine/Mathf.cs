@@ -109,7 +109,7 @@ namespace UnityEngine
 		}
 	}
 
-	public static partial class Random
+	public sealed partial class Random
 	{
 		private static System.Random _Random = new System.Random(0);
 		private static int _Seed;

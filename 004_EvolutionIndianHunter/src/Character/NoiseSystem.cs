@@ -105,7 +105,7 @@ namespace Evolution.IndianHunter.Character
             else
     			Noise = Mathf.SmoothDamp(Noise, (float)noise, ref _CurrentNoiseSpeed, 1);
 			
-			var data = new ActionData(_Character, "CURRENT", ActionState.Single, Noise);
+			var data = new ActionData(_Character, "CURRENT", ActionState.Updated, Noise);
 			data.Send(NetworkMessageType.NOISE.ToString());
 
 			var handler = _NoiseChanged;
@@ -156,7 +156,7 @@ namespace Evolution.IndianHunter.Character
 			// 1.
 			if (GetComponent<PlayerCharacter>())
 			{
-				result = StateManager.IsUpgradeAvailable(IAPIdentifier.IH_ABILITY_SNEAK_01);
+				result = StateManager.IsUpgradeAvailable(IAPIdentifier.UpgradeIndianSneakAbility);
 			}
 			
 			return result;
@@ -168,7 +168,7 @@ namespace Evolution.IndianHunter.Character
 			
 			if (GetComponent<PlayerCharacter>())
 			{
-				result = StateManager.IsUpgradeAvailable(IAPIdentifier.IH_ABILITY_UNDEROVERFORCE_TRACKED_01);
+				result = StateManager.IsUpgradeAvailable(IAPIdentifier.UpgradeToNoiseReductionWhenSteppingOnItems);
 			}
 			
 			return result;

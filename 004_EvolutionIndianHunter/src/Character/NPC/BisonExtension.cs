@@ -9,7 +9,6 @@ using Evolution;
 using Evolution.IndianHunter.Types;
 using Evolution.IndianHunter.Quests;
 using Evolution.Achievements;
-using Evolution.Common.BitMask;
 using Lanvovio.Mobile;
 using Evolution.IndianHunter.GUI.Controls;
 
@@ -241,9 +240,9 @@ public class BisonExtension : EscapeBehaviour, ISeeSenseCallback, IHearSenseCall
 
 			var achievementUnlockRecord = new List<KeyValuePair<AchievementIdentifier, double>>();
 
-			if(!AchievementManager.Instance.IsAchievementComplete(AchievementIdentifier.HuntBadBison))
+			if(!AchievementManager.Instance.IsAchievementComplete(AchievementIdentifier.General_Kill_Bison))
 			{
-				achievementUnlockRecord.Add(new KeyValuePair<AchievementIdentifier, double>(AchievementIdentifier.HuntBadBison, 100));
+				achievementUnlockRecord.Add(new KeyValuePair<AchievementIdentifier, double>(AchievementIdentifier.General_Kill_Bison, 100));
 			}
 
 			if(achievementUnlockRecord != null) AchievementManager.Instance.AddAchievementsProgress(achievementUnlockRecord);
@@ -279,9 +278,9 @@ public class BisonExtension : EscapeBehaviour, ISeeSenseCallback, IHearSenseCall
 			{
 				var achievementUnlockRecord = new List<KeyValuePair<AchievementIdentifier, double>>();
 
-				if(!AchievementManager.Instance.IsAchievementComplete(AchievementIdentifier.HuntWhiteBison))
+				if(!AchievementManager.Instance.IsAchievementComplete(AchievementIdentifier.Level_2_Bison))
 				{
-					achievementUnlockRecord.Add(new KeyValuePair<AchievementIdentifier, double>(AchievementIdentifier.HuntWhiteBison, 100));
+					achievementUnlockRecord.Add(new KeyValuePair<AchievementIdentifier, double>(AchievementIdentifier.Level_2_Bison, 100));
 				}
 
 				AchievementManager.Instance.AddAchievementsProgress(achievementUnlockRecord);
@@ -337,12 +336,12 @@ public class BisonExtension : EscapeBehaviour, ISeeSenseCallback, IHearSenseCall
 		{
 			// Reaching the start turns on both scoring and the special escape; reaching the end
 			// turns scoring off but leaves the escape on.
-			if (data.State == ActionState.PlayerReachedActionStart)
+			if (data.State == ActionState.Started)
 			{
 				_Level2PointsActive = true;
 				_Level2SpecialEscapeActive = true;
 			}
-			else if (data.State == ActionState.PlayerReachedActionEnd)
+			else if (data.State == ActionState.Stopped)
 			{
 				_Level2PointsActive = false;
 			}
@@ -410,17 +409,17 @@ public class BisonExtension : EscapeBehaviour, ISeeSenseCallback, IHearSenseCall
 
 	private static bool _IsLevel2()
 	{
-		return StateManager.LevelStates.Level.LevelID == LevelID.Level_2;
+		return StateManager.LevelStates.Level.LevelID == LevelID.Level_02;
 	}
 
 	private static bool _IsLevel4()
 	{
-		return StateManager.LevelStates.Level.LevelID == LevelID.Level_4;
+		return StateManager.LevelStates.Level.LevelID == LevelID.Level_04;
 	}
 
 	private static bool _IsLevelWithBisonGroup()
 	{
-		return _IsLevel4() || StateManager.LevelStates.Level.LevelID == LevelID.Level_5 || StateManager.LevelStates.Level.LevelID == LevelID.Level_6 || StateManager.LevelStates.Level.LevelID == LevelID.Level_13;
+		return _IsLevel4() || StateManager.LevelStates.Level.LevelID == LevelID.Level_05 || StateManager.LevelStates.Level.LevelID == LevelID.Level_06 || StateManager.LevelStates.Level.LevelID == LevelID.Level_13;
 	}
 
 	protected override BisonWaypoint GetNextWaypointFromHere()

@@ -2,7 +2,6 @@ namespace Evolution.IndianHunter.Character.NPC {
     using System.Collections.Generic;
     using Character.NPC;
     using Evolution.Achievements;
-    using Evolution.Core.Character.NPC;
     using Evolution.IndianHunter.GUI.Controls;
     using Lanvovio.Mobile;
     using UnityEngine;
@@ -23,8 +22,8 @@ namespace Evolution.IndianHunter.Character.NPC {
 
             // Progress is added only while the achievement is still open, so the window shows only
             // on the first kill.
-            if (!AchievementManager.Instance.IsAchievementComplete(AchievementIdentifier.ACH_019_Archangel)) {
-                achievmentsProgress.Add(new KeyValuePair<AchievementIdentifier, double>(AchievementIdentifier.ACH_019_Archangel, 100));
+            if (!AchievementManager.Instance.IsAchievementComplete(AchievementIdentifier.General_Kill_Koyote)) {
+                achievmentsProgress.Add(new KeyValuePair<AchievementIdentifier, double>(AchievementIdentifier.General_Kill_Koyote, 100));
             }
 
             AchievementManager.Instance.AddAchievementsProgress(achievmentsProgress);

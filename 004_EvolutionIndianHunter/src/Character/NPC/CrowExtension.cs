@@ -3,11 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Evolution.IndianHunter.Character.NPC.Sense;
 using Evolution.IndianHunter.Character.Player;
-using Evolution.IndianHunter.DataManagement.DiaryManagement;
-using Evolution.IndianHunter.Locations;
-using Evolution.IndianHunter.Preloader.Data;
 using Evolution.IndianHunter.Quests.Conditions;
 using Evolution.IndianHunter.Types;
 using UnityEngine;
@@ -128,17 +124,17 @@ namespace Evolution.IndianHunter.Character.NPC
 
         private static bool _IsLevel6()
         {
-            return StateManager.LevelStates.Level.LevelID == LevelID.POINTE_AUX_VIANDE;
+            return StateManager.LevelStates.Level.LevelID == LevelID.Level_06;
         }
 
         private static bool _IsLevel11()
         {
-            return StateManager.LevelStates.Level.LevelID == LevelID.AUSTRALIA;
+            return StateManager.LevelStates.Level.LevelID == LevelID.Level_11;
         }
 
         protected static bool _IsLevel12()
         {
-            return StateManager.LevelStates.Level.LevelID == LevelID.HOME;
+            return StateManager.LevelStates.Level.LevelID == LevelID.Level_12;
         }
 
         #endregion

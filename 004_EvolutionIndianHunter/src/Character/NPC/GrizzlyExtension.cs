@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 
-using Evolution.IndianHunter.Data;
 using Evolution.IndianHunter.Quests.Conditions; 
 using Evolution.Achievements;
 using Evolution.IndianHunter.GUI.Controls;
@@ -60,9 +59,9 @@ namespace Evolution.IndianHunter.Character.NPC
 			achievementProgress = new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<Evolution.Achievements.AchievementIdentifier, double>>();
 			// Progress is added only while incomplete, so the achievement window appears at most
 			// for the first bear kill.
-			if(AchievementManager.Instance.IsAchievementComplete(AchievementIdentifier.ACH_HUNT_BEAR) == false)
+			if(AchievementManager.Instance.IsAchievementComplete(AchievementIdentifier.General_Kill_Bear) == false)
 			{
-				achievementProgress.Add(new System.Collections.Generic.KeyValuePair<Evolution.Achievements.AchievementIdentifier, double>(AchievementIdentifier.ACH_HUNT_BEAR, 100));
+				achievementProgress.Add(new System.Collections.Generic.KeyValuePair<Evolution.Achievements.AchievementIdentifier, double>(AchievementIdentifier.General_Kill_Bear, 100));
 			}
 			AchievementManager.Instance.AddAchievementsProgress(achievementProgress);
 			

@@ -78,7 +78,7 @@ namespace Evolution.IndianHunter.Character.NPC
             CharacterBase character = s as CharacterBase;
             if(character != null)
             {
-                yield return StartCoroutine(this.FollowGameObject(character.gameObject, 66666, 18.1f));
+                yield return StartCoroutine(this.FollowGameObject(character.gameObject, 66666, 18.1f, true, false));
             }
         }
         private IEnumerator _CheckPlayerReachedUs()
@@ -141,20 +141,20 @@ namespace Evolution.IndianHunter.Character.NPC
                 _IsFollowingPlayer = true;
                 // In Level 11 the horse follows at walking pace.
                 if (!_IsLevel11()) SetRunning(true);
-                yield return StartCoroutine(this.FollowGameObject(character.gameObject, MaxTimeToFollow, 2f));
+                yield return StartCoroutine(this.FollowGameObject(character.gameObject, MaxTimeToFollow, 2f, true, false));
             }
         }
         private static bool _IsLevel06()
         {
-            return StateManager.LevelStates.Level.LevelID == LevelID.Level6;
+            return StateManager.LevelStates.Level.LevelID == LevelID.Level_06;
         }
         private static bool _IsLevel11()
         {
-            return StateManager.LevelStates.Level.LevelID == LevelID.Level11;
+            return StateManager.LevelStates.Level.LevelID == LevelID.Level_11;
         }
         private static bool _IsLevel12()
         {
-            return StateManager.LevelStates.Level.LevelID == LevelID.Level12;
+            return StateManager.LevelStates.Level.LevelID == LevelID.Level_12;
         }
         /// <summary>
         /// Left empty so the horse neither flees from nor attacks foes on its own.

@@ -6,7 +6,6 @@ using UnityEngine;
 //-------------------------------------------
 namespace Evolution.IndianHunter.Character.NPC
 {
-    using Evolution.Utilities;
 
     /// <summary>
     /// Converts implicitly to and from T, so a Property can be used where a plain value is

@@ -413,7 +413,7 @@ public class NPCSeeSense : NPCSenseBase
         {
         bool isAvailable = false;
 
-        isAvailable = StateManager.IsUpgradeAvailable(Types.IAPIdentifier.ReducedEyeSightAbility);
+        isAvailable = StateManager.IsUpgradeAvailable(Types.IAPIdentifier.UpgradeIndianEyeSightAbility);
 
         return isAvailable;
         }

@@ -5,9 +5,7 @@ using Evolution.Components.Character;
 using Evolution.Components.Character.Quests;
 using Evolution.IndianHunter.Character.NPC.AI;
 using Evolution.IndianHunter.Character.NPC.AI.BehaviourTree;
-using Evolution.IndianHunter.Persistence;
 using Evolution.IndianHunter.Types;
-using T4M.T4MScripts.AI.Avoidance;
 using UnityEngine;
 
 #endregion
@@ -96,7 +94,7 @@ namespace Evolution.IndianHunter.Character.NPC
             // Only the Indian NPC is on the player's team, and every other NPC type joins the deer
             // team. This is set before base.Awake so the Team property is valid during base
             // initialization.
-            _Team = NpcType == Evolution.IndianHunter.NPC.Indian ? Teams.Player : Teams.Deers;
+            _Team = NpcType == Evolution.IndianHunter.NPC.Akecheta ? Teams.Player : Teams.Deers;
             base.Awake();
 
             // Pathfinding & AI
@@ -164,7 +162,7 @@ namespace Evolution.IndianHunter.Character.NPC
             }
 
             // Cache
-            _IsLevel12 = StateManager.LevelStates.Level.LevelID == LevelID.CarcajouMines;
+            _IsLevel12 = StateManager.LevelStates.Level.LevelID == LevelID.Level_12;
         }
 
         protected override void Update()

@@ -4,7 +4,6 @@ namespace Evolution.IndianHunter.Character.NPC
     using Evolution.Common;
     using System.Collections;
     using System.Collections.Generic;
-    using Evolution.IndianHunter.Character.NPC.Bison;
     using System.Linq;
     using System;
     using Evolution.IndianHunter.Types;
@@ -234,7 +233,7 @@ namespace Evolution.IndianHunter.Character.NPC
                }
                else
                {
-                    Evolution.IndianHunter.Character.NPC.Bison.BisonExtension theBisonWhichLeads = GetLead ().GetComponent<Evolution.IndianHunter.Character.NPC.Bison.BisonExtension>(); 
+                    Evolution.IndianHunter.Character.NPC.BisonExtension theBisonWhichLeads = GetLead ().GetComponent<Evolution.IndianHunter.Character.NPC.BisonExtension>(); 
                     
                     if(theBisonWhichLeads != null)
                     {
@@ -435,7 +434,7 @@ namespace Evolution.IndianHunter.Character.NPC
                 {
                     if(_CharToFollowIsMoving && gameObjectMoves && _TimeToReDestinate())
                     {
-                        if(doFollowWithRubberBand || StateManager.LevelStates.Level.LevelID == LevelID.L12_Manhattan)
+                        if(doFollowWithRubberBand || StateManager.LevelStates.Level.LevelID == LevelID.Level_12)
                         {
                             // Aims one unit short of the target on x and z instead of at its exact
                             // position.

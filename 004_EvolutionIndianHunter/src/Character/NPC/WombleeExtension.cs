@@ -91,7 +91,7 @@ namespace Evolution.IndianHunter.Character.NPC
                 // while that clip runs.
                 NPCPart.AllowAutomaticIdleAnimation = false;
 
-                animation.CrossFade(animationToPlay.name, Random.Range(MinimumBlendWaitTime, MaximumBlendWaitTime));
+                animation.CrossFade(animationToPlay.name, Random.Range(0.1f, 0.2f));
 
                 // This waits for the default clip's length, not the played clip's length.
                 yield return new WaitForSeconds(animation.clip.length);

@@ -463,6 +463,26 @@ namespace Evolution.IndianHunter.Character.Player
             }
         }
 
+        /// <summary>
+        /// The layer of the riding clips (see RidingAnimationController).
+        /// </summary>
+        public int RidingAnimationLayer
+        {
+            get { return 11; }
+        }
+
+        /// <summary>
+        /// Stops every clip playing on the layer.
+        /// </summary>
+        public void StopAnimation(int layer)
+        {
+            foreach (AnimationState state in animation)
+            {
+                if (state.layer == layer)
+                    animation.Stop(state.name);
+            }
+        }
+
         public void SetCharacterRiding()
         {
         }

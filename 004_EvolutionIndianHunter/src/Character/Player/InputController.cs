@@ -38,7 +38,7 @@ namespace Evolution.IndianHunter.Character.Player
             protected set {
                 if (_CameraHorizontalInput != value)
                 {
-                    new ActionData(this, "camera", ActionState.None, new float[]{ _CameraHorizontalInput, _CameraVerticalInput }).Send("CAMERA");
+                    new ActionData(this, "camera", ActionState.Updated, new float[]{ _CameraHorizontalInput, _CameraVerticalInput }).Send("CAMERA");
                 }
                 _CameraHorizontalInput = value;
             }
@@ -56,7 +56,7 @@ namespace Evolution.IndianHunter.Character.Player
             protected set {
                 if (_CameraVerticalInput != value)
                 {
-                    new ActionData(this, "camera", ActionState.None, new float[]{ _CameraHorizontalInput, _CameraVerticalInput }).Send("CAMERA");
+                    new ActionData(this, "camera", ActionState.Updated, new float[]{ _CameraHorizontalInput, _CameraVerticalInput }).Send("CAMERA");
                 }
                 _CameraVerticalInput = value;
             }

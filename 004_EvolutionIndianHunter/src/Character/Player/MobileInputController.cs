@@ -37,7 +37,7 @@ namespace Evolution.IndianHunter.Character.Player
 
         private bool _IsUpgradeIndianRunAbilityAvailable()
         {
-            return StateManager.IsUpgradeAvailable(IAPIdentifier.IndianRun);
+            return StateManager.IsUpgradeAvailable(IAPIdentifier.UpgradeIndianRunAbility);
         }
 
         private void HandleIAPManagerInstanceProductSuccessfullyPurchased(IAPIdentifier productIdentifier, int quantity)

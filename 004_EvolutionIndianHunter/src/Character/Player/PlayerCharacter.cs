@@ -13,14 +13,11 @@ namespace Evolution.IndianHunter.Character.Player
     using Evolution.Components.Character;
     using Evolution.Components.Character.Items;
     using Data;
-    using Framework;
     using GUI.Controls;
     using IAP;
-    using Projectiles;
     using Quests;
     using Types;
     using World;
-    using WorldEffects;
 
     [AddComponentMenu("! EVO !/Alive/Player")]
     public class PlayerCharacter : CharacterBase
@@ -500,7 +497,7 @@ namespace Evolution.IndianHunter.Character.Player
                     // listed upgrade adds another 10%.
                     targetDistance = StateManager.GetWeaponStats(IH_ItemType.WEAPON_Bow).distance +
                                      StateManager.GetWeaponStats(IH_ItemType.WEAPON_Arrow).distance;
-                    if (StateManager.IsUpgradeAvailable(IAPIdentifier.A_Istanbul_Conqueror_1))
+                    if (StateManager.IsUpgradeAvailable(IAPIdentifier.UpgradeArrowFlightDistance))
                     {
                         targetDistance *= 1.1f;
                     }
@@ -954,7 +951,7 @@ namespace Evolution.IndianHunter.Character.Player
                 // A trail needs the 3 s cooldown to have passed, plus either the scent-tracker
                 // upgrade or at least one TRAIL item. With the upgrade, an item is still consumed
                 // if one exists.
-                if (Time.timeSinceLevelLoad - _TimeSinceLastTrail > 3f && (StateManager.IsUpgradeAvailable(IAPIdentifier.A_Expert_Scent_Tracker_0) || (SlotTrailItem != null && SlotTrailItem.Count > 0)))
+                if (Time.timeSinceLevelLoad - _TimeSinceLastTrail > 3f && (StateManager.IsUpgradeAvailable(IAPIdentifier.UpgradeToInfiniteTrails) || (SlotTrailItem != null && SlotTrailItem.Count > 0)))
                 {
                     //Begin Cooldown
                     _TimeSinceLastTrail = Time.timeSinceLevelLoad;
@@ -995,7 +992,7 @@ namespace Evolution.IndianHunter.Character.Player
             InventorySlot newWeapon =
                 this.Inventory.FirstOrDefault(p => p.Item is WeaponInfo && p.Item.ID == SelectedWeapon.ID);
             CharacterSheetSlot hand;
-            if (Sheet.FindSlot(Evolution.Components.Character.UsageType.Hand, out hand))
+            if (Sheet.FindSlot(Evolution.Components.Character.UsageType.Weapon, out hand))
             {
                 Sheet.ClearSlot(hand);
             }
@@ -1028,7 +1025,7 @@ namespace Evolution.IndianHunter.Character.Player
             {
                 StateManager.CombatMode = false;
                 CharacterSheetSlot hand;
-                if (Sheet.FindSlot(Evolution.Components.Character.UsageType.Hand, out hand))
+                if (Sheet.FindSlot(Evolution.Components.Character.UsageType.Weapon, out hand))
                 {
                     Sheet.ClearSlot(hand);
                 }
@@ -1049,7 +1046,7 @@ namespace Evolution.IndianHunter.Character.Player
             {
                 State = CharacterState.Normal;
                 CharacterSheetSlot hand;
-                if (Sheet.FindSlot(Evolution.Components.Character.UsageType.Hand, out hand))
+                if (Sheet.FindSlot(Evolution.Components.Character.UsageType.Weapon, out hand))
                 {
                     Sheet.ClearSlot(hand);
                 }
@@ -1168,7 +1165,7 @@ namespace Evolution.IndianHunter.Character.Player
 
             // Jumping needs the listed upgrade and is blocked while time is paused. It also
             // requires the character to be grounded, not riding and in the normal state.
-            if (StateManager.IsUpgradeAvailable(IAPIdentifier.A_Bow_Hunter_2) && Time.timeScale > 0.0f)
+            if (StateManager.IsUpgradeAvailable(IAPIdentifier.Jumping) && Time.timeScale > 0.0f)
             {
                 if ((State == CharacterState.Normal) && IsGrounded && !IsRiding)
                 {

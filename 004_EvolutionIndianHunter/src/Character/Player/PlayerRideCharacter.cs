@@ -5,10 +5,8 @@ using Evolution;
 using Evolution.IndianHunter.Character;
 using Evolution.IndianHunter.Character.NPC;
 using Evolution.IndianHunter.Character.Player;
-using Evolution.IndianHunter.World.Locations;
 using UnityEngine;
 using Evolution.IndianHunter.World.Triggers;
-using Evolution.Utils;
 
 namespace Evolution.IndianHunter.Character.Player
 {

@@ -12,8 +12,8 @@ namespace Evolution.IndianHunter.World.Weapons
 	[AddComponentMenu("! EVO !/Items/Misc/Arrow-Trail-Renderer")]
 	public class ArrowTrailRenderer : TrailRendererBase
 	{
-		private IAPIdentifier _purchasedDistanceID = IAPIdentifier.UPGRADE_IncreasedBowDistance;
-		private IAPIdentifier _purchasedWindID = IAPIdentifier.UPGRADE_ReducedWindEffect;
+		private IAPIdentifier _purchasedDistanceID = IAPIdentifier.UpgradeArrowFlightDistance;
+		private IAPIdentifier _purchasedWindID = IAPIdentifier.UpgradeArrowWindImmunity;
 
 		void Awake()
 		{

@@ -22,8 +22,8 @@ namespace Evolution.IndianHunter.World.Weapons
         /// A zero arrow damage falls back to the bow's damage.
         /// </summary>
         public virtual float DamageMultiplier { get { return (ArrowStats.damage == 0) ? Stats.damage : ArrowStats.damage; } }
-        private IAPIdentifier _purchasedDistanceID = IAPIdentifier.UPGRADE_IncreasedBowDistance;
-        private IAPIdentifier _purchasedWindID = IAPIdentifier.UPGRADE_ReducedWindEffect;
+        private IAPIdentifier _purchasedDistanceID = IAPIdentifier.UpgradeArrowFlightDistance;
+        private IAPIdentifier _purchasedWindID = IAPIdentifier.UpgradeArrowWindImmunity;
 
         /// <summary>
         /// Stats are read in the constructor, so values are fixed when the component is created.

@@ -17,7 +17,7 @@ namespace Evolution.IndianHunter.World.Weapons {
 			SpearSpeed = Stats.distance;
 			_WindEffectStrength = Stats.wind * Difficulty.Chosen.WindDeviation;
 
-			if(StateManager.IsUpgradeAvailable(Evolution.IndianHunter.Types.IAPIdentifier.Stick)) {
+			if(StateManager.IsUpgradeAvailable(Evolution.IndianHunter.Types.IAPIdentifier.UpgradeArrowWindImmunity)) {
 				_WindEffectStrength *= 0.5f;
 			}
 		}

@@ -22,7 +22,7 @@ namespace Evolution.IndianHunter.World.Weapons
 			// been created first.
 			_Speed = TomahawkWeapon.TomahawkSpeed;
 			_WindEffectStrength = 0.5f;
-            if (StateManager.IsUpgradeAvailable(IAPIdentifier.UPGRADE_ReducedWindEffect))
+            if (StateManager.IsUpgradeAvailable(IAPIdentifier.UpgradeArrowWindImmunity))
             {
                 // The wind upgrade halves the base 0.5 to 0.25.
                 _WindEffectStrength *= 0.5f;

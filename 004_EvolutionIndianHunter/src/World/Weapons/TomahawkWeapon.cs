@@ -24,7 +24,7 @@ namespace Evolution.IndianHunter.World.Weapons
             TomahawkSpeed = Stats.distance;
             // Wind scales with difficulty; the upgrade halves it, so 1 times 2 gives 2, then 1.
             _WindEffectStrength = Stats.wind * Difficulty.Chosen.WindDeviation;
-            if (StateManager.IsUpgradeAvailable(IAPIdentifier.UPGRADE_ReducedWindEffect))
+            if (StateManager.IsUpgradeAvailable(IAPIdentifier.UpgradeArrowWindImmunity))
             {
                 _WindEffectStrength *= 0.5f;
             }

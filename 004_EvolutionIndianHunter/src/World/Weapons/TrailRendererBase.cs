@@ -1,6 +1,5 @@
 using Evolution.IndianHunter;
 using Evolution.IndianHunter.World;
-using Evolution.IndianHunter.World.Base;
 using Evolution.IndianHunter.Character.Player;
 
 using Evolution.IndianHunter.AI;

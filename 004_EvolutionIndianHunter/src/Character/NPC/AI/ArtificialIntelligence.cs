@@ -160,7 +160,7 @@ namespace Evolution.IndianHunter.Character.NPC.AI
 
 				// A quest still Available is put back in the queue but also stays current; only an
 				// Active quest gets processed.
-				if (_CurrentQuest.State == QuestState.Available)
+				if (_CurrentQuest.State == QuestState.Inactive)
 					// it needs to wait (maybe it has a pause before starting?)
 					_Quests.Enqueue(_CurrentQuest, Evolution.Common.InsertMode.Insert);
 			}
@@ -192,8 +192,8 @@ namespace Evolution.IndianHunter.Character.NPC.AI
 					
 					switch (work.Type)
 					{
-						case AIWorkType.GoTo:
-							#region AIWorkType.GoTo
+						case AIWorkType.AI_GOTO:
+							#region AIWorkType.AI_GOTO
 							var gotoWork = (AI_GOTO)work;
 							
 							var go = GameObject.Find(gotoWork.Target);
@@ -220,8 +220,8 @@ namespace Evolution.IndianHunter.Character.NPC.AI
 							break;
 							#endregion
 
-						case AIWorkType.RotateTo:
-							#region AIWorkType.RotateTo
+						case AIWorkType.AI_ROTATE_TO:
+							#region AIWorkType.AI_ROTATE_TO
 							var rotateTo = (AI_ROTATE_TO)work;
 							var obj = GameObject.Find(rotateTo.Target);
 							
@@ -236,8 +236,8 @@ namespace Evolution.IndianHunter.Character.NPC.AI
 							break;
 							#endregion
 
-						case AIWorkType.Shoot:
-							#region AIWorkType.Shoot
+						case AIWorkType.AI_SHOOT:
+							#region AIWorkType.AI_SHOOT
 							
 							
 							Debug.Log("shoot");
@@ -247,7 +247,7 @@ namespace Evolution.IndianHunter.Character.NPC.AI
 								_Character.Inventory.CreateSlot(ItemLibrary.GetItem(IH_ItemType.IH_LEVEL_01_WEIDENRING), false);
 								
 								CharacterSheetSlot shootingSlot;
-								if (_Character.Sheet.FindSlot(Evolution.Components.Character.UsageType.CIUT_WEAPON_SHOOTING_LEFT, out shootingSlot))
+								if (_Character.Sheet.FindSlot(Evolution.Components.Character.UsageType.Weapon, out shootingSlot))
 								{
 									Debug.Log("attach weidenring to " + shootingSlot.Info.Name);
 									_Character.Sheet.AttachItem(ItemLibrary.GetItem(IH_ItemType.IH_LEVEL_01_WEIDENRING), shootingSlot);
@@ -259,8 +259,8 @@ namespace Evolution.IndianHunter.Character.NPC.AI
 							break;
 							#endregion
 
-						case AIWorkType.PlayAnimation:
-							#region AIWorkType.PlayAnimation
+						case AIWorkType.AI_PLAY_ANIMATION:
+							#region AIWorkType.AI_PLAY_ANIMATION
 							Debug.Log("AI UpdateWork :: AI_PLAY_ANIMATION");
 							AI_PLAY_ANIMATION playAnimation = (AI_PLAY_ANIMATION)work;
 							NPCAnimationController nac = _Character.GetComponent<NPCAnimationController>();
@@ -356,7 +356,7 @@ namespace Evolution.IndianHunter.Character.NPC.AI
 					// Objects without a team count as neutral.
 					switch (item.Team != null ? item.Team[desired] : TeamRelationship.Neutral)
 					{
-						case TeamRelationship.Hostile:
+						case TeamRelationship.Enemy:
 							enemiesInRange.Add(item);
 							break;
 						case TeamRelationship.Allied:

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Evolution.IndianHunter.Character;
 using Evolution.IndianHunter.Character.NPC.AI.BehaviourTree;
-using Evolution.Localization;
-using Lanvovio.Extensions;
 using UnityEngine;
 
 namespace Evolution.IndianHunter.Character.NPC.AI
@@ -116,8 +114,8 @@ namespace Evolution.IndianHunter.Character.NPC.AI
 					switch (scan.Team == null ? TeamRelationship.Neutral : scan.Team[currentTeam])
 					{
 						case TeamRelationship.Neutral: foundNeutrals.Add(scan); break;
-						case TeamRelationship.Friendly: foundAllies.Add(scan); break;
-						case TeamRelationship.Hostile: foundEnemies.Add(scan); break;
+						case TeamRelationship.Allied: foundAllies.Add(scan); break;
+						case TeamRelationship.Enemy: foundEnemies.Add(scan); break;
 					}
 				}
 
@@ -128,7 +126,7 @@ namespace Evolution.IndianHunter.Character.NPC.AI
 				// The enum value is in milliseconds: Slow (400) gives a next scan 0.4 s later plus
 				// 0.001 to 0.01 s of jitter, which staggers NPCs that would otherwise scan on the
 				// same frame.
-				this._NextUpdate = (Time.timeSinceLevelLoad + ((int)this._UpdateSteps / 1000f)) + Random.Range(0.001f, 0.01f);
+				this._NextUpdate = (Time.timeSinceLevelLoad + ((int)this._UpdateSteps / 1000f)) + UnityEngine.Random.Range(0.001f, 0.01f);
 
 				return true;
 			}

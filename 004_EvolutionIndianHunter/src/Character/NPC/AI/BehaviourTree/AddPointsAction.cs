@@ -1,8 +1,4 @@
-using Evolution.IndianHunter.Stories.StoryEngine.Fsm;
-using Lanvovio.Core;
-using Lanvovio.Extensions;
 using Lanvovio.Mobile.UI.Converter;
-using Lanvovio.Objects.Collections;
 using UnityEngine;
 
 namespace Evolution.IndianHunter.Character.NPC.AI.BehaviourTree

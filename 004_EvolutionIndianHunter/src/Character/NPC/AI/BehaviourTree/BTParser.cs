@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Lanvovio.Extensions;
 using UnityEngine;
 using System.IO;
 using Lanvovio.Mobile.UI.Converter;

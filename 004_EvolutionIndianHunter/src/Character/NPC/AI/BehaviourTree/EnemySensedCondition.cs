@@ -1,4 +1,3 @@
-using Lanvovio.Objects.Collections;
 using UnityEngine;
 
 namespace Evolution.IndianHunter.Character.NPC.AI.BehaviourTree

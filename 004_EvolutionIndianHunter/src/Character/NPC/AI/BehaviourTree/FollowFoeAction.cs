@@ -1,9 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using Lanvovio.Core;
-using Lanvovio.Extensions;
 using Lanvovio.Mobile.UI.Converter;
-using Lanvovio.Objects.Collections;
 using UnityEngine;
 
 namespace Evolution.IndianHunter.Character.NPC.AI.BehaviourTree

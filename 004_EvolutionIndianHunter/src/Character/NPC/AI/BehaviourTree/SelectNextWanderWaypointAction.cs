@@ -16,7 +16,7 @@ namespace Evolution.IndianHunter.Character.NPC.AI.BehaviourTree
 		{
 			internalBlackboard.NextGotoWaypoint=body.GetNextWanderWaypoint();
 			
-			if (internalBlackboard.NextGotoWaypoint == null) Debug.Log("NextGotoWaypoint");
+			if (internalBlackboard.NextGotoWaypoint == null) UnityEngine.Debug.Log("NextGotoWaypoint");
 					
 			return NodeState.success;
 		}

@@ -15,7 +15,7 @@ namespace Evolution.IndianHunter.Character.NPC.AI.BehaviourTree
 		{
 			internalBlackboard.NextGotoWaypoint=body.GetANearWaypointFromHere(internalBlackboard.lastNoticedFoe.transform.position);
 			
-			if (internalBlackboard.NextGotoWaypoint == null) Debug.Log("NextGotoWaypoint");
+			if (internalBlackboard.NextGotoWaypoint == null) UnityEngine.Debug.Log("NextGotoWaypoint");
 					
 			return NodeState.success;
 		}
