@@ -28,6 +28,9 @@ namespace Evolution.IndianHunter.Types
         Challenge_02,
         Challenge_03,
         AllLevels,
-        Undefined
+        Undefined,
+        hideout_mini,
+        IH7_LEVEL01,
+        IH7_LEVEL02
     }
 }
