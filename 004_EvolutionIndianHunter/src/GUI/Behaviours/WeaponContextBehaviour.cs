@@ -25,7 +25,7 @@ namespace Evolution.IndianHunter.GUI.Behaviours
         private bool active = false;
 
 		[XmlTypeConverter(typeof(ItemInfoConverter))]
-		public Components.Character.ItemInfo Weapon {
+		public Evolution.Components.Character.ItemInfo Weapon {
 			get { return _Weapon; }
 			set {
 				// A non-WeaponInfo item leaves _Weapon null, but its icon is still applied.
