@@ -29,6 +29,15 @@ namespace Evolution.IndianHunter.Types
         Challenge_03,
         AllLevels,
         Undefined,
+        /// <summary>
+        /// Hub maps that the aim-trail button names; no level of this game has them.
+        /// </summary>
+        LEVEL_00_hub,
+        LEVEL_01_hub,
+        LEVEL_02_hub,
+        /// <summary>
+        /// Levels the wolf and Akecheta scripts name; no level of this game has them.
+        /// </summary>
         hideout_mini,
         IH7_LEVEL01,
         IH7_LEVEL02
