@@ -13,7 +13,7 @@ namespace Evolution.IndianHunter.Character.NPC
 
         protected override void Awake()
         {
-            if (WayPointTagName == null)
+            if (string.IsNullOrEmpty(WayPointTagName))
                 AddWaypointsToContainer("PrairieDogWaypoint");
             else
                 AddWaypointsToContainer(WayPointTagName);

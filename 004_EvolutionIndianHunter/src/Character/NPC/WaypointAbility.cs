@@ -468,8 +468,8 @@ namespace Evolution.IndianHunter.Character.NPC
                 theWayPoints.Add (_Waypoints.GetAt (i));
             }
             
-            // Distances are measured from this object's current position.
-            BisonWaypointDistanceComparer theComparer = new BisonWaypointDistanceComparer (transform.position, isFarthestWaypoint);
+            // Distances are measured from the given position.
+            BisonWaypointDistanceComparer theComparer = new BisonWaypointDistanceComparer (here, isFarthestWaypoint);
             theWayPoints.Sort (theComparer);
             
             if (theWayPoints.Count > 0)

@@ -21,7 +21,7 @@ namespace Evolution.IndianHunter.World.Weapons
         /// <summary>
         /// A zero arrow damage falls back to the bow's damage.
         /// </summary>
-        public virtual float DamageMultiplier { get { return (ArrowStats.damage == 0) ? Stats.damage : ArrowStats.damage; } }
+        public override float DamageMultiplier { get { return (ArrowStats.damage == 0) ? Stats.damage : ArrowStats.damage; } }
         private IAPIdentifier _purchasedDistanceID = IAPIdentifier.UpgradeArrowFlightDistance;
         private IAPIdentifier _purchasedWindID = IAPIdentifier.UpgradeArrowWindImmunity;
 

@@ -317,10 +317,9 @@ namespace Evolution.IndianHunter.Character.NPC.AI.BehaviourTree
 				{
 					typeof(Single), delegate(string v, object i, PropertyInfo p)
 					{
-						// Parses with the current culture, so the decimal separator follows the
-						// device locale.
+						// Parses with the invariant culture, so "0.5" reads the same on every device.
 						float value;
-						if (float.TryParse(v, out value))
+						if (float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value))
 						{
 							p.SetValue(i, value, null);
 						}
@@ -330,7 +329,7 @@ namespace Evolution.IndianHunter.Character.NPC.AI.BehaviourTree
 					typeof(Double), delegate(string v, object i, PropertyInfo p)
 					{
 						double value;
-						if (double.TryParse(v, out value))
+						if (double.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value))
 						{
 							p.SetValue(i, value, null);
 						}

@@ -4,7 +4,7 @@ using Evolution.IndianHunter.Character.NPC.AI;
 namespace Evolution.IndianHunter.Character.NPC.AI.BehaviourTree
 {
 	/// <summary>
-	/// Sets shouldMove, not shouldFlee.
+	/// Tells the herd to flee (GroupFleesCondition then succeeds).
 	/// </summary>
 	internal class TellGroupToFleeAction : ActionNode
 	{
@@ -15,7 +15,7 @@ namespace Evolution.IndianHunter.Character.NPC.AI.BehaviourTree
 
 		public override NodeState Execute ()
 		{
-			groupBlackboard.shouldMove = true;
+			groupBlackboard.shouldFlee = true;
 
 			return NodeState.success;
 		}
