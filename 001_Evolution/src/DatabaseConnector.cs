@@ -4,11 +4,16 @@ using System.Linq;
 using Evolution.Data;
 using Evolution.IndianHunter.Types;
 using System;
+using System.Text;
+using MySqlConnector;
 
 namespace Evolution
 {
     /// <summary>
-    /// Builds MySQL statement text from table and column names. While IsOpened is false,
+    /// Builds MySQL statement text from table and column names and runs it on the highscore database
+    /// (schema: 001_Evolution/highscore.sql). User, password, database and port come from the
+    /// environment variables HIGHSCORE_DB_USER, HIGHSCORE_DB_PASSWORD, HIGHSCORE_DB_NAME and
+    /// HIGHSCORE_DB_PORT (defaults highscore, highscore, highscore, 3306). While IsOpened is false,
     /// executeQuery only queues a query when it gets both parameter lists.
     /// </summary>
     public class DatabaseConnector
@@ -43,23 +48,28 @@ namespace Evolution
 
         private string m_sUsername;
         private string m_sConnectionString;
+        private MySqlConnection m_Connection;
         public int m_iUserID = -1;
         private int m_iDatabaseMissionID = -1;
+        private bool m_bIsVerified;
 
         /// <summary>
-        /// Always false here, so every query takes the not-open path in executeQuery and
-        /// UpdateMissionData returns at once.
+        /// While false, every query takes the not-open path in executeQuery, the readers return
+        /// their empty results and UpdateMissionData returns at once.
         /// </summary>
         public bool IsOpened
         {
             get
             {             
-                return false;
+                return m_Connection != null && m_Connection.State == System.Data.ConnectionState.Open;
             }
         }
+        /// <summary>
+        /// True after Login or Register checked the user's password; false for a guest.
+        /// </summary>
         public bool IsVerified
         {
-            get { return false; }
+            get { return m_bIsVerified; }
         }
 
         public int UserID
@@ -78,7 +88,14 @@ namespace Evolution
 
         public DatabaseConnector(string _urlToDatabase)
         {
-            m_sConnectionString ="server=203.0.113.10;database=highscore;uid=highscore;pwd=<DB_PASSWORD>;";
+            m_sConnectionString = new MySqlConnectionStringBuilder
+            {
+                Server = _urlToDatabase,
+                Port = uint.Parse(Setting("HIGHSCORE_DB_PORT", "3306")),
+                UserID = Setting("HIGHSCORE_DB_USER", "highscore"),
+                Password = Setting("HIGHSCORE_DB_PASSWORD", "highscore"),
+                Database = Setting("HIGHSCORE_DB_NAME", "highscore"),
+            }.ConnectionString;
             TryOpen();
 		}
 		
@@ -92,7 +109,15 @@ namespace Evolution
 			{
 				try
 				{
-					return false;
+					m_Connection = new MySqlConnection(m_sConnectionString);
+					m_Connection.Open();
+
+					// Queries queued while the connection was closed are sent now, in their order.
+					foreach (DatabasePackage dp in Data.Data.Instance.DatabasePackages.ToArray())
+					{
+						Data.Data.Instance.DatabasePackages.Remove(dp);
+						executeQuery(dp.Query, dp.Parameters, dp.Values);
+					}
 				}
 				catch (System.Exception err)
 				{
@@ -123,9 +148,61 @@ namespace Evolution
 			}
 			else 
 			{			
-				// Reached only when IsOpened is true; the query is logged, not run.
 				Debug(query);
+				using (MySqlCommand command = getCommand(query, param, value))
+					command.ExecuteNonQuery();
 			}	
+		}
+
+		/// <summary>
+		/// Runs a SELECT and returns its rows, each as its column values; no rows while not open.
+		/// </summary>
+		List<object[]> readQuery(string query, List<string> param = null, List<byte[]> value = null)
+		{
+			List<object[]> rows = new List<object[]>();
+			if (!IsOpened)
+				return rows;
+			Debug(query);
+			using (MySqlCommand command = getCommand(query, param, value))
+			using (MySqlDataReader reader = command.ExecuteReader())
+			{
+				while (reader.Read())
+				{
+					object[] row = new object[reader.FieldCount];
+					reader.GetValues(row);
+					rows.Add(row);
+				}
+			}
+			return rows;
+		}
+
+		/// <summary>
+		/// Reads the users of a ranking query: name in the first column, points in the third.
+		/// </summary>
+		List<HighscoreUser> readUsers(string query)
+		{
+			List<HighscoreUser> users = new List<HighscoreUser>();
+			foreach (object[] row in readQuery(query))
+				users.Add(new HighscoreUser().SetUser(row[0].ToString(), Convert.ToInt32(row[2])));
+			return users;
+		}
+
+		/// <summary>
+		/// param names the parameters (e.g. "@NickName") and value holds their values by position.
+		/// </summary>
+		MySqlCommand getCommand(string query, System.Collections.IEnumerable param, System.Collections.IEnumerable value)
+		{
+			MySqlCommand command = new MySqlCommand(query, m_Connection);
+			if (param != null && value != null)
+			{
+				System.Collections.IEnumerator valIt = value.GetEnumerator();
+				foreach (var item in param)
+				{
+					valIt.MoveNext();
+					command.Parameters.AddWithValue(item.ToString(), valIt.Current);
+				}
+			}
+			return command;
 		}
 		
         #region Specific Query functions
@@ -255,7 +332,7 @@ namespace Evolution
 			
 			// The overall board reads per-user totals from ranking_overallpoints. Other levels
 			// read per-mission points and reach the user through mission.
-			if (levelID == LevelID.LVLOverall)
+			if (levelID == LevelID.AllLevels)
 			{
                 table = "ranking_overallpoints";
 				
@@ -282,6 +359,7 @@ namespace Evolution
 									                          ) + " ORDER BY " + table + ".Points DESC LIMIT " + userCount;
 				
 			}
+			users = readUsers(query);
 
             if (withRank)
 			{
@@ -299,7 +377,7 @@ namespace Evolution
 		
 		
 		/// <summary>
-		/// Reads players at or above points, since "&gt;=" includes ties, ordered ASC.
+		/// Reads the closest players at or above points, since "&gt;=" includes ties, highest first.
 		/// </summary>
 		public List<HighscoreUser> GetHighscoreUserAbove(int points, LevelID levelID, PointType pointType = PointType.Overall, int userCount = 5, bool withRank = true)
 		{
@@ -315,7 +393,7 @@ namespace Evolution
 			
 			string table = "missiontopointtype";
 			
-			if (levelID == LevelID.LVLOverall)
+			if (levelID == LevelID.AllLevels)
 			{
                 table = "ranking_overallpoints";
                 query = getSelectColumnMultipleJoinQuery(new string[] { table },
@@ -338,6 +416,10 @@ namespace Evolution
 									                        new int[] { points, (int)pointType, (int)levelID },
 									                        new string[] { ">=", "=" }, true) + " ORDER BY " + table + ".Points ASC LIMIT " + userCount;
             }
+			// ASC picks the closest scores above; reversed, the highest comes first, as the ranks
+			// below and GetSurroundingUser's layout expect.
+			users = readUsers(query);
+			users.Reverse();
 
 			//set ranks if we want it
 			if (withRank)
@@ -415,7 +497,7 @@ namespace Evolution
 			checkTableID((int)difficultyID, difficultyID.ToString(), "difficulty");
 
 			//get ID of points
-			int[] points = new int[] { levelState.FeatherPoints, levelState.MiscPoints, levelState.HuntPoints, levelState.TrackPoints, levelState.TimerPoints, levelState.Points };
+			int[] points = new int[] { levelState.FeatherPoints, levelState.HuntPoints, levelState.MiscPoints, levelState.TimerPoints, levelState.TrackPoints, levelState.Points };
 			
 			// points[i] is stored under PointsIDs[i]. The two arrays are paired only by position,
 			// so both must list the point types in the same order.
@@ -423,7 +505,7 @@ namespace Evolution
 				checkTableID((int)PointType.Feather, PointType.Feather.ToString(), "PointType"),
 				checkTableID((int)PointType.Hunt, PointType.Hunt.ToString(), "PointType"),
 				checkTableID((int)PointType.Misc, PointType.Misc.ToString(), "PointType"),
-				checkTableID((int)PointType.Time, PointType.Time.ToString(), "PointType"),
+				checkTableID((int)PointType.Timer, PointType.Timer.ToString(), "PointType"),
 				checkTableID((int)PointType.Track, PointType.Track.ToString(), "PointType"),
 				checkTableID((int)PointType.Overall, PointType.Overall.ToString(), "PointType") };
 			
@@ -442,6 +524,8 @@ namespace Evolution
 			// mission ID.
 			executeQuery(query);
 			query = "SELECT LAST_INSERT_ID();";
+			foreach (object[] row in readQuery(query))
+				m_iDatabaseMissionID = Convert.ToInt32(row[0]);
 
             // For the points get the previous points, and add the new result to it
             query = "";
@@ -472,7 +556,7 @@ namespace Evolution
 			query += getInsertQuery("missions_start", new string[] { "MissionID" }, new int[] { m_iDatabaseMissionID }) + ";";
 			switch (missionState)
 			{
-			case MissionState.Lose:
+			case MissionState.Lost:
 				query += getInsertQuery("missions_lost", new string[] { "MissionID" }, new int[] { m_iDatabaseMissionID });
 				break;
 			case MissionState.Quit:
@@ -502,12 +586,12 @@ namespace Evolution
 			                              new int[]{ feather, hunt, misc, track, timer, overall, time},
 			                              new string[]{"ID"},
 			                              new int[]{m_iDatabaseMissionID},
-			                              new string[]{"="}, true) +";";
+			                              new string[]{"="}, true);
 			                              
 			// On a duplicate (LevelID, UserID) key, each column adds the new value to the stored
 			// one.
 			query += getInsertDuplicateQuery("missions_overall",
-							                 new string[]{"LevelID","UserID"},
+							                 new string[]{"LevelID","UserID","PointsFeather","PointsHunt","PointsMisc","PointsTracking","PointsTimer","PointsOverall","Time"},
 							                 new int[]{ levelID, m_iUserID, feather, hunt, misc, track, timer, overall, time},
 							                 new string[]{
 				"PointsFeather","PointsHunt","PointsMisc","PointsTracking","PointsTimer","PointsOverall","Time"
@@ -540,7 +624,7 @@ namespace Evolution
 			string join = "";
 			// Overall ranks use per-user totals; a single level uses per-mission points joined to
 			// mission and user.
-			if (levelID == LevelID.LVLOverall)
+			if (levelID == LevelID.AllLevels)
 			{
                 join = "ranking_overallpoints";
 				
@@ -568,8 +652,14 @@ namespace Evolution
 					                                      ) + " ORDER BY " + join + ".Points DESC LIMIT " + userCount;	
 			}
 		        
+			HighscoreUser[] users = readUsers(query).ToArray();
+			if (withRank)
+			{
+				for (int i = 0; i < users.Length; i++)
+					users[i].Rank = i + 1;
+			}
 			UnityEngine.Debug.Log("Got Users");
-			return null;
+			return users;
 		}
 		
 		/// <summary>
@@ -590,7 +680,7 @@ namespace Evolution
 			string query = "";
 			string table  = "";
 
-            if (levelID == LevelID.LVLOverall)
+            if (levelID == LevelID.AllLevels)
             {
                 table = "ranking_overallpoints";
 					
@@ -609,6 +699,8 @@ namespace Evolution
 				    		getSingleJoinQuery("INNER", "mission", new string[] { "mission.ID" }, new string[] { table + ".MissionID" }, new string[] { "=" }),
 				    }, new string[]{"mission.LevelID", table+".PointTypeID", table +".Points"}, new int[]{(int)levelID,(int)pointType, points}, new string[]{"=", "=", ">=" }, true);
             }
+            foreach (object[] row in readQuery(query))
+                res = Convert.ToInt32(row[0]);
 
             return res;
 		}
@@ -616,7 +708,7 @@ namespace Evolution
 
 
         /// <summary>
-        /// Builds the lookup for the row with the specific name and ID and returns the id we called it with
+        /// Makes sure the row with the specific name and ID exists (inserts it when missing) and returns the id we called it with
         /// </summary>
         /// <param name="id">The ID we want to look for</param>
         /// <param name="name">The Name we want to look for</param>
@@ -627,7 +719,9 @@ namespace Evolution
             // Single quotes in name are doubled so the name cannot end the SQL string literal.
             string query = SQLStatements[EDTS.SelectAll] + table + " WHERE ID = " + id + " AND Name = '" + (name == null ? null : name.Replace("'", "''")) + "'";
 
-            // The given id is returned, not one read from the table.
+            if (IsOpened && readQuery(query).Count == 0)
+                executeQuery(SQLStatements[EDTS.Insert] + table + " (ID, Name) VALUES (@ID, @Name)", new string[] { "@ID", "@Name" }, new object[] { id, name });
+
             return id;
         }
 
@@ -640,11 +734,12 @@ namespace Evolution
 		private int getTableID(string tableName, System.Collections.IEnumerable columns, System.Collections.IEnumerable values)
 		{
 
-			// With no operators given, getSelectColumnQuery uses a single "=", and columnInterator
-			// stops at its shortest input.
-			string query = getSelectColumnQuery(tableName, new string[]{"ID"}, columns, values, null, true);
+			// One "=" per column, since columnInterator stops at its shortest input.
+			string query = getSelectColumnQuery(tableName, new string[]{"ID"}, columns, values, columns.Cast<object>().Select(c => "="), true);
 
-            return 1;
+			foreach (object[] row in readQuery(query))
+				return Convert.ToInt32(row[0]);
+            return -1;
         }
         #endregion
 
@@ -656,6 +751,56 @@ namespace Evolution
 		{
 			m_iUserID = -1;
 			m_sUsername = null;
+			m_bIsVerified = false;
+		}
+
+		/// <summary>
+		/// Logs in when the user table holds username with this password hash (the login base passes
+		/// MD5sumExtension.Md5Sum of the typed password): sets Username, UserID and IsVerified and
+		/// returns true. Otherwise, or while not open, the user is logged out and false returned.
+		/// </summary>
+		public bool Login(string username, string passwordHash)
+		{
+			LogOut();
+			List<object[]> rows = readQuery("SELECT ID, NickName FROM user WHERE NickName = @NickName AND Password = @Password",
+			                                new List<string> { "@NickName", "@Password" },
+			                                new List<byte[]> { Encoding.UTF8.GetBytes(username), Encoding.UTF8.GetBytes(passwordHash) });
+			if (rows.Count == 0)
+				return false;
+			m_iUserID = Convert.ToInt32(rows[0][0]);
+			m_sUsername = rows[0][1].ToString();
+			m_bIsVerified = true;
+			return true;
+		}
+
+		/// <summary>
+		/// Adds the user (name, password hash as for Login, email) unless the name is taken, then logs
+		/// in with them. While not open the insert is queued, to be sent when a connection opens,
+		/// and false returned.
+		/// </summary>
+		public bool Register(string username, string passwordHash, string email)
+		{
+			executeQuery("INSERT IGNORE INTO user (NickName, Password, Email) VALUES (@NickName, @Password, @Email)",
+			             new List<string> { "@NickName", "@Password", "@Email" },
+			             new List<byte[]> { Encoding.UTF8.GetBytes(username), Encoding.UTF8.GetBytes(passwordHash), Encoding.UTF8.GetBytes(email) });
+			return Login(username, passwordHash);
+		}
+
+		/// <summary>
+		/// Logs in as the shared guest user, the row named "Guest" that highscore.sql adds with the
+		/// ID InsertMissionData falls back to: sets Username and UserID, IsVerified stays false.
+		/// Returns false, with the user logged out, while not open.
+		/// </summary>
+		public bool LoginAsGuest()
+		{
+			LogOut();
+			List<object[]> rows = readQuery("SELECT ID, NickName FROM user WHERE NickName = @NickName",
+			                                new List<string> { "@NickName" }, new List<byte[]> { Encoding.UTF8.GetBytes("Guest") });
+			if (rows.Count == 0)
+				return false;
+			m_iUserID = Convert.ToInt32(rows[0][0]);
+			m_sUsername = rows[0][1].ToString();
+			return true;
 		}
 		#endregion
 
@@ -668,7 +813,10 @@ namespace Evolution
 		{
 			string query = getInsertQuery(table, columns, values);
 			query += SQLStatements[EDTS.DuplUpdate] + " ";
-			columnInterator(ref query, duplicateCol, duplicateVal, new string[] { "=" }, checkForType);
+			// One "=" per column, and the assignments are separated by ", " as UPDATE needs.
+			string update = "";
+			columnInterator(ref update, duplicateCol, duplicateVal, duplicateCol.Cast<object>().Select(c => "="), checkForType);
+			query += update.Replace(" AND ", ", ");
 			return query;
 		}
 		
@@ -951,6 +1099,14 @@ namespace Evolution
 		private void Remove(ref string query, int count)
 		{
 			query = query.Remove(query.Length - count);
+		}
+
+		/// <summary>
+		/// Reads a setting from the environment, or gives its default.
+		/// </summary>
+		private static string Setting(string name, string defaultValue)
+		{
+			return Environment.GetEnvironmentVariable(name) ?? defaultValue;
 		}
 
 		/// <summary>
