@@ -162,7 +162,6 @@ namespace Evolution
 			List<object[]> rows = new List<object[]>();
 			if (!IsOpened)
 				return rows;
-			Debug(query);
 			using (MySqlCommand command = getCommand(query, param, value))
 			using (MySqlDataReader reader = command.ExecuteReader())
 			{
