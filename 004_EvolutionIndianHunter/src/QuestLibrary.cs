@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Evolution.Components.Character.Quests;
-using Evolution.Reflection;
 
 namespace Evolution.IndianHunter
 {
@@ -13,7 +12,7 @@ namespace Evolution.IndianHunter
         /// </summary>
         private static readonly QuestInfo[] Quests = new QuestInfo[Level.Count];
         private static readonly Dictionary<NPC, QuestInfo[]> NPCQuests = new Dictionary<NPC, QuestInfo[]>();
-        public static readonly QuestInfo Empty = new QuestInfo();
+        public static readonly QuestInfo Empty = new QuestInfo(0);
 
         #endregion
 

@@ -2,10 +2,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Evolution.Quests;
 using Evolution.IndianHunter.GUI.Controls;
-using Evolution.IndianHunter.Components.Character.States;
 using Evolution.IndianHunter.Character.Player;
 using Evolution.IndianHunter.Character;
-using Evolution.IndianHunter.Character.Torch;
 using Evolution.Components.Character;
 using UnityEngine;
 using Lanvovio.Mobile;
@@ -82,6 +80,7 @@ namespace Evolution.IndianHunter.Quests.Conditions
         }
         protected override void Resume()
         {
+            _Paused = false;
         }
 
         private void HandlePlayerHit()

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using Evolution.IndianHunter.Character.Level;
 using Evolution.IndianHunter.Character.Player;
-using Evolution.IndianHunter.Settings;
 using System;
 using Evolution.IndianHunter.Character.NPC;
 
@@ -186,7 +184,7 @@ namespace Evolution.IndianHunter.World.Triggers
             {
                 if(CameraPositionStart != null && CutSceneTarget != null)
                 {
-                    StartCoroutine(StartAbortTimer());
+                    StartCoroutine("StartAbortTimer");
 
                     if(ColliderToDeactive != null)
                     {
