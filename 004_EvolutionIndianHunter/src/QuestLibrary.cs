@@ -12,7 +12,7 @@ namespace Evolution.IndianHunter
         /// </summary>
         private static readonly QuestInfo[] Quests = new QuestInfo[Level.Count];
         private static readonly Dictionary<NPC, QuestInfo[]> NPCQuests = new Dictionary<NPC, QuestInfo[]>();
-        public static readonly QuestInfo Empty = new QuestInfo(0);
+        public static readonly QuestInfo Empty = new QuestInfo(0) { InvisibleToPlayer = true };
 
         #endregion
 
