@@ -34,6 +34,12 @@ namespace Evolution.IndianHunter.Types
         /// </summary>
         LEVEL_00_hub,
         LEVEL_01_hub,
-        LEVEL_02_hub
+        LEVEL_02_hub,
+        /// <summary>
+        /// Levels the wolf and Akecheta scripts name; no level of this game has them.
+        /// </summary>
+        hideout_mini,
+        IH7_LEVEL01,
+        IH7_LEVEL02
     }
 }
