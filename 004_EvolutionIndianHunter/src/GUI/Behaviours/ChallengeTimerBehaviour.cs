@@ -14,7 +14,7 @@ namespace Evolution.IndianHunter.GUI.Behaviours
 
         protected override void Deinitialize(IHButton target)
         {
-            EvoApplication.ActionChannels["TIMER"].Add(HandleAction);
+            EvoApplication.ActionChannels["TIMER"].Remove(HandleAction);
 
             _Target.Visible = false;
             _Target = null;

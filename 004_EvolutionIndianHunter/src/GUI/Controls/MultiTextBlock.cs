@@ -62,6 +62,13 @@ namespace Evolution.IndianHunter.GUI.Controls
 			}
 		}
 
+		/// <summary>
+		/// The layout parser's constructor: the defaults of the other one.
+		/// </summary>
+		public MultiTextBlock(string name)
+			: this(name, 0.3f) {
+		}
+
 		public MultiTextBlock(string name = null, float blendTime = 0.3f, bool pauseWhenDisplayed = true, float maxAlpha = 1, int visibleTime = 9)
 			: base(name) {
 			_PauseWhenDisplayed = pauseWhenDisplayed;
