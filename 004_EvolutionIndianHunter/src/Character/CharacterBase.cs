@@ -335,55 +335,57 @@ namespace Evolution.IndianHunter.Character
                     yield return new WaitForSeconds(animation[weapon.Animation].length*weapon.AnimationFactor + weapon.AnimationOffset);
                 }
 
-                ItemInfo thrown;
-                Sheet.ClearSlot(hand, out thrown);
-
-                GameObject prefab = ItemLibrary.GetItemPrefab(item);
-                if (prefab != null)
+                // Leaving combat while the throw animation runs puts the weapon back instead.
+                ItemInfo removed;
+                if (hand.Item == item && Sheet.ClearSlot(hand, out removed))
                 {
-                    float angle = 0f;
-                    if (weapon != null)
+                    GameObject prefab = ItemLibrary.GetItemPrefab(item);
+                    if (prefab != null)
                     {
-                        switch (weapon.Classification)
+                        float angle = 0f;
+                        if (weapon != null)
                         {
-                            case WeaponInfo.WeaponClassification.Spear:
-                                angle = _LeanForwardAngle;
-                                break;
-                            case WeaponInfo.WeaponClassification.Bow:
-                                angle = _LeanBackwardAngle;
-                                break;
-                            case WeaponInfo.WeaponClassification.Tomahawk:
-                                angle = _TomahawkAngle;
-                                break;
+                            switch (weapon.Classification)
+                            {
+                                case WeaponInfo.WeaponClassification.Spear:
+                                    angle = _LeanForwardAngle;
+                                    break;
+                                case WeaponInfo.WeaponClassification.Bow:
+                                    angle = _LeanBackwardAngle;
+                                    break;
+                                case WeaponInfo.WeaponClassification.Tomahawk:
+                                    angle = _TomahawkAngle;
+                                    break;
+                            }
                         }
+
+                        Vector3 start = transform.position + Vector3.up*1.5f + transform.forward*0.5f;
+                        Quaternion direction = transform.rotation*Quaternion.Euler(-angle, 0f, 0f);
+                        GameObject weaponObject = Instantiate(prefab, start, direction) as GameObject;
+
+                        // The thrown weapon is named after its weapon identifier, under which its
+                        // throws and hits are counted.
+                        WeaponBase weaponBase = weaponObject.GetComponent<WeaponBase>();
+                        if (weaponBase != null && weaponBase.Stats.name != null)
+                        {
+                            weaponObject.name = weaponBase.Stats.name;
+                            StateManager.PlayerData.WeaponSaveList.UpdateWeaponThrowCount((int)IAPIdentifierDataMapper.getWeaponIdentifierFromWeaponIdentifier(weaponObject.name));
+                        }
+
+                        Weidenring ring = weaponObject.GetComponent<Weidenring>();
+                        if (ring != null)
+                        {
+                            ring.Push(weaponObject.transform.forward);
+                        }
+
+                        StartWeaponFollowCam(weaponObject, transform.position.y);
                     }
 
-                    Vector3 start = transform.position + Vector3.up*1.5f + transform.forward*0.5f;
-                    Quaternion direction = transform.rotation*Quaternion.Euler(-angle, 0f, 0f);
-                    GameObject weaponObject = Instantiate(prefab, start, direction) as GameObject;
-
-                    // The thrown weapon is named after its weapon identifier, under which its
-                    // throws and hits are counted.
-                    WeaponBase weaponBase = weaponObject.GetComponent<WeaponBase>();
-                    if (weaponBase != null && weaponBase.Stats.name != null)
+                    InventorySlot slot = Inventory.FirstOrDefault(p => p.Item == item);
+                    if (slot != null && slot.Count > 0 && Sheet.AttachItem(item, hand))
                     {
-                        weaponObject.name = weaponBase.Stats.name;
-                        StateManager.PlayerData.WeaponSaveList.UpdateWeaponThrowCount((int)IAPIdentifierDataMapper.getWeaponIdentifierFromWeaponIdentifier(weaponObject.name));
+                        DecrementWeaponOrAmmunitionCount(slot);
                     }
-
-                    Weidenring ring = weaponObject.GetComponent<Weidenring>();
-                    if (ring != null)
-                    {
-                        ring.Push(weaponObject.transform.forward);
-                    }
-
-                    StartWeaponFollowCam(weaponObject, transform.position.y);
-                }
-
-                InventorySlot slot = Inventory.FirstOrDefault(p => p.Item == item);
-                if (slot != null && slot.Count > 0 && Sheet.AttachItem(item, hand))
-                {
-                    DecrementWeaponOrAmmunitionCount(slot);
                 }
             }
 
