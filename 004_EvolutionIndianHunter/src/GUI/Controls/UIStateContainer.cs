@@ -89,7 +89,7 @@ namespace Evolution.IndianHunter.GUI.Controls
         {
             if (this.Visible)
             {
-                base.Update();
+                base.UpdateInternal();
             }
         }
 
