@@ -25,8 +25,12 @@ public class iTween : MonoBehaviour
 	/// <summary>Keys "amount" (Vector3), "time" (float, seconds), "looptype" (LoopType).</summary>
 	public static void PunchPosition(GameObject target, Hashtable args)
 	{
+		// A new punch replaces the one running on the target, as iTween's conflict check does.
+		iTween running = target.GetComponent<iTween>();
+		Vector3 start = running != null ? running._Start : target.transform.localPosition;
+		if (running != null) Destroy(running);
 		iTween tween = target.AddComponent<iTween>();
-		tween._Start = target.transform.localPosition;
+		tween._Start = start;
 		if (args.Contains("amount")) tween._Amount = (Vector3)args["amount"];
 		if (args.Contains("time")) tween._Time = (float)args["time"];
 		if (args.Contains("looptype")) tween._LoopType = (LoopType)args["looptype"];
