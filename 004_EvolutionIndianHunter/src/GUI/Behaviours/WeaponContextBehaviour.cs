@@ -75,7 +75,7 @@ namespace Evolution.IndianHunter.GUI.Behaviours
 		private void HandleTargetClicked() {
 			StateManager.ButtonClicked();
 			((PlayerCharacter)EvoApplication.PlayerCharacter).SelectedWeapon = _Weapon;
-			var action = new ActionData(this, "weaponContextClicked");
+			var action = new ActionData(this, "weaponContextClicked", ActionState.On);
 			action.Send("GUIINVISIBLE");
 		}
 
