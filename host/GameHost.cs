@@ -32,7 +32,7 @@ namespace Evolution.Host
 		{
 			Scenes.Register();
 			Engine.LoadScene(Scenes.First);
-			for (int i = 0; i < 60 * 30 && !(Preloader.Preloader.Completed && GameObject.Find("Preloader") == null); i++)
+			for (int i = 0; i < 60 * 30 && !(Evolution.IndianHunter.Preloader.Preloader.Completed && GameObject.Find("Preloader") == null); i++)
 				Engine.Frame();
 			Engine.Frame();
 		}

@@ -35,7 +35,7 @@ namespace Evolution.Host
 		{
 			Camera camera = NewCamera("PreloaderCamera");
 			var go = new GameObject("Preloader");
-			var preloader = go.AddComponent<Preloader.Preloader>();
+			var preloader = go.AddComponent<Evolution.IndianHunter.Preloader.Preloader>();
 			preloader.MainCamera = camera;
 			preloader.Logo = Resources.Load<Texture2D>("UI/Backgrounds/logo");
 			preloader.Cover = Resources.Load<Texture2D>("UI/Backgrounds/cover");

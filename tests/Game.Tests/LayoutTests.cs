@@ -45,7 +45,7 @@ namespace Game.Tests
                 var image = (Image)UIContext.Instance["lt_img"];
                 Assert.Equal(new Vector2(460, 330), image.GlobalPosition);
                 Assert.Equal("Hunting grounds", ((TextBlock)UIContext.Instance["lt_text"]).Text);
-                Assert.Single(Engine.GuiDraws, d => d.Kind == "Button");
+                Assert.Single(Engine.GuiDraws, d => d.Kind == "Button" && d.ScreenRect.Contains(new Vector2(150, 80)));
                 Assert.Single(Engine.GuiDraws, d => d.Text == "Hunting grounds");
 
                 ClickCounter.Clicks = 0;

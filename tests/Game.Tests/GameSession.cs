@@ -1,0 +1,35 @@
+using System;
+using System.IO;
+using System.Runtime.CompilerServices;
+using Evolution.Host;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The game, started once for the test run through the host as a device starts it (the game keeps its state in
+    /// statics, so every test sees the same running game, and every test that changes a screen goes back to the one it
+    /// found). Its data folder is a fresh temporary one.
+    /// </summary>
+    public static class GameSession
+    {
+        public static readonly StringWriter Log = new StringWriter();
+        public static GameHost Host { get; private set; }
+        public static string DataDirectory { get; private set; }
+
+        [ModuleInitializer]
+        internal static void Start()
+        {
+            DataDirectory = Path.Combine(Path.GetTempPath(), "evolution-tests-" + Guid.NewGuid().ToString("N"));
+            Host = new GameHost(DataDirectory, Log);
+            Host.Start();
+        }
+
+        /// <summary>Runs the host's typed commands, one a line, and returns what the log gained meanwhile.</summary>
+        public static string Run(params string[] commands)
+        {
+            int before = Log.GetStringBuilder().Length;
+            foreach (string command in commands) Host.Execute(command);
+            return Log.GetStringBuilder().ToString(before, Log.GetStringBuilder().Length - before);
+        }
+    }
+}
