@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Runtime.CompilerServices;
 using Evolution.Host;
@@ -30,6 +31,26 @@ namespace Game.Tests
             int before = Log.GetStringBuilder().Length;
             foreach (string command in commands) Host.Execute(command);
             return Log.GetStringBuilder().ToString(before, Log.GetStringBuilder().Length - before);
+        }
+    
+        /// <summary>
+        /// Starts the program again, as a player would, in its own process on the given data folder, runs the
+        /// commands and returns what it printed.
+        /// </summary>
+        public static string RunProgram(string dataDirectory, params string[] commands)
+        {
+            string script = Path.GetTempFileName();
+            File.WriteAllLines(script, commands);
+            var start = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, UseShellExecute = false };
+            foreach (string arg in new[] { Path.Combine(AppContext.BaseDirectory, "Host.dll"), "--data", dataDirectory, script })
+                start.ArgumentList.Add(arg);
+            using (Process process = Process.Start(start))
+            {
+                string output = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+                File.Delete(script);
+                return output;
+            }
         }
     }
 }
