@@ -108,10 +108,24 @@ namespace Evolution.Host
 		{
 			point = Vector2.zero;
 			var control = UIContext.Instance.Contains(name) ? UIContext.Instance[name] as Control : null;
-			if (control == null) return false;
+			if (control == null) return TryFindObject(name, out point);
 			var rect = new Rect(control.GlobalPosition.x, control.GlobalPosition.y, control.Size.x, control.Size.y);
 			GuiDraw drawn = Engine.GuiDraws.FirstOrDefault(d => d.Rect == rect);
 			point = drawn != null ? drawn.ScreenRect.center : rect.center;
+			return true;
+		}
+
+		/// <summary>Where the main camera shows a named object of the scene (its collider's centre), in screen points.</summary>
+		private static bool TryFindObject(string name, out Vector2 point)
+		{
+			point = Vector2.zero;
+			GameObject go = GameObject.Find(name);
+			Camera camera = Camera.main;
+			if (go == null || camera == null) return false;
+			Collider shape = go.GetComponentInChildren<Collider>();
+			Vector3 screen = camera.WorldToScreenPoint(shape != null ? shape.bounds.center : go.transform.position);
+			if (screen.z <= 0f) return false;
+			point = new Vector2(screen.x, UnityEngine.Screen.height - screen.y);
 			return true;
 		}
 
