@@ -81,6 +81,8 @@ namespace Evolution.Host
 			data.ButtonInactive_1 = Resources.Load<AudioClip>("Sounds/button_inactive");
 			data.ButtonInactive_2 = Resources.Load<AudioClip>("Sounds/button_inactive");
 			data.Bong = Resources.Load<AudioClip>("Sounds/bong");
+			data.AudioNames = new[] { "menu_music" };
+			data.AudioClips = new[] { Resources.Load<AudioClip>("Sounds/menu_music") };
 		}
 
 		private static GUIStyle Style(string name, Font font, int size, TextAnchor alignment)

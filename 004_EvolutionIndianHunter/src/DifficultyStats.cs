@@ -95,12 +95,16 @@ namespace Evolution.IndianHunter
 
             List<DifficultyStats> stats;
 
-            // The loaded asset is not used; the stages always come from the built-in defaults
-            // below.
+            // Without the data asset the stages come from the built-in defaults below.
             TextAsset XmlFile = (TextAsset)Resources.Load(DifficultyXMLFilePath, typeof(TextAsset)) as TextAsset; 
 
+            if (XmlFile != null)
+                stats = (List<DifficultyStats>)serializer.Deserialize(new System.IO.MemoryStream(XmlFile.bytes));
+            else
+            {
             Debug.Log("No XML Found");
             stats = GetDefaultXMLFile();
+            }
 
             m_Stats = new Dictionary<DifficultyStages, DifficultyStats>();
             foreach (DifficultyStats stat in stats)

@@ -25,6 +25,16 @@ namespace Game.Tests
             Host.Start();
         }
 
+        /// <summary>A copy of the running game's data folder (save file, preferences), to start the program again on.</summary>
+        public static string CopyOfData()
+        {
+            string copy = Path.Combine(Path.GetTempPath(), "evolution-tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(copy);
+            foreach (string file in Directory.GetFiles(DataDirectory))
+                File.Copy(file, Path.Combine(copy, Path.GetFileName(file)));
+            return copy;
+        }
+
         /// <summary>Runs the host's typed commands, one a line, and returns what the log gained meanwhile.</summary>
         public static string Run(params string[] commands)
         {
@@ -37,11 +47,16 @@ namespace Game.Tests
         /// Starts the program again, as a player would, in its own process on the given data folder, runs the
         /// commands and returns what it printed.
         /// </summary>
-        public static string RunProgram(string dataDirectory, params string[] commands)
+        public static string RunProgram(string dataDirectory, params string[] commands) { return RunProgram(dataDirectory, null, commands); }
+
+        /// <summary>The same, with environment settings for the program (e.g. the database's).</summary>
+        public static string RunProgram(string dataDirectory, System.Collections.Generic.IDictionary<string, string> environment, params string[] commands)
         {
             string script = Path.GetTempFileName();
             File.WriteAllLines(script, commands);
             var start = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, UseShellExecute = false };
+            if (environment != null)
+                foreach (var setting in environment) start.Environment[setting.Key] = setting.Value;
             foreach (string arg in new[] { Path.Combine(AppContext.BaseDirectory, "Host.dll"), "--data", dataDirectory, script })
                 start.ArgumentList.Add(arg);
             using (Process process = Process.Start(start))

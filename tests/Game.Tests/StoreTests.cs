@@ -25,7 +25,6 @@ namespace Game.Tests
         [Fact]
         public void AchievementIsStoredWhileNotSignedIn()
         {
-            Application.persistentDataPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             var manager = AchievementManager.Instance ?? new GameObject("st_achievements", typeof(AchievementManager)).GetComponent<AchievementManager>();
             Assert.False(manager.IsUserAuthenticated());
             Assert.False(manager.IsAchievementComplete(AchievementIdentifier.General_Kill_Wolf));
