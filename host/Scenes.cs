@@ -54,7 +54,7 @@ namespace Evolution.Host
 			ui.AddComponent<GameHUD>();
 		}
 
-		/// <summary>The data container: the styles the layouts name, its sounds and materials (blank art).</summary>
+		/// <summary>The data container: the styles the layouts name, its sounds and the animals' and humans' materials (blank art).</summary>
 		private static void BuildData()
 		{
 			var data = new GameObject("IHData").AddComponent<IHData>();
@@ -81,6 +81,11 @@ namespace Evolution.Host
 			data.ButtonInactive_1 = Resources.Load<AudioClip>("Sounds/button_inactive");
 			data.ButtonInactive_2 = Resources.Load<AudioClip>("Sounds/button_inactive");
 			data.Bong = Resources.Load<AudioClip>("Sounds/bong");
+			data.BisonMat = new Material((Shader)null);
+			data.HumanMat = new Material((Shader)null);
+			data.HumanGlowMat = new Material((Shader)null);
+			data.HorseMat = new Material((Shader)null);
+			data.HorseGlowMat = new Material((Shader)null);
 		}
 
 		private static GUIStyle Style(string name, Font font, int size, TextAnchor alignment)
