@@ -2,6 +2,7 @@ using Evolution.Achievements;
 using Evolution.Components.Character.Quests;
 using Evolution.Components.Character.Quests.Conditions;
 using Evolution.Components.Character.Quests.Triggers;
+using Evolution.IndianHunter.GUI.Controls;
 using Evolution.IndianHunter.Quests;
 using Evolution.IndianHunter.Quests.Conditions;
 using Evolution.IndianHunter.Quests.Triggers;
@@ -19,6 +20,8 @@ namespace Evolution.IndianHunter
 		static QuestLibrary()
 		{
 			Quests[(int)Level.Level_01] = Level01();
+			Quests[(int)Level.Level_07] = Level07();
+			Quests[(int)Level.Challenge_01] = Challenge01();
 
 			// Akecheta shows the willow ring shot on the first level.
 			CreateNPC(NPC.Akecheta)[(int)Level.Level_01] = new QuestInfo(1000)
@@ -41,7 +44,7 @@ namespace Evolution.IndianHunter
 				new QuestInfo(101,
 					startTriggers: new TriggerInfo[] { new TutorialTriggerInfo("IH_TUTORIAL_MOVE") },
 					conditions: new ConditionInfo[] { new MovementTutorialConditionInfo() },
-					completedTriggers: new TriggerInfo[] { new TutorialCloseTriggerInfo("IH_TUTORIAL_MOVE"), new InstantiateItemTriggerInfo(new Vector3(1.5f, 0f, 9f)) },
+					completedTriggers: new TriggerInfo[] { new TutorialCloseTriggerInfo("IH_TUTORIAL_MOVE"), new InstantiateItemTriggerInfo(new Vector3(1.5f, 0f, 8f)) },
 					completeQuestActivations: new QuestReferenceInfo[] { "IH_LEVEL_01_COLLECT" })
 					{ Name = "IH_LEVEL_01_WALK", IsActiveByDefault = true },
 				new QuestInfo(102,
@@ -55,10 +58,69 @@ namespace Evolution.IndianHunter
 					{ Name = "IH_LEVEL_01_LEARN", Location = new[] { "IH_LEVEL_01_TIPI" } },
 				new QuestInfo(104,
 					conditions: new ConditionInfo[] { new ActionConditionInfo("TRIGGERS", "IH_LEVEL_01_CAMP", ActionState.Enter) },
-					completedTriggers: new TriggerInfo[] { new AddPointsTriggerInfo(100), new ReportAchievementTriggerInfo(AchievementIdentifier.Level_1_Accuracy), new LeaveGameTriggerInfo(2f) })
+					completedTriggers: new TriggerInfo[] { new AddPointsTriggerInfo(100), new LeaveGameTriggerInfo(2f) })
 					{ Name = "IH_LEVEL_01_CAMP", Location = new[] { "IH_LEVEL_01_CAMP" } },
 				Death(105, "IH_LEVEL_01_DEATH")
 			}) { Name = "IH_LEVEL_01" };
+		}
+
+		/// <summary>
+		/// Against the clock: collect the four parts of a bow, build it, read about the beaver, go back to the camp. A
+		/// wound or the end of the time fails the level.
+		/// </summary>
+		private static QuestInfo Level07()
+		{
+			return new QuestInfo(700, new[]
+			{
+				new QuestInfo(701,
+					conditions: new ConditionInfo[]
+					{
+						new InventoryConditionInfo(ItemLibrary.GetItem(IH_ItemType.IH_LEVEL_07_BOW_WOOD)),
+						new InventoryConditionInfo(ItemLibrary.GetItem(IH_ItemType.IH_LEVEL_07_BOW_ORNAMENTS)),
+						new InventoryConditionInfo(ItemLibrary.GetItem(IH_ItemType.IH_LEVEL_07_BOW_LINEN)),
+						new InventoryConditionInfo(ItemLibrary.GetItem(IH_ItemType.IH_LEVEL_07_BOW_STRING))
+					},
+					completedTriggers: new TriggerInfo[] { new ReportAchievementTriggerInfo(AchievementIdentifier.Level_7_Fast_Collect), new ItemBuildInterface.BuildTriggerInfo(ItemLibrary.GetItem(IH_ItemType.IH_LEVEL_07_BOW)) },
+					completeQuestActivations: new QuestReferenceInfo[] { "IH_LEVEL_07_BUILD" })
+					{ Name = "IH_LEVEL_07_COLLECT", IsActiveByDefault = true, Location = new[] { "IH_LEVEL_07_BOW_WOOD", "IH_LEVEL_07_BOW_ORNAMENTS", "IH_LEVEL_07_BOW_LINEN", "IH_LEVEL_07_BOW_STRING" } },
+				new QuestInfo(702,
+					conditions: new ConditionInfo[] { new InventoryConditionInfo(ItemLibrary.GetItem(IH_ItemType.IH_LEVEL_07_BOW)) },
+					completedTriggers: new TriggerInfo[] { new AddPointsTriggerInfo(100) },
+					completeQuestActivations: new QuestReferenceInfo[] { "IH_LEVEL_07_LEARN" })
+					{ Name = "IH_LEVEL_07_BUILD" },
+				new QuestInfo(703,
+					conditions: new ConditionInfo[] { new LearnboxClosedConditionInfo(IH_ItemType.IH_LEVEL_07_BIBER) },
+					completeQuestActivations: new QuestReferenceInfo[] { "IH_LEVEL_07_CAMP" })
+					{ Name = "IH_LEVEL_07_LEARN", Location = new[] { "IH_LEVEL_07_BIBER" } },
+				new QuestInfo(704,
+					conditions: new ConditionInfo[] { new ActionConditionInfo("TRIGGERS", "IH_LEVEL_07_CAMP", ActionState.Enter) },
+					completedTriggers: new TriggerInfo[] { new ActionTriggerInfo("TIMER", "timerpoints", ActionState.Started, 10), new LeaveGameTriggerInfo(2f) })
+					{ Name = "IH_LEVEL_07_CAMP", Location = new[] { "IH_LEVEL_07_CAMP" } },
+				new QuestInfo(705,
+					conditions: new ConditionInfo[] { new TimerConditionInfo(300f) },
+					completedTriggers: new TriggerInfo[] { new LeaveGameTriggerInfo(2f, true) })
+					{ Name = "IH_LEVEL_07_TIME", IsActiveByDefault = true, InvisibleToPlayer = true, QuestResult = QuestCompleteResult.Fail },
+				Death(706, "IH_LEVEL_07_DEATH")
+			}) { Name = "IH_LEVEL_07" };
+		}
+
+		/// <summary>
+		/// Walk over the three tracks before the challenge time runs out; the sooner, the more challenge points. When
+		/// the time runs out, the challenge ends with the points earned so far.
+		/// </summary>
+		private static QuestInfo Challenge01()
+		{
+			return new QuestInfo(2100, new[]
+			{
+				new QuestInfo(2101,
+					conditions: new ConditionInfo[] { new InventoryConditionInfo(ItemLibrary.GetItem(IH_ItemType.TRAIL), 3) },
+					completedTriggers: new TriggerInfo[] { new ActionTriggerInfo("TIMER", "ChallengeTimerpoints", ActionState.Started, 1000), new LeaveGameTriggerInfo(1f) })
+					{ Name = "IH_CHALLENGE_01_COLLECT", IsActiveByDefault = true, Location = new[] { "IH_CHALLENGE_01_TRAIL_1", "IH_CHALLENGE_01_TRAIL_2", "IH_CHALLENGE_01_TRAIL_3" } },
+				new QuestInfo(2102,
+					conditions: new ConditionInfo[] { new ChallengeTimerConditionInfo(120f) },
+					completedTriggers: new TriggerInfo[] { new LeaveGameTriggerInfo(1f) })
+					{ Name = "IH_CHALLENGE_01_TIME", IsActiveByDefault = true, InvisibleToPlayer = true, QuestResult = QuestCompleteResult.Ignore }
+			}) { Name = "IH_CHALLENGE_01" };
 		}
 
 		/// <summary>

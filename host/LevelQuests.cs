@@ -1,0 +1,151 @@
+using System.Linq;
+using Evolution.IndianHunter;
+using Evolution.IndianHunter.Character.NPC;
+using Evolution.IndianHunter.World;
+using Evolution.IndianHunter.World.Items;
+using Evolution.IndianHunter.World.Triggers;
+using UnityEngine;
+
+namespace Evolution.Host
+{
+	/// <summary>
+	/// The objects a level's quests name (QuestLibrary): items to pick up or walk over, info signs, trigger zones, the
+	/// world triggers of the level (cut scene, music, noise, NPC action, remove objects, single event), and the
+	/// prefabs the quests and achievement rewards load. The player starts at the origin and looks along +z; the
+	/// goals lie ahead of it in the order the quests ask for them.
+	/// </summary>
+	public static partial class Scenes
+	{
+		static partial void AddQuestContent(Level level, GameObject player)
+		{
+			RegisterQuestPrefabs();
+			if (level == Level.Level_01)
+			{
+				Item<WalkByPickupItem>("IH_LEVEL_01_TRAIL", new Vector3(0f, 0f, 4f), IH_ItemType.TRAIL).Points = 20;
+				InfoSign("IH_LEVEL_01_TIPI", new Vector3(1.5f, 0f, 10f), IH_ItemType.IH_LEVEL_01_TIPI);
+				WorldTriggers(11f, player);
+				Zone("IH_LEVEL_01_CAMP", new Vector3(0f, 1.5f, 22f), new Vector3(12f, 3f, 3f)).AddComponent<TriggerActionSender>();
+			}
+			else if (level == Level.Level_07)
+			{
+				IH_ItemType[] parts = { IH_ItemType.IH_LEVEL_07_BOW_WOOD, IH_ItemType.IH_LEVEL_07_BOW_ORNAMENTS, IH_ItemType.IH_LEVEL_07_BOW_LINEN, IH_ItemType.IH_LEVEL_07_BOW_STRING };
+				for (int i = 0; i < parts.Length; i++)
+					Item<WalkByPickupItem>(parts[i].ToString(), new Vector3(-4f, 0f, 3f + 3f * i), parts[i]).Points = 10;
+				InfoSign("IH_LEVEL_07_BIBER", new Vector3(-2.5f, 0f, 14f), IH_ItemType.IH_LEVEL_07_BIBER);
+				Zone("IH_LEVEL_07_CAMP", new Vector3(-4f, 1.5f, 18f), new Vector3(6f, 3f, 3f)).AddComponent<TriggerActionSender>();
+			}
+			else if (level == Level.Challenge_01)
+			{
+				for (int i = 1; i <= 3; i++)
+					Item<WalkByPickupItem>("IH_CHALLENGE_01_TRAIL_" + i, new Vector3(0f, 0f, 4f * i), IH_ItemType.TRAIL).Points = 50;
+			}
+		}
+
+		/// <summary>
+		/// The prefabs of the quests' spawns (Prefabs/[item name]), the info sign (IHData.InfoPrefab) and the rewards
+		/// of the achievements (Cloth/[reward]).
+		/// </summary>
+		private static void RegisterQuestPrefabs()
+		{
+			if (IHData.Instance.InfoPrefab == null)
+			{
+				Resources.RegisterPrefab("Prefabs/InfoSign", () =>
+				{
+					var sign = new GameObject("InfoSign");
+					sign.AddComponent<BoxCollider>().size = new Vector3(0.8f, 0.8f, 0.2f);
+					return sign;
+				});
+				IHData.Instance.InfoPrefab = (GameObject)Resources.Load("Prefabs/InfoSign");
+			}
+			Resources.RegisterPrefab("Prefabs/IH_Stone", () =>
+			{
+				GameObject stone = Item<PickupItem>("IH_Stone", Vector3.zero, IH_ItemType.TEST_Stone).gameObject;
+				stone.GetComponent<PickupItem>().Points = 10;
+				return stone;
+			});
+			foreach (string reward in new[] { "item_child_warshirt", "item_child_chestprotect", "item_child_quiver", "item_child_wolfskin", "item_child_shild" })
+			{
+				string name = reward;
+				Resources.RegisterPrefab("Cloth/" + name, () => new GameObject(name).AddComponent<SkinnedMeshRenderer>().gameObject);
+			}
+		}
+
+		/// <summary>An item of the given type with a trigger box: T is PickupItem (tap) or WalkByPickupItem (walk over).</summary>
+		private static T Item<T>(string name, Vector3 position, IH_ItemType type) where T : Component
+		{
+			GameObject item = Zone(name, position + new Vector3(0f, 0.25f, 0f), new Vector3(0.5f, 0.5f, 0.5f));
+			item.AddComponent<ItemTypeInfo>().ItemType = type;
+			return item.AddComponent<T>();
+		}
+
+		/// <summary>An info item: tapping its sign opens the learn box for the item type.</summary>
+		private static void InfoSign(string name, Vector3 position, IH_ItemType type)
+		{
+			var sign = new GameObject(name);
+			sign.transform.position = position;
+			sign.AddComponent<ItemTypeInfo>().ItemType = type;
+			sign.AddComponent<InfoItem>();
+		}
+
+		/// <summary>A trigger box on the ground.</summary>
+		private static GameObject Zone(string name, Vector3 center, Vector3 size)
+		{
+			var zone = new GameObject(name);
+			zone.transform.position = center;
+			BoxCollider box = zone.AddComponent<BoxCollider>();
+			box.size = size;
+			box.isTrigger = true;
+			return zone;
+		}
+
+		/// <summary>
+		/// One world trigger of each kind, each a zone across the way ahead, from z on, 1.5 apart: a noise zone that
+		/// damps the player's noise, a music zone, a one-shot sound, a zone that sends the level's horses to a place
+		/// (other NPCs named there are removed), a zone that removes the brushwood behind it, a camera cut scene.
+		/// </summary>
+		private static void WorldTriggers(float z, GameObject player)
+		{
+			Vector3 across = new Vector3(12f, 3f, 1f);
+			NoiseTrigger noise = Zone("NoiseZone", new Vector3(0f, 1.5f, z), across).AddComponent<NoiseTrigger>();
+			noise.Modifier = 0.5f;
+
+			var music = new GameObject("MusicController");
+			music.AddComponent<AudioSource>();
+			music.AddComponent<MusicController>().MusicTracks = new[] { Resources.Load<AudioClip>("Sounds/music_level") };
+			MusicTrigger musicZone = Zone("MusicZone", new Vector3(0f, 1.5f, z + 1.5f), across).AddComponent<MusicTrigger>();
+			musicZone.MusicControllerObject = music;
+
+			GameObject sound = Zone("SingleEventZone", new Vector3(0f, 1.5f, z + 3f), across);
+			sound.AddComponent<AudioSource>().clip = Resources.Load<AudioClip>("Sounds/event");
+			sound.AddComponent<SingleEventTrigger>().EventType = SingleEventType.Sound;
+
+			var place = new GameObject("HorsePlace");
+			place.transform.position = new Vector3(20f, 0f, z + 4.5f);
+			NpcActionTrigger npcs = Zone("NpcActionZone", new Vector3(0f, 1.5f, z + 4.5f), across).AddComponent<NpcActionTrigger>();
+			npcs.NPCs = Object.FindObjectsOfType<HorseExtension>().Select(h => h.gameObject).ToArray();
+			npcs.Target = place;
+
+			var brush = new GameObject("Brushwood");
+			brush.transform.position = new Vector3(0f, 0f, z + 6.5f);
+			Component remove = Zone("RemoveObjectsZone", new Vector3(0f, 1.5f, z + 6f), across).AddComponent("RemoveObjectsTrigger");
+			Field(remove, "ObjectsToRemove", new[] { brush });
+
+			new GameObject("UICamera").AddComponent<Camera>().enabled = false;
+			var cameraStart = new GameObject("CutSceneCamera");
+			cameraStart.transform.position = new Vector3(6f, 4f, z + 7.5f);
+			var cameraTarget = new GameObject("CutSceneTarget");
+			cameraTarget.transform.position = new Vector3(0f, 1f, z + 15f);
+			Component cutScene = Zone("CutSceneZone", new Vector3(0f, 1.5f, z + 7.5f), across).AddComponent("CutSceneController");
+			Field(cutScene, "CameraPositionStart", cameraStart);
+			Field(cutScene, "CutSceneTarget", cameraTarget);
+			Field(cutScene, "PlayerObject", player);
+			Field(cutScene, "CutSceneLength", 2f);
+		}
+
+		/// <summary>Sets a serialized field of a component whose class the game keeps internal, as a scene file would.</summary>
+		private static void Field(Component component, string field, object value)
+		{
+			component.GetType().GetField(field).SetValue(component, value);
+		}
+	}
+}
