@@ -77,6 +77,11 @@ namespace Evolution.IndianHunter.World.Triggers
 				break;
 			}
 
+			// A named event is stored, so Start disables it in later runs.
+			if(EventContent != SingleEventContent.Misc) {
+				StateManager.SetEventTriggered(EventContent);
+			}
+
 			// The component is destroyed here, so the later assignment matters only for repeatable
 			// triggers.
 			if(SingleUse) {
