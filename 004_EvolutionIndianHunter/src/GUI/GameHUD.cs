@@ -131,6 +131,7 @@ namespace Evolution.IndianHunter.GUI {
                     p.RegisterType<VisualizeHitZonesBehaviour>("VisualizeHitZonesBehaviour");
                     p.RegisterType<VisualizeSensesBehaviour>("VisualizeSensesBehaviour");
                     p.RegisterType<ShowHighscoreBehaviour>("ShowHighscoreBehaviour");
+                    p.RegisterType<ShowAchievementBehaviour>("ShowAchievementBehaviour");
                     p.RegisterType<InactiveBehaviour>("InactiveBehaviour");
                     p.RegisterType<GUIInvisibleBehaviour>("GUIInvisibleBehaviour");
                     p.RegisterType<ThrowDistanceBehaviour>("ThrowDistanceBehaviour");
