@@ -263,6 +263,7 @@ namespace UnityEngine
 				c._Started = true;
 				Invoke(c, "Start", null);
 			}
+			SendMouseEvents();
 			Broadcast("Update", c => c._Started);
 			foreach (Component c in _Behaviours.ToArray())
 			{
