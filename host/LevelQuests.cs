@@ -110,13 +110,15 @@ namespace Evolution.Host
 			noise.Modifier = 0.5f;
 
 			var music = new GameObject("MusicController");
-			music.AddComponent<AudioSource>();
+			music.AddComponent<AudioSource>().playOnAwake = false;
 			music.AddComponent<MusicController>().MusicTracks = new[] { Resources.Load<AudioClip>("Sounds/music_level") };
 			MusicTrigger musicZone = Zone("MusicZone", new Vector3(0f, 1.5f, z + 1.5f), across).AddComponent<MusicTrigger>();
 			musicZone.MusicControllerObject = music;
 
 			GameObject sound = Zone("SingleEventZone", new Vector3(0f, 1.5f, z + 3f), across);
-			sound.AddComponent<AudioSource>().clip = Resources.Load<AudioClip>("Sounds/event");
+			AudioSource once = sound.AddComponent<AudioSource>();
+			once.playOnAwake = false;
+			once.clip = Resources.Load<AudioClip>("Sounds/event");
 			sound.AddComponent<SingleEventTrigger>().EventType = SingleEventType.Sound;
 
 			var place = new GameObject("HorsePlace");
