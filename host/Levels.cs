@@ -14,7 +14,26 @@ namespace Evolution.Host
 		private static void RegisterLevels()
 		{
 			Prefabs.Register();
-			RegisterLevel(Level.Level_01, new Vector3(0f, 0f, 0f), player => { });
+			// The first level: the player with spears, and a group of hares that wander, sense the player and flee.
+			RegisterLevel(Level.Level_01, new Vector3(0f, 0f, 0f), player =>
+			{
+				Prefabs.Waypoints("HareWaypoint", new Vector3(0f, 0f, 40f), 15f, 6);
+				for (int i = 0; i < 3; i++)
+					Prefabs.Animal<AnimalExtension>("anml_hare_" + i, AnimalType.Hare, "Prey", new Vector3(i * 2f - 2f, 0f, 40f), player, "HareWaypoint", 4).GroupIdentifier = "Hares01";
+			});
+			// A hunting level with all three weapons: hares that flee and a cougar that attacks; vultures come to the
+			// carcasses.
+			RegisterLevel(Level.Level_07, new Vector3(0f, 0f, 0f), player =>
+			{
+				Prefabs.Waypoints("HareWaypoint", new Vector3(0f, 0f, 30f), 20f, 6);
+				for (int i = 0; i < 3; i++)
+					Prefabs.Animal<AnimalExtension>("anml_hare_" + i, AnimalType.Hare, "Prey", new Vector3(i * 3f, 0f, 8f + i * 3f), player, "HareWaypoint", 4).GroupIdentifier = "Hares07";
+				Prefabs.Waypoints("CougarWaypoint", new Vector3(15f, 0f, 35f), 10f, 6);
+				var cougar = Prefabs.Animal<AnimalExtension>("anml_cougar", AnimalType.Cougar, "Predator", new Vector3(10f, 0f, 30f), player, "CougarWaypoint", 12);
+				cougar.GroupIdentifier = "Cougars";
+				cougar.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
+				Prefabs.VultureEmitter(new Vector3(0f, 0f, -100f));
+			});
 		}
 
 		private static void RegisterLevel(Level level, Vector3 start, Action<GameObject> contents)

@@ -61,7 +61,7 @@ namespace UnityEngine
 					if (!own.enabled || own.isTrigger) continue;
 					foreach (Collider other in colliders)
 					{
-						if (other.isTrigger || other.attachedRigidbody == body || Ignored(own, other)) continue;
+						if (other.isTrigger || Passable(other) || other.attachedRigidbody == body || Ignored(own, other)) continue;
 						if (other.attachedRigidbody != null && !other.attachedRigidbody.isKinematic) continue;
 						Vector3 push;
 						if (Shape.Penetration(own, other, out push))
@@ -83,6 +83,7 @@ namespace UnityEngine
 					if (!IsBody(a) && !IsBody(b)) continue;
 					if (a.attachedRigidbody != null && a.attachedRigidbody == b.attachedRigidbody) continue;
 					if (Ignored(a, b) || !Shape.Overlaps(a, b)) continue;
+					if (!a.isTrigger && !b.isTrigger && (Passable(a) || Passable(b))) continue;
 					long key = Key(a, b);
 					now[key] = a.isTrigger || b.isTrigger;
 					_Pairs[key] = new[] { a, b };
@@ -105,6 +106,9 @@ namespace UnityEngine
 		}
 
 		private static bool IsBody(Collider c) { return c.attachedRigidbody != null || c is CharacterController; }
+
+		/// <summary>A character controller whose detectCollisions is off: bodies pass it without collision (triggers still see it).</summary>
+		private static bool Passable(Collider c) { var cc = c as CharacterController; return cc != null && !cc.detectCollisions; }
 
 		private static bool Ignored(Collider a, Collider b)
 		{

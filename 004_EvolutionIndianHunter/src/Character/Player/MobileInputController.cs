@@ -29,6 +29,10 @@ namespace Evolution.IndianHunter.Character.Player
             CameraTouchZone cameraZone = UIContext.Instance.GetComponent<CameraTouchZone>("CameraTouchZone", true);
             cameraZone.CameraUpdate += new CameraUpdateHandler(HandleCameraUpdate);
 
+            // an upward swipe on the swipe area throws, as the shoot button does
+            ShootSwipe shootSwipe = UIContext.Instance.GetComponent<ShootSwipe>("ShootSwipe", true);
+            shootSwipe.UpdateInput += new InputUpdateHandler(HandleShootSwipe);
+
             _HasIAPRunAbility = _IsUpgradeIndianRunAbilityAvailable();
             // The purchase handler re-reads upgrade availability for any product bought, not only
             // IndianRun.
@@ -87,6 +91,11 @@ namespace Evolution.IndianHunter.Character.Player
             }
         } 
         
+        void HandleShootSwipe(float horizontalValue, float verticalValue)
+        {
+            StateManager.Shoot();
+        }
+
         void HandleCameraUpdate(float horizontalValue, float verticalValue)
         {
             //For the combat-mode we are reducing the Horizontal/-Update is looking easier

@@ -1,0 +1,108 @@
+using System.Collections.Generic;
+using Evolution.IndianHunter;
+using Evolution.IndianHunter.Character.NPC;
+using UnityEngine;
+
+namespace Evolution.Host
+{
+	/// <summary>The animals: their bodies, brains, senses and hit zones, their waypoints, and the vultures.</summary>
+	public static partial class Prefabs
+	{
+		static partial void RegisterAnimals()
+		{
+			Resources.RegisterPrefab("Prefabs/Vulture", Vulture);
+		}
+
+		/// <summary>
+		/// An animal: an NPC body that walks on the ground, its brain (a behaviour tree when one is named, else the
+		/// species script T), eyes and ears that watch the player, and head, chest and rest hit zones.
+		/// </summary>
+		public static T Animal<T>(string name, AnimalType type, string tree, Vector3 position, GameObject player, string waypointTag, int lifepoints) where T : NPCBaseWithBodyParts
+		{
+			var go = new GameObject(name);
+			go.transform.position = position;
+			CharacterController controller = go.AddComponent<CharacterController>();
+			controller.center = new Vector3(0f, 0.6f, 0f);
+			controller.height = 1.2f;
+			controller.radius = 0.5f;
+			go.AddComponent<Animation>();
+			go.AddComponent<AudioSource>();
+			var npc = go.AddComponent<NpcCharacter>();
+			npc.NpcType = Evolution.IndianHunter.NPC.Animal;
+			npc.AnimalType = type;
+			npc.BehaviourTreeIdentifier = tree ?? "";
+			var body = go.AddComponent<T>();
+			body.WayPointTagName = waypointTag;
+			body.Lifepoints = lifepoints;
+			body.CollisionBodyPartsHead = new List<GameObject> { BodyPart(go, "head", new Vector3(0f, 0.9f, 0.8f), new Vector3(0.4f, 0.4f, 0.4f)) };
+			body.CollisionBodyPartsChest = new List<GameObject> { BodyPart(go, "chest", new Vector3(0f, 0.7f, 0.25f), new Vector3(0.7f, 0.7f, 0.7f)) };
+			body.CollisionBodyPartsRest = new List<GameObject> { BodyPart(go, "rest", new Vector3(0f, 0.7f, -0.45f), new Vector3(0.7f, 0.7f, 0.7f)) };
+			var mesh = new GameObject("fbx_" + name);
+			mesh.transform.parent = go.transform;
+			mesh.AddComponent<SkinnedMeshRenderer>();
+
+			// The eyes look along the head's up axis: the head is turned so that it points forward.
+			var head = body.CollisionBodyPartsHead[0];
+			var eyes = new GameObject("NPCHead");
+			eyes.transform.parent = head.transform;
+			eyes.transform.localPosition = Vector3.zero;
+			eyes.transform.localRotation = Quaternion.Euler(90f, 0f, 0f);
+			var frustum = new GameObject("ViewFrustum");
+			frustum.transform.parent = eyes.transform;
+			frustum.transform.localPosition = Vector3.zero;
+			frustum.transform.localRotation = Quaternion.identity;
+			var see = go.AddComponent<NPCSeeSense>();
+			see.NPCHead = eyes;
+			see.ViewFrustumMesh = frustum.AddComponent<MeshFilter>();
+			see.Foes = new List<GameObject> { player };
+			var hear = go.AddComponent<NPCHearSense>();
+			hear.HearingThreshold = 10f;
+			hear.Foes = new List<GameObject> { player };
+			return body;
+		}
+
+		/// <summary>A hit zone: a trigger that tells its animal which part a weapon hit.</summary>
+		private static GameObject BodyPart(GameObject animal, string name, Vector3 position, Vector3 size)
+		{
+			var part = new GameObject(name);
+			part.transform.parent = animal.transform;
+			part.transform.localPosition = position;
+			var box = part.AddComponent<BoxCollider>();
+			box.isTrigger = true;
+			box.size = size;
+			part.AddComponent<BodyPartHitDetector>();
+			return part;
+		}
+
+		/// <summary>Waypoints on a circle, tagged for the animals that wander between them.</summary>
+		public static void Waypoints(string tag, Vector3 centre, float radius, int count)
+		{
+			for (int i = 0; i < count; i++)
+			{
+				float angle = i * 2f * Mathf.PI / count;
+				var go = new GameObject(tag + "_" + i) { tag = tag };
+				go.transform.position = centre + new Vector3(Mathf.Cos(angle), 0f, Mathf.Sin(angle)) * radius;
+				go.AddComponent<BisonWaypoint>().MaxDistance = 2f;
+			}
+		}
+
+		/// <summary>The emitter that sends vultures to the carcasses.</summary>
+		public static void VultureEmitter(Vector3 start)
+		{
+			var go = new GameObject("*VultureEmitter");
+			var emitter = go.AddComponent<global::VultureEmitter>();
+			emitter.VultureStartPosition = start;
+			emitter.VulturePrefab = (GameObject)Resources.Load("Prefabs/Vulture");
+			emitter.MinWaitTimeBetweenEmits = 1f;
+			emitter.MaxWaitTimeBetweenEmits = 2f;
+		}
+
+		private static GameObject Vulture()
+		{
+			var go = new GameObject("anml_vulture");
+			go.AddComponent<Animation>();
+			go.AddComponent<VultureBehaviour>();
+			return go;
+		}
+	}
+}
