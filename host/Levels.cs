@@ -1,5 +1,6 @@
 using System;
 using Evolution.IndianHunter;
+using Evolution.IndianHunter.Character.NPC;
 using Evolution.IndianHunter.World;
 using UnityEngine;
 
@@ -20,6 +21,14 @@ namespace Evolution.Host
 				Prefabs.Waypoints("HareWaypoint", new Vector3(0f, 0f, 40f), 15f, 6);
 				for (int i = 0; i < 3; i++)
 					Prefabs.Animal<AnimalExtension>("anml_hare_" + i, AnimalType.Hare, "Prey", new Vector3(i * 2f - 2f, 0f, 40f), player, "HareWaypoint", 4).GroupIdentifier = "Hares01";
+			});
+			// The horse level: a horse to mount and ride, and a bison herd.
+			RegisterLevel(Level.Level_06, new Vector3(0f, 0f, 0f), player =>
+			{
+				Prefabs.Horse(new Vector3(0f, 0f, 10f), player);
+				Prefabs.Waypoints("BisonWaypoint", new Vector3(-30f, 0f, 40f), 15f, 6);
+				for (int i = 0; i < 3; i++)
+					Prefabs.Animal<BisonExtension>("anml_bison_" + i, AnimalType.Bison, null, new Vector3(-30f + i * 3f, 0f, 40f), player, "BisonWaypoint", 12);
 			});
 			// A hunting level with all three weapons: hares that flee and a cougar that attacks; vultures come to the
 			// carcasses.
@@ -42,6 +51,7 @@ namespace Evolution.Host
 			{
 				BuildGround();
 				new GameObject("WindObject").AddComponent<WindObject>();
+				new GameObject("anml_spirit_enter_effect", typeof(Animation));
 				GameObject player = Prefabs.Player(start);
 				Prefabs.PlayerCamera();
 				contents(player);

@@ -54,6 +54,7 @@ namespace Evolution.Host
 			var mark = (GameObject)Resources.Load("Prefabs/PreviewMark");
 			player.ShootPreviewObject = player.ShootPreviewTarget = player.ShootGroundHitAreaObject = mark;
 			player.ShootTrailPreviewObject = player.ShootTrailPreviewTarget = player.ShootTrailGroundHitAreaObject = mark;
+			MountClips(player);
 			return go;
 		}
 

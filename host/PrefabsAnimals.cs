@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using Evolution.IndianHunter;
 using Evolution.IndianHunter.Character.NPC;
+using Evolution.IndianHunter.Character.Player;
+using Evolution.IndianHunter.World.Triggers;
 using UnityEngine;
 
 namespace Evolution.Host
@@ -58,7 +60,51 @@ namespace Evolution.Host
 			var hear = go.AddComponent<NPCHearSense>();
 			hear.HearingThreshold = 10f;
 			hear.Foes = new List<GameObject> { player };
+			var attendive = body as AttendiveBehaviour;
+			if (attendive != null)
+				attendive.AttendiveAnimations = new List<Animation> { Clip(go, "Attention") };
 			return body;
+		}
+
+		/// <summary>An animation that holds one named clip (a mount, unmount or attention clip).</summary>
+		private static Animation Clip(GameObject owner, string name)
+		{
+			var go = new GameObject(name);
+			go.transform.parent = owner.transform;
+			var animation = go.AddComponent<Animation>();
+			animation.clip = new AnimationClip { name = name };
+			return animation;
+		}
+
+		/// <summary>A horse the player mounts: its hip bone, the point the rider climbs on from, and the trigger that offers the mount.</summary>
+		public static HorseExtension Horse(Vector3 position, GameObject player)
+		{
+			var horse = Animal<HorseExtension>("anml_mustang", AnimalType.Mustang, null, position, player, "MustangWaypoint", 12);
+			horse.tag = "Horses";
+			var hip = new GameObject("Bone_Ce_Hip_Jnt");
+			hip.transform.parent = horse.transform;
+			hip.transform.localPosition = new Vector3(0f, 1f, 0f);
+			var mountPoint = new GameObject("MountPoint");
+			mountPoint.transform.parent = horse.transform;
+			mountPoint.transform.localPosition = new Vector3(-1f, 0f, 0f);
+			mountPoint.transform.localRotation = Quaternion.identity;
+			var zone = new GameObject("MountTrigger");
+			zone.transform.parent = horse.transform;
+			zone.transform.localPosition = Vector3.zero;
+			var sphere = zone.AddComponent<SphereCollider>();
+			sphere.isTrigger = true;
+			sphere.radius = 3f;
+			var trigger = zone.AddComponent<PlayerMountTrigger>();
+			trigger.AutomaticMount = false;
+			trigger.ObjectToMountOnMountPoint = mountPoint;
+			return horse;
+		}
+
+		/// <summary>The clips the player plays to get on and off a horse.</summary>
+		public static void MountClips(PlayerRideCharacter player)
+		{
+			player.ObjectMountAnimation = Clip(player.gameObject, "Mount");
+			player.ObjectUnmountAnimation = Clip(player.gameObject, "Unmount");
 		}
 
 		/// <summary>A hit zone: a trigger that tells its animal which part a weapon hit.</summary>

@@ -101,7 +101,9 @@ namespace UnityEngine
 				if (now.ContainsKey(pair.Key)) continue;
 				Collider[] c = _Pairs[pair.Key];
 				_Pairs.Remove(pair.Key);
-				if (c[0] && c[1]) Send(c[0], c[1], pair.Value, "Exit");
+				// As in Unity, a collider that was disabled, deactivated or destroyed sends no exit.
+				if (c[0] && c[1] && c[0].enabled && c[1].enabled && c[0].gameObject.activeInHierarchy && c[1].gameObject.activeInHierarchy)
+					Send(c[0], c[1], pair.Value, "Exit");
 			}
 		}
 
