@@ -61,7 +61,7 @@ namespace UnityEngine
 					if (!own.enabled || own.isTrigger) continue;
 					foreach (Collider other in colliders)
 					{
-						if (other.isTrigger || other.attachedRigidbody == body || Ignored(own, other)) continue;
+						if (other.isTrigger || Passable(other) || other.attachedRigidbody == body || Ignored(own, other)) continue;
 						if (other.attachedRigidbody != null && !other.attachedRigidbody.isKinematic) continue;
 						Vector3 push;
 						if (Shape.Penetration(own, other, out push))
@@ -83,6 +83,7 @@ namespace UnityEngine
 					if (!IsBody(a) && !IsBody(b)) continue;
 					if (a.attachedRigidbody != null && a.attachedRigidbody == b.attachedRigidbody) continue;
 					if (Ignored(a, b) || !Shape.Overlaps(a, b)) continue;
+					if (!a.isTrigger && !b.isTrigger && (Passable(a) || Passable(b))) continue;
 					long key = Key(a, b);
 					now[key] = a.isTrigger || b.isTrigger;
 					_Pairs[key] = new[] { a, b };
@@ -100,11 +101,16 @@ namespace UnityEngine
 				if (now.ContainsKey(pair.Key)) continue;
 				Collider[] c = _Pairs[pair.Key];
 				_Pairs.Remove(pair.Key);
-				if (c[0] && c[1]) Send(c[0], c[1], pair.Value, "Exit");
+				// As in Unity, a collider that was disabled, deactivated or destroyed sends no exit.
+				if (c[0] && c[1] && c[0].enabled && c[1].enabled && c[0].gameObject.activeInHierarchy && c[1].gameObject.activeInHierarchy)
+					Send(c[0], c[1], pair.Value, "Exit");
 			}
 		}
 
 		private static bool IsBody(Collider c) { return c.attachedRigidbody != null || c is CharacterController; }
+
+		/// <summary>A character controller whose detectCollisions is off: bodies pass it without collision (triggers still see it).</summary>
+		private static bool Passable(Collider c) { var cc = c as CharacterController; return cc != null && !cc.detectCollisions; }
 
 		private static bool Ignored(Collider a, Collider b)
 		{
