@@ -26,6 +26,15 @@ namespace Evolution.Host
 				WorldTriggers(11f, player);
 				Zone("IH_LEVEL_01_CAMP", new Vector3(0f, 1.5f, 22f), new Vector3(12f, 3f, 3f)).AddComponent<TriggerActionSender>();
 			}
+			else if (level == Level.Level_06)
+			{
+				// Behind the start: a zone that sends the level's horses away to a place.
+				var place = new GameObject("HorsePlace");
+				place.transform.position = new Vector3(20f, 0f, -4f);
+				NpcActionTrigger npcs = Zone("NpcActionZone", new Vector3(0f, 1.5f, -4f), new Vector3(12f, 3f, 1f)).AddComponent<NpcActionTrigger>();
+				npcs.NPCs = Object.FindObjectsOfType<HorseExtension>().Select(h => h.gameObject).ToArray();
+				npcs.Target = place;
+			}
 			else if (level == Level.Level_07)
 			{
 				IH_ItemType[] parts = { IH_ItemType.IH_LEVEL_07_BOW_WOOD, IH_ItemType.IH_LEVEL_07_BOW_ORNAMENTS, IH_ItemType.IH_LEVEL_07_BOW_LINEN, IH_ItemType.IH_LEVEL_07_BOW_STRING };
@@ -99,9 +108,9 @@ namespace Evolution.Host
 		}
 
 		/// <summary>
-		/// One world trigger of each kind, each a zone across the way ahead, from z on, 1.5 apart: a noise zone that
-		/// damps the player's noise, a music zone, a one-shot sound, a zone that sends the level's horses to a place
-		/// (other NPCs named there are removed), a zone that removes the brushwood behind it, a camera cut scene.
+		/// The world triggers, each a zone across the way ahead, from z on, 1.5 apart: a noise zone that damps the
+		/// player's noise, a music zone, a one-shot sound, a zone that removes the brushwood behind it, a camera cut
+		/// scene. (Level_06 has the NPC action.)
 		/// </summary>
 		private static void WorldTriggers(float z, GameObject player)
 		{
@@ -121,23 +130,17 @@ namespace Evolution.Host
 			once.clip = Resources.Load<AudioClip>("Sounds/event");
 			sound.AddComponent<SingleEventTrigger>().EventType = SingleEventType.Sound;
 
-			var place = new GameObject("HorsePlace");
-			place.transform.position = new Vector3(20f, 0f, z + 4.5f);
-			NpcActionTrigger npcs = Zone("NpcActionZone", new Vector3(0f, 1.5f, z + 4.5f), across).AddComponent<NpcActionTrigger>();
-			npcs.NPCs = Object.FindObjectsOfType<HorseExtension>().Select(h => h.gameObject).ToArray();
-			npcs.Target = place;
-
 			var brush = new GameObject("Brushwood");
-			brush.transform.position = new Vector3(0f, 0f, z + 6.5f);
-			Component remove = Zone("RemoveObjectsZone", new Vector3(0f, 1.5f, z + 6f), across).AddComponent("RemoveObjectsTrigger");
+			brush.transform.position = new Vector3(0f, 0f, z + 5f);
+			Component remove = Zone("RemoveObjectsZone", new Vector3(0f, 1.5f, z + 4.5f), across).AddComponent("RemoveObjectsTrigger");
 			Field(remove, "ObjectsToRemove", new[] { brush });
 
 			new GameObject("UICamera").AddComponent<Camera>().enabled = false;
 			var cameraStart = new GameObject("CutSceneCamera");
-			cameraStart.transform.position = new Vector3(6f, 4f, z + 7.5f);
+			cameraStart.transform.position = new Vector3(6f, 4f, z + 6f);
 			var cameraTarget = new GameObject("CutSceneTarget");
-			cameraTarget.transform.position = new Vector3(0f, 1f, z + 15f);
-			Component cutScene = Zone("CutSceneZone", new Vector3(0f, 1.5f, z + 7.5f), across).AddComponent("CutSceneController");
+			cameraTarget.transform.position = new Vector3(0f, 1f, z + 13f);
+			Component cutScene = Zone("CutSceneZone", new Vector3(0f, 1.5f, z + 6f), across).AddComponent("CutSceneController");
 			Field(cutScene, "CameraPositionStart", cameraStart);
 			Field(cutScene, "CutSceneTarget", cameraTarget);
 			Field(cutScene, "PlayerObject", player);

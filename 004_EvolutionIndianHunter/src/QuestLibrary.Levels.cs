@@ -20,6 +20,7 @@ namespace Evolution.IndianHunter
 		static QuestLibrary()
 		{
 			Quests[(int)Level.Level_01] = Level01();
+			Quests[(int)Level.Level_06] = Level06();
 			Quests[(int)Level.Level_07] = Level07();
 			Quests[(int)Level.Challenge_01] = Challenge01();
 
@@ -62,6 +63,25 @@ namespace Evolution.IndianHunter
 					{ Name = "IH_LEVEL_01_CAMP", Location = new[] { "IH_LEVEL_01_CAMP" } },
 				Death(105, "IH_LEVEL_01_DEATH")
 			}) { Name = "IH_LEVEL_01" };
+		}
+
+		/// <summary>
+		/// Find the bison herd (on foot or riding) and wound a bison.
+		/// </summary>
+		private static QuestInfo Level06()
+		{
+			return new QuestInfo(600, new[]
+			{
+				new QuestInfo(601,
+					conditions: new ConditionInfo[] { new BisonFoundConditionInfo("char_child", "anml_bison_1", 20f) },
+					completeQuestActivations: new QuestReferenceInfo[] { "IH_LEVEL_06_HUNT" })
+					{ Name = "IH_LEVEL_06_FIND", IsActiveByDefault = true, Location = new[] { "anml_bison_1" } },
+				new QuestInfo(602,
+					conditions: new ConditionInfo[] { new BisonWoundedConditionInfo("anml_bison_1") },
+					completedTriggers: new TriggerInfo[] { new AddPointsTriggerInfo(50), new LeaveGameTriggerInfo(3f) })
+					{ Name = "IH_LEVEL_06_HUNT", Location = new[] { "anml_bison_1" } },
+				Death(603, "IH_LEVEL_06_DEATH")
+			}) { Name = "IH_LEVEL_06" };
 		}
 
 		/// <summary>
