@@ -43,6 +43,8 @@ namespace Evolution.Host
 				cougar.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
 				Prefabs.VultureEmitter(new Vector3(0f, 0f, -100f));
 			});
+			// The first challenge: its tracks are quest content (LevelQuests.cs).
+			RegisterLevel(Level.Challenge_01, new Vector3(0f, 0f, 0f), player => { });
 		}
 
 		private static void RegisterLevel(Level level, Vector3 start, Action<GameObject> contents)
