@@ -166,14 +166,13 @@ namespace Evolution.IndianHunter.GUI.Controls
                 Init();
             }
             // Quest names must start with IH_ plus the upper-case level id, for example IH_LEVEL1,
-            // to count as the current level's quests.
-            string levelName = "IH_"+StateManager.LevelStates.Level.LevelID.ToString().ToUpper();
+            // to count as the current level's quests. The level is read only for a player's quest.
             if (data.Sender is Quest
                 && ((Quest)data.Sender).Manager.Character is PlayerCharacter
                 && !((Quest)data.Sender).Info.InvisibleToPlayer
                 && data.Tag is QuestState
                 && data.Name == "STATE_CHANGE"
-                && ((Quest)data.Sender).Info.Name.StartsWith(levelName))
+                && ((Quest)data.Sender).Info.Name.StartsWith("IH_"+StateManager.LevelStates.Level.LevelID.ToString().ToUpper()))
             {
                 Quest pQuest = (Quest)data.Sender;
                 // The last matching quest of any state becomes actQuest, but the goal text is only
