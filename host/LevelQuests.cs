@@ -46,7 +46,7 @@ namespace Evolution.Host
 			else if (level == Level.Challenge_01)
 			{
 				for (int i = 1; i <= 3; i++)
-					Item<WalkByPickupItem>("IH_CHALLENGE_01_TRAIL_" + i, new Vector3(0f, 0f, 4f * i), IH_ItemType.TRAIL).Points = 50;
+					Item<WalkByPickupItem>("IH_CHALLENGE_01_TRAIL_" + i, new Vector3(0f, 0f, 2.5f * i), IH_ItemType.TRAIL).Points = 50;
 			}
 		}
 
