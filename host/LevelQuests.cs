@@ -108,15 +108,14 @@ namespace Evolution.Host
 		}
 
 		/// <summary>
-		/// The world triggers, each a zone across the way ahead, from z on, 1.5 apart: a noise zone that damps the
-		/// player's noise, a music zone, a one-shot sound, a zone that removes the brushwood behind it, a camera cut
+		/// The world triggers, each a zone across the way ahead, from z on, 1.5 apart: a loud zone (a stream) that
+		/// raises the player's noise, a music zone, a one-shot sound, a zone that removes the brushwood behind it, a camera cut
 		/// scene. (Level_06 has the NPC action.)
 		/// </summary>
 		private static void WorldTriggers(float z, GameObject player)
 		{
 			Vector3 across = new Vector3(12f, 3f, 1f);
-			NoiseTrigger noise = Zone("NoiseZone", new Vector3(0f, 1.5f, z), across).AddComponent<NoiseTrigger>();
-			noise.Modifier = 0.5f;
+			Zone("NoiseZone", new Vector3(0f, 1.5f, z), across).AddComponent<NoiseTrigger>().NoiseInDecibel = 60f;
 
 			var music = new GameObject("MusicController");
 			music.AddComponent<AudioSource>().playOnAwake = false;
