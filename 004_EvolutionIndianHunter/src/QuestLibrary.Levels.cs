@@ -79,14 +79,13 @@ namespace Evolution.IndianHunter
 				new QuestInfo(602,
 					conditions: new ConditionInfo[] { new BisonWoundedConditionInfo("anml_bison_1") },
 					completedTriggers: new TriggerInfo[] { new AddPointsTriggerInfo(50), new LeaveGameTriggerInfo(3f) })
-					{ Name = "IH_LEVEL_06_HUNT", Location = new[] { "anml_bison_1" } },
-				Death(603, "IH_LEVEL_06_DEATH")
+					{ Name = "IH_LEVEL_06_HUNT", Location = new[] { "anml_bison_1" } }
 			}) { Name = "IH_LEVEL_06" };
 		}
 
 		/// <summary>
-		/// Against the clock: collect the four parts of a bow, build it, read about the beaver, go back to the camp. A
-		/// wound or the end of the time fails the level.
+		/// Against the clock: collect the four parts of a bow, build it, read about the beaver, go back to the camp. The
+		/// end of the time fails the level.
 		/// </summary>
 		private static QuestInfo Level07()
 		{
@@ -117,10 +116,9 @@ namespace Evolution.IndianHunter
 					completedTriggers: new TriggerInfo[] { new ActionTriggerInfo("TIMER", "timerpoints", ActionState.Started, 10), new LeaveGameTriggerInfo(2f) })
 					{ Name = "IH_LEVEL_07_CAMP", Location = new[] { "IH_LEVEL_07_CAMP" } },
 				new QuestInfo(705,
-					conditions: new ConditionInfo[] { new TimerConditionInfo(300f) },
+					conditions: new ConditionInfo[] { new TimerConditionInfo(180f) },
 					completedTriggers: new TriggerInfo[] { new LeaveGameTriggerInfo(2f, true) })
-					{ Name = "IH_LEVEL_07_TIME", IsActiveByDefault = true, InvisibleToPlayer = true, QuestResult = QuestCompleteResult.Fail },
-				Death(706, "IH_LEVEL_07_DEATH")
+					{ Name = "IH_LEVEL_07_TIME", IsActiveByDefault = true, InvisibleToPlayer = true, QuestResult = QuestCompleteResult.Fail }
 			}) { Name = "IH_LEVEL_07" };
 		}
 
