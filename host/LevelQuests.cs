@@ -30,8 +30,8 @@ namespace Evolution.Host
 			{
 				// Behind the start: a zone that sends the level's horses away to a place.
 				var place = new GameObject("HorsePlace");
-				place.transform.position = new Vector3(20f, 0f, -4f);
-				NpcActionTrigger npcs = Zone("NpcActionZone", new Vector3(0f, 1.5f, -4f), new Vector3(12f, 3f, 1f)).AddComponent<NpcActionTrigger>();
+				place.transform.position = new Vector3(20f, 0f, -8f);
+				NpcActionTrigger npcs = Zone("NpcActionZone", new Vector3(0f, 1.5f, -2f), new Vector3(16f, 3f, 1f)).AddComponent<NpcActionTrigger>();
 				npcs.NPCs = Object.FindObjectsOfType<HorseExtension>().Select(h => h.gameObject).ToArray();
 				npcs.Target = place;
 			}
