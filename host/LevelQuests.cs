@@ -23,8 +23,8 @@ namespace Evolution.Host
 			{
 				Item<WalkByPickupItem>("IH_LEVEL_01_TRAIL", new Vector3(0f, 0f, 4f), IH_ItemType.TRAIL).Points = 20;
 				InfoSign("IH_LEVEL_01_TIPI", new Vector3(1.5f, 0f, 10f), IH_ItemType.IH_LEVEL_01_TIPI);
-				WorldTriggers(11f, player);
-				Zone("IH_LEVEL_01_CAMP", new Vector3(0f, 1.5f, 22f), new Vector3(12f, 3f, 3f)).AddComponent<TriggerActionSender>();
+				WorldTriggers(12f, player);
+				Zone("IH_LEVEL_01_CAMP", new Vector3(0f, 1.5f, 23f), new Vector3(12f, 3f, 3f)).AddComponent<TriggerActionSender>();
 			}
 			else if (level == Level.Level_06)
 			{
@@ -115,7 +115,7 @@ namespace Evolution.Host
 		private static void WorldTriggers(float z, GameObject player)
 		{
 			Vector3 across = new Vector3(12f, 3f, 1f);
-			Zone("NoiseZone", new Vector3(0f, 1.5f, z), across).AddComponent<NoiseTrigger>().NoiseInDecibel = 60f;
+			Zone("NoiseZone", new Vector3(0f, 1.5f, z - 0.5f), new Vector3(12f, 3f, 2f)).AddComponent<NoiseTrigger>().NoiseInDecibel = 60f;
 
 			var music = new GameObject("MusicController");
 			music.AddComponent<AudioSource>().playOnAwake = false;

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Evolution.Achievements;
 using Evolution.IndianHunter;
+using Evolution.IndianHunter.Character;
 using Evolution.IndianHunter.Character.Player;
 using Evolution.IndianHunter.GUI;
 using Evolution.Quests;
@@ -16,7 +17,10 @@ namespace Game.Tests
     /// </summary>
     public class LevelEndTests
     {
-        private const string Forward = "drag 120 648 120 570 ";
+        /// <summary>A second of the joystick pushed forward.</summary>
+        private const string Step = "drag 120 648 120 570 1";
+
+        private static string[] Steps(int seconds) { return Enumerable.Repeat(Step, seconds).ToArray(); }
 
         private static PlayerCharacter Player { get { return StateManager.CurrentPlayerCharacter; } }
 
@@ -42,7 +46,7 @@ namespace Game.Tests
         private static void LearnInLevel01()
         {
             PlayLevel01();
-            GameSession.Run(Forward + "3", "wait 0.5", "tap IH_Stone(Clone)", "wait 0.5", "tap IH_LEVEL_01_TIPI", "wait 0.5", "tap learnbox", "wait 0.5");
+            GameSession.Run(Step, Step, Step, "wait 0.5", "tap IH_Stone(Clone)", "wait 0.5", "tap IH_LEVEL_01_TIPI", "wait 0.5", "tap learnbox", "wait 0.5");
         }
 
         /// <summary>Leaves the level through the in-game menu and goes back from the summary to the main menu.</summary>
@@ -54,8 +58,8 @@ namespace Game.Tests
             Assert.Equal(UIState.MainMenu, StateManager.ActiveUI);
         }
 
-        /// <summary>Runs a check and locks the levels it unlocked again after.</summary>
-        private static void Relocking(Action check, params string[] levelKeys)
+        /// <summary>Runs a check and locks the levels it unlocked again after; a check that fails ends back in the main menu.</summary>
+        private static void Playing(Action check, params string[] levelKeys)
         {
             try
             {
@@ -63,6 +67,9 @@ namespace Game.Tests
             }
             finally
             {
+                if (Engine.LoadedScene.StartsWith("IH_")) StateManager.LeaveLevel(false, false);
+                if (StateManager.ActiveUI != UIState.MainMenu) GameSession.Run("wait 3");
+                StateManager.ActiveUI = UIState.MainMenu;
                 foreach (string key in levelKeys)
                     PlayerPrefs.DeleteKey(SavedLevelSucceededStates.SAVED_LEVEL_STATES_KEY + key);
                 StateManager.LevelSucceededStates.LoadSavedLevelStates();
@@ -73,51 +80,100 @@ namespace Game.Tests
         [Fact]
         public void J15_TheLevelsGoalsStartOneAfterTheOtherTheirTriggersFireAndTheDisplayShowsThem()
         {
-            PlayLevel01();
-            Assert.Equal(QuestState.Active, Goal("IH_LEVEL_01_WALK"));
-            Assert.Equal(QuestState.Inactive, Goal("IH_LEVEL_01_COLLECT"));
-            Assert.True(Shows("Walk a few steps.") && Shows("Move with the joystick."));
+            Playing(() =>
+            {
+                PlayLevel01();
+                Assert.Equal(QuestState.Active, Goal("IH_LEVEL_01_WALK"));
+                Assert.Equal(QuestState.Inactive, Goal("IH_LEVEL_01_COLLECT"));
+                Assert.True(Shows("Walk a few steps.") && Shows("Move with the joystick."));
 
-            GameSession.Run(Forward + "3", "wait 0.5");
-            Assert.Equal(QuestState.Completed, Goal("IH_LEVEL_01_WALK"));
-            Assert.Equal(QuestState.Active, Goal("IH_LEVEL_01_COLLECT"));
-            Assert.NotNull(GameObject.Find("IH_Stone(Clone)"));
-            Assert.True(Shows("Pick up the stone that appeared in front of you."));
-            Assert.False(Shows("Move with the joystick."));
-            Leave();
+                GameSession.Run(Step, Step, Step, "wait 0.5");
+                Assert.Equal(QuestState.Completed, Goal("IH_LEVEL_01_WALK"));
+                Assert.Equal(QuestState.Active, Goal("IH_LEVEL_01_COLLECT"));
+                Assert.NotNull(GameObject.Find("IH_Stone(Clone)"));
+                Assert.True(Shows("Pick up the stone that appeared in front of you."));
+                Assert.False(Shows("Move with the joystick."));
+                Leave();
+            });
         }
 
         [Fact]
         public void J16_ItemsGivePointsAndInventoryAndAnInfoItemOpensTheLearnBoxForFeatherPoints()
         {
-            PlayLevel01();
-            GameSession.Run(Forward + "3", "wait 0.5");
-            Assert.Equal(20, StateManager.LevelStates.TrackPoints);
-            Assert.Equal(11, Player.Inventory.First(s => s.Item.Name == "TRAIL").Count);
+            Playing(() =>
+            {
+                PlayLevel01();
+                GameSession.Run(Step, Step, Step, "wait 0.5");
+                Assert.Equal(20, StateManager.LevelStates.TrackPoints);
+                Assert.Equal(11, Player.Inventory.First(s => s.Item.Name == "TRAIL").Count);
 
-            GameSession.Run("tap IH_Stone(Clone)", "wait 0.5");
-            Assert.Null(GameObject.Find("IH_Stone(Clone)"));
-            Assert.Equal(10 + 25, StateManager.LevelStates.MiscPoints);
-            Assert.Equal(1, Player.Inventory.First(s => s.Item.Name == "IH_Stone").Count);
+                GameSession.Run("tap IH_Stone(Clone)", "wait 0.5");
+                Assert.Null(GameObject.Find("IH_Stone(Clone)"));
+                Assert.Equal(10 + 25, StateManager.LevelStates.MiscPoints);
+                Assert.Equal(1, Player.Inventory.First(s => s.Item.Name == "IH_Stone").Count);
 
-            GameSession.Run("tap IH_LEVEL_01_TIPI", "wait 0.5");
-            Assert.True(Shows("3_Tipis"));
-            Assert.Equal(0f, Time.timeScale);
-            Assert.Equal(50, StateManager.LevelStates.FeatherPoints);
-            GameSession.Run("tap learnbox", "wait 0.5");
-            Assert.False(Shows("3_Tipis"));
-            Assert.Equal(1f, Time.timeScale);
-            Assert.Equal(QuestState.Completed, Goal("IH_LEVEL_01_LEARN"));
-            Leave();
+                GameSession.Run("tap IH_LEVEL_01_TIPI", "wait 0.5");
+                Assert.True(Shows("3_Tipis"));
+                Assert.Equal(0f, Time.timeScale);
+                Assert.Equal(50, StateManager.LevelStates.FeatherPoints);
+                GameSession.Run("tap learnbox", "wait 0.5");
+                Assert.False(Shows("3_Tipis"));
+                Assert.Equal(1f, Time.timeScale);
+                Assert.Equal(QuestState.Completed, Goal("IH_LEVEL_01_LEARN"));
+                Leave();
+            });
+        }
+
+        [Fact]
+        public void J19_WorldTriggersWorkWhenThePlayerEntersThem()
+        {
+            Playing(() =>
+            {
+                PlayLevel01();
+                NoiseSystem noise = Player.GetComponent<NoiseSystem>();
+                float walking = 0f, stream = 0f;
+                noise.NoiseChanged += (system, value) =>
+                {
+                    float z = Player.transform.position.z;
+                    if (z > 6f && z < 10f) walking = Math.Max(walking, value);
+                    if (z > 10f && z < 14f) stream = Math.Max(stream, value);
+                };
+                GameSession.Run(Steps(6));
+                Assert.True(stream > walking + 10f, stream + " / " + walking);
+                Assert.Contains("music_level (on MusicController)", Engine.SoundLog);
+                Assert.Contains("event (on SingleEventZone)", Engine.SoundLog);
+
+                GameSession.Run(Step);
+                Assert.Null(GameObject.Find("Brushwood"));
+                Assert.Equal(GameObject.Find("CutSceneCamera").transform.position, Camera.main.transform.position);
+                Assert.False(Player.GetComponent<CharacterController>().enabled);
+                GameSession.Run("wait 3");
+                Assert.True(Player.GetComponent<CharacterController>().enabled);
+                Leave();
+            });
+
+            Playing(() =>
+            {
+                StateManager.LevelSucceededStates["IH_LEVEL_06"] = true;
+                Play("Level_06", "MainMenuPlayButton", "ModeStoryButton");
+                Transform horse = GameObject.Find("anml_mustang").transform;
+                float away = Vector3.Distance(horse.position, GameObject.Find("HorsePlace").transform.position);
+                GameSession.Run("drag 120 648 120 726 1", "drag 120 648 120 726 1", "drag 120 648 120 726 1");
+                Assert.True(Vector3.Distance(horse.position, GameObject.Find("HorsePlace").transform.position) < away - 3f);
+                Leave();
+            }, "IH_LEVEL_06");
         }
 
         [Fact]
         public void J21_WinningEndsTheLevelWithItsSummaryHighscoreUnlockAndAchievementThenBackToTheMenu()
         {
-            Relocking(() =>
+            Playing(() =>
             {
                 LearnInLevel01();
-                GameSession.Run(Forward + "6", "wait 3", Forward + "3", "wait 3");
+                GameSession.Run(Steps(4));
+                GameSession.Run("wait 3");
+                GameSession.Run(Steps(3));
+                GameSession.Run("wait 3");
                 Assert.Equal(UIState.Highscores, StateManager.ActiveUI);
                 Assert.Equal("IN_Empty", Engine.LoadedScene);
                 Assert.Equal(205, StateManager.LevelStates.Points);
@@ -133,6 +189,53 @@ namespace Game.Tests
                 GameSession.Run("tap HighscoresBackButton");
                 Assert.Equal(UIState.MainMenu, StateManager.ActiveUI);
             }, "IH_LEVEL_02");
+        }
+
+        [Fact]
+        public void J22_AChallengeRunsAgainstItsTimerAndEndsOnTheChallengeHighscoreScreen()
+        {
+            Playing(() =>
+            {
+                Play("Challenge_01", "MainMenuPlayButton", "ModeChallengeButton");
+                Assert.True(Shows("00:01") || Shows("00:02"), GameSession.Host.Screen());
+                GameSession.Run(Steps(4));
+                GameSession.Run("wait 3");
+                Assert.Equal(UIState.ChallengeHighscores, StateManager.ActiveUI);
+                Assert.Equal(150, StateManager.LevelStates.TrackPoints);
+                int timer = StateManager.LevelStates.TimerPoints;
+                Assert.InRange(timer, 1000 - 10 * 10, 1000 - 10 * 4);
+                Assert.True(Shows(timer.ToString()) && Shows((timer + 150).ToString()) && Shows("Challenge result"));
+                Assert.Equal(timer + 150, StateManager.Highscores[Level.Challenge_01]);
+
+                GameSession.Run("tap ChallengeHighscoresBackButton");
+                Assert.Equal(UIState.MainMenu, StateManager.ActiveUI);
+            });
+        }
+
+        [Fact]
+        public void AWoundFailsTheLevelQuestAndTheLevelEndsFailedWithoutScoreOrUnlock()
+        {
+            Playing(() =>
+            {
+                PlayLevel01();
+                Quest level = Player.Quests.First();
+                var order = new System.Collections.Generic.List<string>();
+                Evolution.EvoApplication.ActionChannels["QUESTS"].Add(d => order.Add(((Quest)d.Sender).Info.Name + ":" + d.Tag));
+
+                int score = PlayerPrefs.GetInt("IH_SCORE_IH_Level_01");
+                Player.Wound();
+                Assert.Equal(QuestState.Failed, level.State);
+                Assert.Equal(new[] { "IH_LEVEL_01_DEATH:Completed", "IH_LEVEL_01_WALK:Inactive", "IH_LEVEL_01:Failed" }, order.ToArray());
+                Assert.True(Shows("You were wounded. The hunt is over.") || GameSession.Run("wait 0.1") != null && Shows("You were wounded. The hunt is over."));
+                GameSession.Run("wait 6");
+                Assert.Equal(UIState.Highscores, StateManager.ActiveUI);
+                Assert.True(StateManager.LevelStates.Failed);
+                Assert.False(Shows("Next"));
+                Assert.False(StateManager.LevelSucceededStates["IH_LEVEL_02"]);
+                Assert.Equal(score, PlayerPrefs.GetInt("IH_SCORE_IH_Level_01"));
+                GameSession.Run("tap HighscoresBackButton");
+                Assert.Equal(UIState.MainMenu, StateManager.ActiveUI);
+            });
         }
     }
 }
