@@ -39,9 +39,9 @@ namespace Evolution.Host
 			{
 				IH_ItemType[] parts = { IH_ItemType.IH_LEVEL_07_BOW_WOOD, IH_ItemType.IH_LEVEL_07_BOW_ORNAMENTS, IH_ItemType.IH_LEVEL_07_BOW_LINEN, IH_ItemType.IH_LEVEL_07_BOW_STRING };
 				for (int i = 0; i < parts.Length; i++)
-					Item<WalkByPickupItem>(parts[i].ToString(), new Vector3(-4f, 0f, 3f + 3f * i), parts[i]).Points = 10;
-				InfoSign("IH_LEVEL_07_BIBER", new Vector3(-2.5f, 0f, 14f), IH_ItemType.IH_LEVEL_07_BIBER);
-				Zone("IH_LEVEL_07_CAMP", new Vector3(-4f, 1.5f, 18f), new Vector3(6f, 3f, 3f)).AddComponent<TriggerActionSender>();
+					Item<WalkByPickupItem>(parts[i].ToString(), new Vector3(0f, 0f, 3f + 2f * i), parts[i]).Points = 10;
+				InfoSign("IH_LEVEL_07_BIBER", new Vector3(1.5f, 0f, 12f), IH_ItemType.IH_LEVEL_07_BIBER);
+				Zone("IH_LEVEL_07_CAMP", new Vector3(0f, 1.5f, 15f), new Vector3(8f, 3f, 2f)).AddComponent<TriggerActionSender>();
 			}
 			else if (level == Level.Challenge_01)
 			{
