@@ -39,9 +39,8 @@ namespace Evolution.Host
 			{
 				IH_ItemType[] parts = { IH_ItemType.IH_LEVEL_07_BOW_WOOD, IH_ItemType.IH_LEVEL_07_BOW_ORNAMENTS, IH_ItemType.IH_LEVEL_07_BOW_LINEN, IH_ItemType.IH_LEVEL_07_BOW_STRING };
 				for (int i = 0; i < parts.Length; i++)
-					Item<WalkByPickupItem>(parts[i].ToString(), new Vector3(0f, 0f, 3f + 2f * i), parts[i]).Points = 10;
-				InfoSign("IH_LEVEL_07_BIBER", new Vector3(1.5f, 0f, 12f), IH_ItemType.IH_LEVEL_07_BIBER);
-				Zone("IH_LEVEL_07_CAMP", new Vector3(0f, 1.5f, 15f), new Vector3(8f, 3f, 2f)).AddComponent<TriggerActionSender>();
+					Item<WalkByPickupItem>(parts[i].ToString(), new Vector3(0f, 0f, 1f + i), parts[i]).Points = 10;
+				InfoSign("IH_LEVEL_07_BIBER", new Vector3(1.5f, 0f, 6.5f), IH_ItemType.IH_LEVEL_07_BIBER);
 			}
 			else if (level == Level.Challenge_01)
 			{
@@ -79,10 +78,14 @@ namespace Evolution.Host
 			}
 		}
 
-		/// <summary>An item of the given type with a trigger box: T is PickupItem (tap) or WalkByPickupItem (walk over).</summary>
+		/// <summary>
+		/// An item of the given type with a trigger box: T is PickupItem (tapped: rays hit it) or WalkByPickupItem
+		/// (walked over: rays pass it, as they pass the zones).
+		/// </summary>
 		private static T Item<T>(string name, Vector3 position, IH_ItemType type) where T : Component
 		{
 			GameObject item = Zone(name, position + new Vector3(0f, 0.25f, 0f), new Vector3(0.5f, 0.5f, 0.5f));
+			if (typeof(T) == typeof(PickupItem)) item.layer = 0;
 			item.AddComponent<ItemTypeInfo>().ItemType = type;
 			return item.AddComponent<T>();
 		}
@@ -96,10 +99,10 @@ namespace Evolution.Host
 			sign.AddComponent<InfoItem>();
 		}
 
-		/// <summary>A trigger box on the ground.</summary>
+		/// <summary>A trigger box on the ground, on the layer rays (taps, aiming) pass.</summary>
 		private static GameObject Zone(string name, Vector3 center, Vector3 size)
 		{
-			var zone = new GameObject(name);
+			var zone = new GameObject(name) { layer = LayerMask.NameToLayer("Ignore Raycast") };
 			zone.transform.position = center;
 			BoxCollider box = zone.AddComponent<BoxCollider>();
 			box.size = size;

@@ -36,7 +36,7 @@ namespace Evolution.IndianHunter
 		#region Levels
 
 		/// <summary>
-		/// Walk, collect the stone that appears, learn about the tipi, go to the camp.
+		/// Walk (then the weapons may be thrown), collect the stone that appears, learn about the tipi, go to the camp.
 		/// </summary>
 		private static QuestInfo Level01()
 		{
@@ -45,7 +45,7 @@ namespace Evolution.IndianHunter
 				new QuestInfo(101,
 					startTriggers: new TriggerInfo[] { new TutorialTriggerInfo("IH_TUTORIAL_MOVE") },
 					conditions: new ConditionInfo[] { new MovementTutorialConditionInfo() },
-					completedTriggers: new TriggerInfo[] { new TutorialCloseTriggerInfo("IH_TUTORIAL_MOVE"), new InstantiateItemTriggerInfo(new Vector3(1.5f, 0f, 8f)) },
+					completedTriggers: new TriggerInfo[] { new TutorialCloseTriggerInfo("IH_TUTORIAL_MOVE"), new ActionTriggerInfo("GUIINVISIBLE", "firebutton", ActionState.On), new InstantiateItemTriggerInfo(new Vector3(1.5f, 0f, 8f)) },
 					completeQuestActivations: new QuestReferenceInfo[] { "IH_LEVEL_01_COLLECT" })
 					{ Name = "IH_LEVEL_01_WALK", IsActiveByDefault = true },
 				new QuestInfo(102,
@@ -84,8 +84,8 @@ namespace Evolution.IndianHunter
 		}
 
 		/// <summary>
-		/// Against the clock: collect the four parts of a bow, build it, read about the beaver, go back to the camp. The
-		/// end of the time fails the level.
+		/// Against the clock: collect the four parts of a bow, build it, read about the beaver. The end of the time fails
+		/// the level.
 		/// </summary>
 		private static QuestInfo Level07()
 		{
@@ -109,13 +109,9 @@ namespace Evolution.IndianHunter
 					{ Name = "IH_LEVEL_07_BUILD" },
 				new QuestInfo(703,
 					conditions: new ConditionInfo[] { new LearnboxClosedConditionInfo(IH_ItemType.IH_LEVEL_07_BIBER) },
-					completeQuestActivations: new QuestReferenceInfo[] { "IH_LEVEL_07_CAMP" })
+					completedTriggers: new TriggerInfo[] { new ActionTriggerInfo("TIMER", "timerpoints", ActionState.Started, 1), new LeaveGameTriggerInfo(2f) })
 					{ Name = "IH_LEVEL_07_LEARN", Location = new[] { "IH_LEVEL_07_BIBER" } },
 				new QuestInfo(704,
-					conditions: new ConditionInfo[] { new ActionConditionInfo("TRIGGERS", "IH_LEVEL_07_CAMP", ActionState.Enter) },
-					completedTriggers: new TriggerInfo[] { new ActionTriggerInfo("TIMER", "timerpoints", ActionState.Started, 10), new LeaveGameTriggerInfo(2f) })
-					{ Name = "IH_LEVEL_07_CAMP", Location = new[] { "IH_LEVEL_07_CAMP" } },
-				new QuestInfo(705,
 					conditions: new ConditionInfo[] { new TimerConditionInfo(180f) },
 					completedTriggers: new TriggerInfo[] { new LeaveGameTriggerInfo(2f, true) })
 					{ Name = "IH_LEVEL_07_TIME", IsActiveByDefault = true, InvisibleToPlayer = true, QuestResult = QuestCompleteResult.Fail }

@@ -64,6 +64,8 @@ namespace Game.Tests
                 Object.DestroyImmediate(ui.gameObject);
                 foreach (string name in new[] { "lt_box", "lt_img", "lt_btn", "lt_text" })
                     ((Lanvovio.Mobile.Component)UIContext.Instance[name]).Dispose();
+                // The game's texts back for the tests after this one.
+                Evolution.EvoApplication.LoadLanguage(Evolution.IndianHunter.StateManager.Language);
             }
         }
     

@@ -1,8 +1,11 @@
 using System;
+using System.Globalization;
+using System.IO;
 using System.Linq;
 using Evolution.Achievements;
 using Evolution.IndianHunter;
 using Evolution.IndianHunter.Character;
+using Evolution.IndianHunter.Character.NPC.AI;
 using Evolution.IndianHunter.Character.Player;
 using Evolution.IndianHunter.GUI;
 using Evolution.Quests;
@@ -49,18 +52,40 @@ namespace Game.Tests
             GameSession.Run(Step, Step, Step, "wait 0.5", "tap IH_Stone(Clone)", "wait 0.5", "tap IH_LEVEL_01_TIPI", "wait 0.5", "tap learnbox", "wait 0.5");
         }
 
+        /// <summary>Level_07 from its start to the bow built: walk over its four parts, drag them onto the blueprint in their order.</summary>
+        private static void BuildInLevel07()
+        {
+            StateManager.LevelSucceededStates["IH_LEVEL_07"] = true;
+            Play("Level_07", "MainMenuPlayButton", "ModeStoryButton", "LevelMenuNextButton");
+            GameSession.Run(Step, Step, "wait 0.5");
+            Assert.True(Shows("bogen_blueprint_solo"));
+            foreach (string part in new[] { "bogen_holz_solo", "bogen_verzierung_solo", "bogen_leinen_solo", "bogen_sehne_solo" })
+                DragOntoBlueprint(part);
+        }
+
+        private static void DragOntoBlueprint(string part)
+        {
+            Vector2 icon = Engine.GuiDraws.First(d => d.Texture == part).ScreenRect.center;
+            GameSession.Run(string.Format(CultureInfo.InvariantCulture, "drag {0} {1} 700 500 0.5", icon.x, icon.y));
+        }
+
+        private static int Count(string item) { return Player.Inventory.Where(s => s.Item.Name == item).Sum(s => s.Count); }
+
         /// <summary>Leaves the level through the in-game menu and goes back from the summary to the main menu.</summary>
         private static void Leave()
         {
             GameSession.Run("tap menubutton", "tap leavebutton", "wait 3");
-            Assert.Equal(UIState.SummaryButcher, StateManager.ActiveUI);
-            GameSession.Run("tap SummaryButcherBackButton");
+            UIState summary = StateManager.ActiveUI;
+            Assert.True(summary == UIState.SummaryButcher || summary == UIState.SummaryTrapper, summary.ToString());
+            GameSession.Run("tap " + summary + "BackButton");
             Assert.Equal(UIState.MainMenu, StateManager.ActiveUI);
         }
 
         /// <summary>Runs a check and locks the levels it unlocked again after; a check that fails ends back in the main menu.</summary>
         private static void Playing(Action check, params string[] levelKeys)
         {
+            // The animal groups' shared memory outlives a level: animals alarmed in an earlier test would flee or hunt at once.
+            if (BehaviourTreeAI.groupBoardDictionary != null) BehaviourTreeAI.groupBoardDictionary.Clear();
             try
             {
                 check();
@@ -70,6 +95,7 @@ namespace Game.Tests
                 if (Engine.LoadedScene.StartsWith("IH_")) StateManager.LeaveLevel(false, false);
                 if (StateManager.ActiveUI != UIState.MainMenu) GameSession.Run("wait 3");
                 StateManager.ActiveUI = UIState.MainMenu;
+                if (BehaviourTreeAI.groupBoardDictionary != null) BehaviourTreeAI.groupBoardDictionary.Clear();
                 foreach (string key in levelKeys)
                     PlayerPrefs.DeleteKey(SavedLevelSucceededStates.SAVED_LEVEL_STATES_KEY + key);
                 StateManager.LevelSucceededStates.LoadSavedLevelStates();
@@ -235,6 +261,100 @@ namespace Game.Tests
                 Assert.Equal(score, PlayerPrefs.GetInt("IH_SCORE_IH_Level_01"));
                 GameSession.Run("tap HighscoresBackButton");
                 Assert.Equal(UIState.MainMenu, StateManager.ActiveUI);
+            });
+        }
+
+        [Fact]
+        public void J23_StatisticsAndPreferencesSurviveARestart()
+        {
+            string data = GameSession.CopyOfData();
+            string[] level01 = { "tap MainMenuPlayButton", "tap ModeStoryButton", "tap LevelButton_Level_01", "wait 1", "tap LoadingScreen", "wait 0.5", Step, Step, Step };
+            string[] win = level01.Concat(new[] { "tap IH_Stone(Clone)", "tap IH_LEVEL_01_TIPI", "tap learnbox" }).Concat(Steps(4)).Concat(new[] { "wait 3" })
+                .Concat(Steps(3)).Concat(new[] { "wait 3", "screen", "tap HighscoresBackButton" }).ToArray();
+            string[] throwOnce = level01.Concat(new[] { "tap combatbutton", "wait 2", "tap shootbutton", "wait 3", "tap menubutton", "tap leavebutton", "wait 3",
+                "tap SummaryButcherBackButton" }).ToArray();
+
+            var file = new LoadSaveProtoBuff(Path.Combine(data, "MyNewPlayerData.byte"));
+            int throws = file.Deserialize().WeaponSaveList.Sum(w => w.ThrowCount);
+            string first = GameSession.RunProgram(data, win.Concat(throwOnce).Concat(new[] { "quit" }).ToArray());
+            Assert.Contains("Hunt result", first);
+            Assert.Equal(throws + 1, file.Deserialize().WeaponSaveList.Sum(w => w.ThrowCount));
+
+            string again = GameSession.RunProgram(data, new[] { "tap MainMenuPlayButton", "tap ModeStoryButton", "screen", "tap LevelMenuBackButton", "tap ModeBackButton" }
+                .Concat(throwOnce).Concat(new[] { "quit" }).ToArray());
+            string[] levelMenu = again.Substring(again.IndexOf("\"Story\"")).Split('\n');
+            Assert.DoesNotContain("alpha", levelMenu.First(l => l.StartsWith("Button [392,170 240x150]")));
+            Assert.Contains("alpha", levelMenu.First(l => l.StartsWith("Button [672,170 240x150]")));
+            Assert.Equal(throws + 2, file.Deserialize().WeaponSaveList.Sum(w => w.ThrowCount));
+        }
+
+        [Fact]
+        public void J24_AchievementsAreStoredWithoutSignInShownInTheirWindowAndTheirRewardsShowOnThePlayer()
+        {
+            try
+            {
+                Playing(() =>
+                {
+                    Assert.False(AchievementManager.Instance.IsUserAuthenticated());
+                    BuildInLevel07();
+                    Assert.Null(GameObject.Find("item_child_quiver(Clone)"));
+                    Assert.Equal(1, PlayerPrefs.GetInt("IH_ACHIEVEMENT_Level_7_Fast_Collect"));
+                    GameSession.Run("tap 700 500", "wait 0.5", "tap IH_LEVEL_07_BIBER", "wait 0.5", "tap learnbox", "wait 0.5");
+                    GameSession.Run("wait 4");
+                    Assert.Equal(UIState.Highscores, StateManager.ActiveUI);
+                    Assert.True(AchievementManager.Instance.IsAchievementComplete(AchievementIdentifier.Level_7_Done));
+                    Assert.True(Shows("Level 7 done") && Shows("Quiver") && Shows("achievement_clotheicon"), GameSession.Host.Screen());
+                    GameSession.Run("tap HighscoresAchievementsButton", "tap HighscoresBackButton");
+
+                    PlayLevel01();
+                    Assert.NotNull(GameObject.Find("item_child_quiver(Clone)"));
+                    Leave();
+                }, "IH_LEVEL_07", "IH_LEVEL_08");
+            }
+            finally
+            {
+                PlayerPrefs.DeleteKey("IH_ACHIEVEMENT_Level_7_Done");
+                PlayerPrefs.DeleteKey("IH_ACHIEVEMENT_Level_7_Fast_Collect");
+            }
+        }
+
+        [Fact]
+        public void TheBuildInterfaceTakesThePartsInTheirOrderAndStartsAgainAfterAWrongOne()
+        {
+            Playing(() =>
+            {
+                StateManager.LevelSucceededStates["IH_LEVEL_07"] = true;
+                Play("Level_07", "MainMenuPlayButton", "ModeStoryButton", "LevelMenuNextButton");
+                GameSession.Run(Step, Step, "wait 0.5");
+                Vector2 wood = Engine.GuiDraws.First(d => d.Texture == "bogen_holz_solo").ScreenRect.center;
+                DragOntoBlueprint("bogen_holz_solo");
+                Assert.False(Engine.GuiDraws.First(d => d.Texture == "bogen_holz_solo").ScreenRect.Contains(wood));
+                DragOntoBlueprint("bogen_sehne_solo");
+                Assert.True(Engine.GuiDraws.First(d => d.Texture == "bogen_holz_solo").ScreenRect.Contains(wood));
+                Assert.Equal(0, Count("IH_LEVEL_07_BOW"));
+
+                foreach (string part in new[] { "bogen_holz_solo", "bogen_verzierung_solo", "bogen_leinen_solo", "bogen_sehne_solo" })
+                    DragOntoBlueprint(part);
+                Assert.Equal(1, Count("IH_LEVEL_07_BOW"));
+                Assert.Equal(0, Count("IH_LEVEL_07_BOW_LINEN"));
+                Assert.Equal(QuestState.Completed, Goal("IH_LEVEL_07_BUILD"));
+                GameSession.Run("tap 700 500");
+                Assert.False(Shows("bogen_blueprint_solo"));
+                Leave();
+            }, "IH_LEVEL_07");
+        }
+
+        [Fact]
+        public void LeavingALevelStopsItsQuestsSoTheyDoNotCountInTheNextOne()
+        {
+            Playing(() =>
+            {
+                LearnInLevel01();
+                Quest level = Player.Quests.First();
+                Assert.Equal(QuestState.Active, Goal("IH_LEVEL_01_CAMP"));
+                Leave();
+                Assert.Equal(QuestState.Inactive, level.State);
+                Assert.Empty(level.Childs.First(q => q.Info.Name == "IH_LEVEL_01_CAMP").Conditions);
             });
         }
     }

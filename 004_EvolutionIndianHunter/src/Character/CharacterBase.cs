@@ -255,8 +255,15 @@ namespace Evolution.IndianHunter.Character
         {
         }
 
+        /// <summary>
+        /// The character's quests stop with it, so their conditions leave the static events and channels.
+        /// </summary>
         protected virtual void OnDestroy()
         {
+            foreach (Quest quest in _Quests)
+            {
+                quest.Stop();
+            }
         }
 
         #endregion
