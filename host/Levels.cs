@@ -30,6 +30,15 @@ namespace Evolution.Host
 				for (int i = 0; i < 3; i++)
 					Prefabs.Animal<BisonExtension>("anml_bison_" + i, AnimalType.Bison, null, new Vector3(-30f + i * 3f, 0f, 40f), player, "BisonWaypoint", 12);
 			});
+			// The wolf level: a wolf pack and a grizzly.
+			RegisterLevel(Level.Level_08, new Vector3(0f, 0f, 0f), player =>
+			{
+				Prefabs.Waypoints("WolfWaypoint", new Vector3(0f, 0f, 40f), 12f, 6);
+				for (int i = 0; i < 2; i++)
+					Prefabs.Animal<WolfExtension>("anml_wolf_" + (i + 1), AnimalType.Wolf, null, new Vector3(i * 4f, 0f, 35f), player, "WolfWaypoint", 12);
+				Prefabs.Waypoints("GrizzlyWaypoint", new Vector3(40f, 0f, 20f), 10f, 6);
+				Prefabs.Animal<GrizzlyExtension>("anml_grizzly", AnimalType.Grizzly, null, new Vector3(40f, 0f, 20f), player, "GrizzlyWaypoint", 24);
+			});
 			// A hunting level with all three weapons: hares that flee and a cougar that attacks; vultures come to the
 			// carcasses.
 			RegisterLevel(Level.Level_07, new Vector3(0f, 0f, 0f), player =>
@@ -37,11 +46,13 @@ namespace Evolution.Host
 				Prefabs.Waypoints("HareWaypoint", new Vector3(0f, 0f, 30f), 20f, 6);
 				for (int i = 0; i < 3; i++)
 					Prefabs.Animal<AnimalExtension>("anml_hare_" + i, AnimalType.Hare, "Prey", new Vector3(i * 3f, 0f, 8f + i * 3f), player, "HareWaypoint", 4).GroupIdentifier = "Hares07";
-				Prefabs.Waypoints("CougarWaypoint", new Vector3(15f, 0f, 35f), 10f, 6);
-				var cougar = Prefabs.Animal<AnimalExtension>("anml_cougar", AnimalType.Cougar, "Predator", new Vector3(10f, 0f, 30f), player, "CougarWaypoint", 12);
-				cougar.GroupIdentifier = "Cougars";
-				cougar.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
+				Prefabs.Waypoints("CougarWaypoint", new Vector3(25f, 0f, 20f), 10f, 6);
+				Prefabs.Animal<AnimalExtension>("anml_cougar", AnimalType.Cougar, "Predator", new Vector3(15f, 0f, 12f), player, "CougarWaypoint", 12).GroupIdentifier = "Cougars";
+				Prefabs.Waypoints("CoyoteWaypoint", new Vector3(-40f, 0f, 40f), 10f, 6);
+				Prefabs.Animal(Type.GetType("Evolution.IndianHunter.Character.NPC.CoyoteExtension, EvolutionIndianHunter"), "anml_coyote", AnimalType.Coyote, null, new Vector3(-40f, 0f, 40f), player, "CoyoteWaypoint", 8);
 				Prefabs.VultureEmitter(new Vector3(0f, 0f, -100f));
+				Prefabs.FishStream(new Vector3(-20f, 0.5f, -10f));
+				Prefabs.Bird(new Vector3(0f, 15f, 30f));
 			});
 		}
 
@@ -62,7 +73,7 @@ namespace Evolution.Host
 		/// <summary>The ground: a big box whose top is y = 0, with a flat mesh the spirit animal reads heights from.</summary>
 		private static void BuildGround()
 		{
-			var ground = new GameObject("TERRAIN_0") { tag = "LevelGround", layer = LayerMask.NameToLayer("Ground") };
+			var ground = new GameObject("TERRAIN_0") { tag = "LevelGround", layer = LayerMask.NameToLayer("T4MObj") };
 			ground.transform.position = new Vector3(0f, -5f, 0f);
 			ground.AddComponent<BoxCollider>().size = new Vector3(1000f, 10f, 1000f);
 			var mesh = new Mesh();

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Evolution.IndianHunter;
+using Evolution.IndianHunter.AI;
 using Evolution.IndianHunter.Character.NPC;
 using Evolution.IndianHunter.Character.Player;
 using Evolution.IndianHunter.World.Triggers;
@@ -13,6 +14,7 @@ namespace Evolution.Host
 		static partial void RegisterAnimals()
 		{
 			Resources.RegisterPrefab("Prefabs/Vulture", Vulture);
+			Resources.RegisterPrefab("Prefabs/Fish", Fish);
 		}
 
 		/// <summary>
@@ -20,6 +22,12 @@ namespace Evolution.Host
 		/// species script T), eyes and ears that watch the player, and head, chest and rest hit zones.
 		/// </summary>
 		public static T Animal<T>(string name, AnimalType type, string tree, Vector3 position, GameObject player, string waypointTag, int lifepoints) where T : NPCBaseWithBodyParts
+		{
+			return (T)Animal(typeof(T), name, type, tree, position, player, waypointTag, lifepoints);
+		}
+
+		/// <summary>An animal whose species script is given by its type (for the scripts the game keeps internal).</summary>
+		public static NPCBaseWithBodyParts Animal(System.Type species, string name, AnimalType type, string tree, Vector3 position, GameObject player, string waypointTag, int lifepoints)
 		{
 			var go = new GameObject(name);
 			go.transform.position = position;
@@ -33,7 +41,7 @@ namespace Evolution.Host
 			npc.NpcType = Evolution.IndianHunter.NPC.Animal;
 			npc.AnimalType = type;
 			npc.BehaviourTreeIdentifier = tree ?? "";
-			var body = go.AddComponent<T>();
+			var body = (NPCBaseWithBodyParts)go.AddComponent(species);
 			body.WayPointTagName = waypointTag;
 			body.Lifepoints = lifepoints;
 			body.CollisionBodyPartsHead = new List<GameObject> { BodyPart(go, "head", new Vector3(0f, 0.9f, 0.8f), new Vector3(0.4f, 0.4f, 0.4f)) };
@@ -63,6 +71,9 @@ namespace Evolution.Host
 			var attendive = body as AttendiveBehaviour;
 			if (attendive != null)
 				attendive.AttendiveAnimations = new List<Animation> { Clip(go, "Attention") };
+			var attacker = body as AttackBehaviour;
+			if (attacker != null)
+				attacker.AttackAnimation = Clip(go, "Attack");
 			return body;
 		}
 
@@ -130,6 +141,61 @@ namespace Evolution.Host
 				go.transform.position = centre + new Vector3(Mathf.Cos(angle), 0f, Mathf.Sin(angle)) * radius;
 				go.AddComponent<BisonWaypoint>().MaxDistance = 2f;
 			}
+		}
+
+		/// <summary>A stream with fish: the emitter that lets them out, the waypoints they swim and jump between, and where it flows.</summary>
+		public static void FishStream(Vector3 position)
+		{
+			var points = new GameObject("FishWaypoints");
+			for (int i = 0; i < 4; i++)
+			{
+				var point = new GameObject("FishWaypoint_" + i);
+				point.transform.parent = points.transform;
+				point.transform.position = position + new Vector3(i * 4f, 0f, 0f);
+				var waypoint = point.AddComponent<FishWaypoint>();
+				waypoint.ReachedAtDistance = 0.5f;
+				waypoint.StayTime = 1f;
+				if (i == 2)
+				{
+					waypoint.AtAnim = "Jump";
+					waypoint.JumpSpeed = 3f;
+					waypoint.JumpOut = new Vector3(1f, 1f, 0f);
+					waypoint.JumpIn = new Vector3(2f, 0f, 0f);
+				}
+			}
+			var flow = new GameObject("StreamFlow");
+			flow.transform.position = position + new Vector3(100f, 0f, 0f);
+			var emitter = new GameObject("FishEmitter").AddComponent<FishEmitter>();
+			emitter.transform.position = position;
+			emitter.FishPrefab = (GameObject)Resources.Load("Prefabs/Fish");
+			emitter.CooldownForNextEmit = 3f;
+			emitter.SetStreamFloatsTowards = flow.transform;
+			emitter.SetFishWaypointsParentObjName = "FishWaypoints";
+		}
+
+		private static GameObject Fish()
+		{
+			var go = new GameObject("anml_fish");
+			go.AddComponent<Animation>();
+			go.AddComponent<SphereCollider>().radius = 0.3f;
+			go.AddComponent<FishAI>();
+			var mesh = new GameObject("fbx_fish");
+			mesh.transform.parent = go.transform;
+			mesh.AddComponent<SkinnedMeshRenderer>();
+			return go;
+		}
+
+		/// <summary>A bird that flies its random routes around its place.</summary>
+		public static void Bird(Vector3 position)
+		{
+			var place = new GameObject("BirdArea");
+			place.transform.position = position;
+			var bird = new GameObject("anml_bird");
+			bird.transform.parent = place.transform;
+			bird.transform.localPosition = Vector3.zero;
+			bird.AddComponent<CharacterController>().radius = 0.2f;
+			bird.AddComponent<Animation>();
+			place.AddComponent<BirdAI>().Bird = bird;
 		}
 
 		/// <summary>The emitter that sends vultures to the carcasses.</summary>

@@ -20,30 +20,38 @@ namespace Game.Tests
     /// </summary>
     public class LevelPlayTests
     {
+        private static readonly string[] NoMenus = new string[0];
+
         private static bool Shows(string texture) { return Engine.GuiDraws.Any(d => d.Texture == texture); }
 
         private static PlayerCharacter Player { get { return StateManager.CurrentPlayerCharacter; } }
 
         private static T Animal<T>(string name) where T : Component { return GameObject.Find(name).GetComponent<T>(); }
 
-        /// <summary>Opens a level from the main menu (the level menus in order up to the level's), through the loading screen.</summary>
-        private static void Play(string level, params string[] menus)
+        /// <summary>
+        /// Opens a level from the main menu (through the level menus named, up to the level's), through the loading
+        /// screen, plays it, and leaves it through the in-game menu back to the main menu, also when the play fails.
+        /// </summary>
+        private static void Play(string level, string[] menus, Action play)
         {
             GameSession.Run("tap MainMenuPlayButton", "tap ModeStoryButton");
             GameSession.Run(menus.Select(m => "tap " + m).ToArray());
             GameSession.Run("tap LevelButton_" + level, "wait 1", "tap LoadingScreen", "wait 0.5");
-            Assert.Equal("IH_" + level, Engine.LoadedScene);
-            Assert.Equal(UIState.IngameHUD, StateManager.ActiveUI);
-        }
-
-        /// <summary>Leaves the level through the in-game menu and goes back from the summary to the main menu.</summary>
-        private static void Leave()
-        {
-            GameSession.Run("tap menubutton", "tap leavebutton", "wait 3");
+            try
+            {
+                Assert.Equal("IH_" + level, Engine.LoadedScene);
+                Assert.Equal(UIState.IngameHUD, StateManager.ActiveUI);
+                play();
+            }
+            finally
+            {
+                if (StateManager.UIType != UIType.IngameMenu) GameSession.Run("tap menubutton");
+                GameSession.Run("tap leavebutton", "wait 3");
+                string back = StateManager.ActiveUI == UIState.SummaryTrapper ? "SummaryTrapperBackButton" : "SummaryButcherBackButton";
+                if (Lanvovio.Mobile.UIContext.Instance.Contains(back)) GameSession.Run("tap " + back);
+                else StateManager.ActiveUI = UIState.MainMenu;
+            }
             Assert.Equal("IN_Empty", Engine.LoadedScene);
-            string back = StateManager.ActiveUI == UIState.SummaryTrapper ? "SummaryTrapperBackButton" : "SummaryButcherBackButton";
-            if (Lanvovio.Mobile.UIContext.Instance.Contains(back)) GameSession.Run("tap " + back);
-            else StateManager.ActiveUI = UIState.MainMenu;
             Assert.Equal(UIState.MainMenu, StateManager.ActiveUI);
         }
 
@@ -74,47 +82,44 @@ namespace Game.Tests
             Assert.False(StateManager.IsUpgradeAvailable(IAPIdentifier.Level13));
             GameSession.Run("tap LevelMenu3BackButton", "tap LevelMenu2BackButton", "tap LevelMenuBackButton", "tap ModeBackButton");
 
-            GameSession.Run("tap MainMenuPlayButton", "tap ModeStoryButton", "tap LevelButton_Level_01", "wait 1");
-            Assert.Equal("IH_Level_01", Engine.LoadedScene);
-            Assert.Contains(Engine.GuiDraws, d => d.Texture == "loading");
-            GameSession.Run("tap LoadingScreen", "wait 0.2");
-            Assert.Equal(UIState.IngameHUD, StateManager.ActiveUI);
-            Assert.Equal("char_child", Player.name);
-            Assert.True(Shows("joystick") && Shows("combat_off") && Shows("menu"));
-            Leave();
+            Play("Level_01", NoMenus, () =>
+            {
+                Assert.Equal("char_child", Player.name);
+                Assert.True(Shows("joystick") && Shows("combat_off") && Shows("menu"));
+            });
         }
 
         [Fact]
         public void J12_TheJoystickMovesThePlayerTheCameraFollowsAndRunningIsLouderThanSneaking()
         {
-            Play("Level_01");
-            Vector3 start = Player.transform.position;
-            GameSession.Run("drag 120 648 120 618 2");
-            Assert.True(Shows("sneak_quiet"));
-            float sneaking = Player.GetComponent<NoiseSystem>().Noise;
-            GameSession.Run("wait 2", "drag 120 648 120 540 3");
-            Assert.True(Shows("sneak_loud"));
-            float running = Player.GetComponent<NoiseSystem>().Noise;
-            Assert.True(running > 2 * sneaking, running + " / " + sneaking);
-            Vector3 moved = Player.transform.position - start;
-            Assert.True(moved.z > 5f, moved.ToString());
-            Vector3 camera = Player.Camera.transform.position;
-            Assert.True(camera.z < Player.transform.position.z && camera.z > start.z, camera + " / " + Player.transform.position);
-            Leave();
+            Play("Level_01", NoMenus, () =>
+            {
+                Vector3 start = Player.transform.position;
+                GameSession.Run("drag 120 648 120 618 2");
+                Assert.True(Shows("sneak_quiet"));
+                float sneaking = Player.GetComponent<NoiseSystem>().Noise;
+                GameSession.Run("wait 2", "drag 120 648 120 540 3");
+                Assert.True(Shows("sneak_loud"));
+                float running = Player.GetComponent<NoiseSystem>().Noise;
+                Assert.True(running > 2 * sneaking, running + " / " + sneaking);
+                Vector3 moved = Player.transform.position - start;
+                Assert.True(moved.z > 5f, moved.ToString());
+                Vector3 camera = Player.Camera.transform.position;
+                Assert.True(camera.z < Player.transform.position.z && camera.z > start.z, camera + " / " + Player.transform.position);
+            });
         }
 
         [Fact]
         public void J13_WeaponsAreSelectedAimedAndThrownByButtonOrSwipeAndTheirThrowsAndHitsAreSaved()
         {
-            WithLevelOpen("IH_LEVEL_07", () =>
+            WithLevelOpen("IH_LEVEL_07", () => Play("Level_07", new[] { "LevelMenuNextButton" }, () =>
             {
-                Play("Level_07", "LevelMenuNextButton");
                 GameSession.Run("tap selectedWeaponButton", "tap weapon_tomahawk");
                 Assert.Equal("IH_Tomahawk", Player.SelectedWeapon.Name);
                 GameSession.Run("tap selectedWeaponButton", "tap weapon_spear", "tap combatbutton", "wait 0.5");
                 Assert.Equal("IH_Spear_0", Player.SelectedWeapon.Name);
                 Assert.Equal(CharacterState.Combat, Player.State);
-                Assert.True(Shows("combat_on") && Shows("shoot"), GameSession.Host.Screen());
+                Assert.True(Shows("combat_on") && Shows("shoot"));
                 Assert.True(Player.transform.Find("ShootPreview").gameObject.activeSelf);
                 GameSession.Run("wait 2", "tap trailbutton", "wait 0.2");
                 Assert.True(Player.transform.Find("ShootTrailPreview").gameObject.activeSelf);
@@ -131,7 +136,96 @@ namespace Game.Tests
                 Data saved = new LoadSaveProtoBuff(Path.Combine(Application.persistentDataPath, "MyNewPlayerData.byte")).Deserialize();
                 WeaponSavedData counts = saved.WeaponSaveList.Single(w => w.WeaponID == spear);
                 Assert.True(counts.ThrowCount >= 2 && counts.HitCount >= 1, counts.ThrowCount + " / " + counts.HitCount);
-                Leave();
+            }));
+        }
+
+        [Fact]
+        public void J14_AnimalsSenseFleeOrAttackAndAHitAnimalDiesForPointsAndVultures()
+        {
+            WithLevelOpen("IH_LEVEL_07", () => Play("Level_07", new[] { "LevelMenuNextButton" }, () =>
+            {
+                int wounds = 0;
+                Player.PlayerHit += () => wounds++;
+                Vector3 bird = UnityEngine.Object.FindObjectOfType<Evolution.IndianHunter.AI.BirdAI>().Bird.transform.position;
+                GameSession.Run("tap combatbutton", "wait 2", "tap shootbutton", "wait 3", "tap combatbutton");
+                Assert.Equal(CharacterState.Dead, Animal<NpcCharacter>("anml_hare_0").State);
+                Assert.Equal(0, Animal<AnimalExtension>("anml_hare_0").Lifepoints);
+                Assert.Equal(200, StateManager.LevelStates.HuntPoints);
+
+                // Running (on the spot, against the carcass) is heard: the hares flee, the cougar comes and attacks.
+                Vector3 hare = Animal<Transform>("anml_hare_2").position;
+                GameSession.Run("drag 120 648 120 560 8", "wait 6");
+                Assert.True(Vector3.Distance(hare, Animal<Transform>("anml_hare_2").position) > 5f);
+                Assert.True(wounds > 0);
+                Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType<VultureBehaviour>());
+                Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType<Evolution.IndianHunter.AI.FishAI>());
+                Assert.NotEqual(bird, UnityEngine.Object.FindObjectOfType<Evolution.IndianHunter.AI.BirdAI>().Bird.transform.position);
+            }));
+        }
+
+        [Fact]
+        public void J18_WithTheRidingUpgradeThePlayerMountsRidesAndLeavesTheHorse()
+        {
+            WithLevelOpen("IH_LEVEL_06", () => Play("Level_06", NoMenus, () =>
+            {
+                GameSession.Run("drag 120 648 120 560 3", "wait 1");
+                Assert.False(Shows("mount"));
+                try
+                {
+                    // The test's own mark of the riding upgrade as bought (what a purchase records).
+                    PlayerPrefs.SetInt("IH_PFI_DONE_Riding", 1);
+                    GameSession.Run("tap menubutton", "tap restartbutton", "wait 1", "tap LoadingScreen", "wait 0.5");
+                    GameSession.Run("drag 120 648 120 560 3", "wait 1");
+                    Assert.True(Shows("mount"));
+                    GameObject horse = GameObject.Find("anml_mustang");
+                    GameSession.Run("tap mountbutton", "wait 3");
+                    Assert.True(Player.IsRiding);
+                    Assert.Equal(Player.transform, horse.transform.parent);
+                    Vector3 start = horse.transform.position;
+                    GameSession.Run("drag 120 648 120 560 4");
+                    Assert.True(Vector3.Distance(start, horse.transform.position) > 5f);
+                    GameSession.Run("tap mountbutton", "wait 3");
+                    Assert.False(Player.IsRiding);
+                    Assert.Null(horse.transform.parent);
+                    Assert.True(horse.GetComponent<NpcCharacter>().enabled);
+                }
+                finally
+                {
+                    PlayerPrefs.DeleteKey("IH_PFI_DONE_Riding");
+                }
+            }));
+        }
+
+        [Fact]
+        public void J20_TheInGameMenuPausesResumesRestartsHidesTheHudAndShowsHitZonesAndSenses()
+        {
+            Play("Level_01", NoMenus, () =>
+            {
+                GameSession.Run("tap menubutton");
+                Assert.Equal(UIType.IngameMenu, StateManager.UIType);
+                Assert.Equal(0f, Time.timeScale);
+                Vector3 hare = Animal<Transform>("anml_hare_0").position;
+                GameSession.Run("wait 1");
+                Assert.Equal(hare, Animal<Transform>("anml_hare_0").position);
+
+                GameSession.Run("tap VisHit", "tap VisSense");
+                Assert.True(Animal<AnimalExtension>("anml_hare_0").VisualizeBodyParts);
+                Assert.True(Animal<NPCSeeSense>("anml_hare_0").VisualizeSense);
+                GameSession.Run("tap VisSense");
+                Assert.False(Animal<NPCSeeSense>("anml_hare_0").VisualizeSense);
+                GameSession.Run("tap hideuibutton", "wait 0.1");
+                Assert.Contains(Engine.GuiDraws, d => d.Texture == "joystick" && d.Color.a < 0.5f);
+                GameSession.Run("tap hideuibutton", "tap resumebutton", "wait 0.1");
+                Assert.Contains(Engine.GuiDraws, d => d.Texture == "joystick" && d.Color.a == 1f);
+                Assert.Equal(UIType.Game, StateManager.UIType);
+                Assert.Equal(1f, Time.timeScale);
+
+                GameObject player = Player.gameObject;
+                GameSession.Run("drag 120 648 120 560 2", "tap menubutton", "tap restartbutton", "wait 1");
+                Assert.Contains(Engine.GuiDraws, d => d.Texture == "loading");
+                GameSession.Run("tap LoadingScreen", "wait 0.2");
+                Assert.NotSame(player, Player.gameObject);
+                Assert.True(Player.transform.position.magnitude < 0.01f);
             });
         }
     }

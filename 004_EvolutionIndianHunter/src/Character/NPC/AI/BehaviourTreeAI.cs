@@ -51,8 +51,13 @@ namespace Evolution.IndianHunter.Character.NPC.AI
 
 			this.TreeRoot = root;
 
+			// A group's board lives as long as its level: a new or restarted level starts with groups that
+			// have sensed nothing yet.
 			if (groupBoardDictionary == null)
+			{
 				groupBoardDictionary = new Dictionary<string, GroupBlackboard>();
+				StateManager.LevelLoading += level => groupBoardDictionary.Clear();
+			}
 
 			// A null identifier leaves GroupBlackboard unassigned, so such a tree has no shared
 			// board.
