@@ -54,6 +54,8 @@ namespace Evolution.Host
 				Prefabs.FishStream(new Vector3(-20f, 0.5f, -10f));
 				Prefabs.Bird(new Vector3(0f, 15f, 30f));
 			});
+			// The first challenge: its tracks are quest content (LevelQuests.cs).
+			RegisterLevel(Level.Challenge_01, new Vector3(0f, 0f, 0f), player => { });
 		}
 
 		private static void RegisterLevel(Level level, Vector3 start, Action<GameObject> contents)
