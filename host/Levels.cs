@@ -15,12 +15,13 @@ namespace Evolution.Host
 		private static void RegisterLevels()
 		{
 			Prefabs.Register();
-			// The first level: the player with spears, and a group of hares that wander, sense the player and flee.
+			// The first level: the player with spears, and off the quests' way a group of hares that wander, sense the
+			// player and flee.
 			RegisterLevel(Level.Level_01, new Vector3(0f, 0f, 0f), player =>
 			{
-				Prefabs.Waypoints("HareWaypoint", new Vector3(0f, 0f, 40f), 15f, 6);
+				Prefabs.Waypoints("HareWaypoint", new Vector3(40f, 0f, 30f), 12f, 6);
 				for (int i = 0; i < 3; i++)
-					Prefabs.Animal<AnimalExtension>("anml_hare_" + i, AnimalType.Hare, "Prey", new Vector3(i * 2f - 2f, 0f, 40f), player, "HareWaypoint", 4).GroupIdentifier = "Hares01";
+					Prefabs.Animal<AnimalExtension>("anml_hare_" + i, AnimalType.Hare, "Prey", new Vector3(38f + i * 2f, 0f, 30f), player, "HareWaypoint", 4).GroupIdentifier = "Hares01";
 			});
 			// The horse level: a horse to mount and ride, and a bison herd.
 			RegisterLevel(Level.Level_06, new Vector3(0f, 0f, 0f), player =>

@@ -5,6 +5,7 @@ using Evolution.Data;
 using Evolution.IndianHunter;
 using Evolution.IndianHunter.Character;
 using Evolution.IndianHunter.Character.NPC;
+using Evolution.IndianHunter.Character.NPC.AI.BehaviourTree;
 using Evolution.IndianHunter.Character.Player;
 using Evolution.IndianHunter.GUI;
 using Evolution.IndianHunter.Types;
@@ -164,6 +165,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void J17_TheSpiritGuideRunsToTheActiveGoalsPlaceThenCoolsDown()
+        {
+            Play("Level_01", NoMenus, () =>
+            {
+                // The first goal (walking) done, the next one (the stone) has a place.
+                GameSession.Run("drag 120 648 120 570 3", "wait 0.5");
+                Transform spirit = GameObject.Find("SpiritAnimal(Clone)").transform;
+                Assert.True(spirit.position.y < -1000f);
+                GameSession.Run("tap spiritbutton", "wait 0.1");
+                Assert.True(Vector3.Distance(spirit.position, Player.transform.position) < 3f, spirit.position.ToString());
+                GameSession.Run("wait 3");
+                Assert.True(spirit.position.y < -1000f);
+                var button = (Evolution.IndianHunter.GUI.Controls.ProgressButton)Lanvovio.Mobile.UIContext.Instance["spiritbutton"];
+                Assert.False(button.Active);
+                Assert.Contains("Playing Inactive Sound", GameSession.Run("tap spiritbutton"));
+            });
+        }
+
+        [Fact]
         public void J18_WithTheRidingUpgradeThePlayerMountsRidesAndLeavesTheHorse()
         {
             WithLevelOpen("IH_LEVEL_06", () => Play("Level_06", NoMenus, () =>
@@ -194,6 +214,65 @@ namespace Game.Tests
                     PlayerPrefs.DeleteKey("IH_PFI_DONE_Riding");
                 }
             }));
+        }
+
+        [Fact]
+        public void AHitTakesLifeByItsZoneAndGivesPointsOnlyForTheLifeLostAndLifeFollowsTheDifficulty()
+        {
+            PlayerPrefs.SetInt("DIFFICULTY", (int)DifficultyStages.IH_DIFF_EASY);
+            try
+            {
+                WithLevelOpen("IH_LEVEL_07", () => Play("Level_07", new[] { "LevelMenuNextButton" }, () =>
+                {
+                    Assert.Equal(2, Animal<AnimalExtension>("anml_hare_0").Lifepoints);
+                    Assert.Equal(6, Animal<AnimalExtension>("anml_cougar").Lifepoints);
+                    GameSession.Run("tap combatbutton", "wait 2", "tap shootbutton", "wait 3");
+                    Assert.Equal(CharacterState.Dead, Animal<NpcCharacter>("anml_hare_0").State);
+                    Assert.Equal(100, StateManager.LevelStates.HuntPoints);
+                }));
+            }
+            finally
+            {
+                PlayerPrefs.DeleteKey("DIFFICULTY");
+            }
+        }
+
+        /// <summary>A node that answers a fixed state and counts its runs.</summary>
+        private class Answer : Node
+        {
+            public int Runs, Stops;
+            public Answer(NodeState state) { State = state; }
+            public override NodeState Execute() { Runs++; return State; }
+            public override void Stop() { Stops++; }
+        }
+
+        [Fact]
+        public void ASelectorTakesTheFirstChildThatDoesNotFailAndASequenceResumesItsRunningChild()
+        {
+            var fail = new Answer(NodeState.fail);
+            var running = new Answer(NodeState.running);
+            var later = new Answer(NodeState.success);
+            var root = new Selector("Root");
+            foreach (var n in new[] { fail, running, later }) root.AddChild(n);
+            Assert.Equal(NodeState.running, root.Execute());
+            Assert.Equal(0, later.Runs);
+            // A higher child that starts running stops the one that ran before.
+            fail.State = NodeState.running;
+            root.Execute();
+            Assert.Equal(1, running.Stops);
+
+            var first = new Answer(NodeState.success);
+            var second = new Answer(NodeState.running);
+            var sequence = new Sequence();
+            sequence.AddChild(first);
+            sequence.AddChild(second);
+            Assert.Equal(NodeState.running, sequence.Execute());
+            second.State = NodeState.success;
+            Assert.Equal(NodeState.success, sequence.Execute());
+            Assert.Equal(1, first.Runs);
+            first.State = NodeState.fail;
+            Assert.Equal(NodeState.fail, sequence.Execute());
+            Assert.Equal(2, second.Runs);
         }
 
         [Fact]

@@ -80,9 +80,10 @@ namespace Evolution.IndianHunter.GUI.Behaviours
 
 		private void HandleLevelLoaded (Level obj)
 		{
-			// Cuts any running cooldown short on level load; the coroutine then re-enables the
-			// button without the feedback sound.
-			dontBrakeMyHeart = false;
+			// Cuts a running cooldown short on level load; the coroutine then re-enables the
+			// button without the feedback sound. Without one, the next cooldown runs in full.
+			if (_onCoolDown)
+				dontBrakeMyHeart = false;
 		}
 
 		private void HandleTargetClicked ()
