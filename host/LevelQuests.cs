@@ -42,6 +42,10 @@ namespace Evolution.Host
 					Item<WalkByPickupItem>(parts[i].ToString(), new Vector3(0f, 0f, 1f + i), parts[i]).Points = 10;
 				InfoSign("IH_LEVEL_07_BIBER", new Vector3(1.5f, 0f, 6.5f), IH_ItemType.IH_LEVEL_07_BIBER);
 			}
+			else if (level == Level.Level_08)
+			{
+				InfoSign("IH_LEVEL_08_INFOWOLF", new Vector3(1.5f, 0f, 5f), IH_ItemType.IH_LEVEL_08_INFOWOLF);
+			}
 			else if (level == Level.Challenge_01)
 			{
 				for (int i = 1; i <= 3; i++)

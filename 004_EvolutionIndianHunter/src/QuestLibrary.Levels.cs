@@ -22,6 +22,7 @@ namespace Evolution.IndianHunter
 			Quests[(int)Level.Level_01] = Level01();
 			Quests[(int)Level.Level_06] = Level06();
 			Quests[(int)Level.Level_07] = Level07();
+			Quests[(int)Level.Level_08] = Level08();
 			Quests[(int)Level.Challenge_01] = Challenge01();
 
 			// Akecheta shows the willow ring shot on the first level.
@@ -116,6 +117,24 @@ namespace Evolution.IndianHunter
 					completedTriggers: new TriggerInfo[] { new LeaveGameTriggerInfo(2f, true) })
 					{ Name = "IH_LEVEL_07_TIME", IsActiveByDefault = true, InvisibleToPlayer = true, QuestResult = QuestCompleteResult.Fail }
 			}) { Name = "IH_LEVEL_07" };
+		}
+
+		/// <summary>
+		/// Read about the wolves, then kill the lead wolf.
+		/// </summary>
+		private static QuestInfo Level08()
+		{
+			return new QuestInfo(800, new[]
+			{
+				new QuestInfo(801,
+					conditions: new ConditionInfo[] { new LearnboxClosedConditionInfo(IH_ItemType.IH_LEVEL_08_INFOWOLF) },
+					completeQuestActivations: new QuestReferenceInfo[] { "IH_LEVEL_08_HUNT" })
+					{ Name = "IH_LEVEL_08_LEARN", IsActiveByDefault = true, Location = new[] { "IH_LEVEL_08_INFOWOLF" } },
+				new QuestInfo(802,
+					conditions: new ConditionInfo[] { new LeadWolfDiedConditionInfo("anml_wolf_1") },
+					completedTriggers: new TriggerInfo[] { new AddPointsTriggerInfo(100), new LeaveGameTriggerInfo(3f) })
+					{ Name = "IH_LEVEL_08_HUNT", Location = new[] { "anml_wolf_1" } }
+			}) { Name = "IH_LEVEL_08" };
 		}
 
 		/// <summary>

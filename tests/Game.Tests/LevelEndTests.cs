@@ -5,7 +5,6 @@ using System.Linq;
 using Evolution.Achievements;
 using Evolution.IndianHunter;
 using Evolution.IndianHunter.Character;
-using Evolution.IndianHunter.Character.NPC.AI;
 using Evolution.IndianHunter.Character.Player;
 using Evolution.IndianHunter.GUI;
 using Evolution.Quests;
@@ -84,8 +83,6 @@ namespace Game.Tests
         /// <summary>Runs a check and locks the levels it unlocked again after; a check that fails ends back in the main menu.</summary>
         private static void Playing(Action check, params string[] levelKeys)
         {
-            // The animal groups' shared memory outlives a level: animals alarmed in an earlier test would flee or hunt at once.
-            if (BehaviourTreeAI.groupBoardDictionary != null) BehaviourTreeAI.groupBoardDictionary.Clear();
             try
             {
                 check();
@@ -95,7 +92,6 @@ namespace Game.Tests
                 if (Engine.LoadedScene.StartsWith("IH_")) StateManager.LeaveLevel(false, false);
                 if (StateManager.ActiveUI != UIState.MainMenu) GameSession.Run("wait 3");
                 StateManager.ActiveUI = UIState.MainMenu;
-                if (BehaviourTreeAI.groupBoardDictionary != null) BehaviourTreeAI.groupBoardDictionary.Clear();
                 foreach (string key in levelKeys)
                     PlayerPrefs.DeleteKey(SavedLevelSucceededStates.SAVED_LEVEL_STATES_KEY + key);
                 StateManager.LevelSucceededStates.LoadSavedLevelStates();
