@@ -142,6 +142,10 @@ namespace Game.Tests
                 Assert.False(Shows("3_Tipis"));
                 Assert.Equal(1f, Time.timeScale);
                 Assert.Equal(QuestState.Completed, Goal("IH_LEVEL_01_LEARN"));
+                GameSession.Run("tap IH_LEVEL_01_TIPI", "wait 0.5");
+                Assert.True(Shows("3_Tipis"));
+                Assert.Equal(50, StateManager.LevelStates.FeatherPoints);
+                GameSession.Run("tap learnbox", "wait 0.5");
                 Leave();
             });
         }
