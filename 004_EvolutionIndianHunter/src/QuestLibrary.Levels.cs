@@ -22,6 +22,7 @@ namespace Evolution.IndianHunter
 			Quests[(int)Level.Level_01] = Level01();
 			Quests[(int)Level.Level_06] = Level06();
 			Quests[(int)Level.Level_07] = Level07();
+			Quests[(int)Level.Level_08] = Level08();
 			Quests[(int)Level.Challenge_01] = Challenge01();
 
 			// Akecheta shows the willow ring shot on the first level.
@@ -36,7 +37,7 @@ namespace Evolution.IndianHunter
 		#region Levels
 
 		/// <summary>
-		/// Walk, collect the stone that appears, learn about the tipi, go to the camp.
+		/// Walk (then the weapons may be thrown), collect the stone that appears, learn about the tipi, go to the camp.
 		/// </summary>
 		private static QuestInfo Level01()
 		{
@@ -45,7 +46,7 @@ namespace Evolution.IndianHunter
 				new QuestInfo(101,
 					startTriggers: new TriggerInfo[] { new TutorialTriggerInfo("IH_TUTORIAL_MOVE") },
 					conditions: new ConditionInfo[] { new MovementTutorialConditionInfo() },
-					completedTriggers: new TriggerInfo[] { new TutorialCloseTriggerInfo("IH_TUTORIAL_MOVE"), new InstantiateItemTriggerInfo(new Vector3(1.5f, 0f, 8f)) },
+					completedTriggers: new TriggerInfo[] { new TutorialCloseTriggerInfo("IH_TUTORIAL_MOVE"), new ActionTriggerInfo("GUIINVISIBLE", "firebutton", ActionState.On), new InstantiateItemTriggerInfo(new Vector3(1.5f, 0f, 8f)) },
 					completeQuestActivations: new QuestReferenceInfo[] { "IH_LEVEL_01_COLLECT" })
 					{ Name = "IH_LEVEL_01_WALK", IsActiveByDefault = true },
 				new QuestInfo(102,
@@ -79,14 +80,13 @@ namespace Evolution.IndianHunter
 				new QuestInfo(602,
 					conditions: new ConditionInfo[] { new BisonWoundedConditionInfo("anml_bison_1") },
 					completedTriggers: new TriggerInfo[] { new AddPointsTriggerInfo(50), new LeaveGameTriggerInfo(3f) })
-					{ Name = "IH_LEVEL_06_HUNT", Location = new[] { "anml_bison_1" } },
-				Death(603, "IH_LEVEL_06_DEATH")
+					{ Name = "IH_LEVEL_06_HUNT", Location = new[] { "anml_bison_1" } }
 			}) { Name = "IH_LEVEL_06" };
 		}
 
 		/// <summary>
-		/// Against the clock: collect the four parts of a bow, build it, read about the beaver, go back to the camp. A
-		/// wound or the end of the time fails the level.
+		/// Against the clock: collect the four parts of a bow, build it, read about the beaver. The end of the time fails
+		/// the level.
 		/// </summary>
 		private static QuestInfo Level07()
 		{
@@ -110,18 +110,31 @@ namespace Evolution.IndianHunter
 					{ Name = "IH_LEVEL_07_BUILD" },
 				new QuestInfo(703,
 					conditions: new ConditionInfo[] { new LearnboxClosedConditionInfo(IH_ItemType.IH_LEVEL_07_BIBER) },
-					completeQuestActivations: new QuestReferenceInfo[] { "IH_LEVEL_07_CAMP" })
+					completedTriggers: new TriggerInfo[] { new ActionTriggerInfo("TIMER", "timerpoints", ActionState.Started, 1), new LeaveGameTriggerInfo(2f) })
 					{ Name = "IH_LEVEL_07_LEARN", Location = new[] { "IH_LEVEL_07_BIBER" } },
 				new QuestInfo(704,
-					conditions: new ConditionInfo[] { new ActionConditionInfo("TRIGGERS", "IH_LEVEL_07_CAMP", ActionState.Enter) },
-					completedTriggers: new TriggerInfo[] { new ActionTriggerInfo("TIMER", "timerpoints", ActionState.Started, 10), new LeaveGameTriggerInfo(2f) })
-					{ Name = "IH_LEVEL_07_CAMP", Location = new[] { "IH_LEVEL_07_CAMP" } },
-				new QuestInfo(705,
-					conditions: new ConditionInfo[] { new TimerConditionInfo(300f) },
+					conditions: new ConditionInfo[] { new TimerConditionInfo(180f) },
 					completedTriggers: new TriggerInfo[] { new LeaveGameTriggerInfo(2f, true) })
-					{ Name = "IH_LEVEL_07_TIME", IsActiveByDefault = true, InvisibleToPlayer = true, QuestResult = QuestCompleteResult.Fail },
-				Death(706, "IH_LEVEL_07_DEATH")
+					{ Name = "IH_LEVEL_07_TIME", IsActiveByDefault = true, InvisibleToPlayer = true, QuestResult = QuestCompleteResult.Fail }
 			}) { Name = "IH_LEVEL_07" };
+		}
+
+		/// <summary>
+		/// Read about the wolves, then kill the lead wolf.
+		/// </summary>
+		private static QuestInfo Level08()
+		{
+			return new QuestInfo(800, new[]
+			{
+				new QuestInfo(801,
+					conditions: new ConditionInfo[] { new LearnboxClosedConditionInfo(IH_ItemType.IH_LEVEL_08_INFOWOLF) },
+					completeQuestActivations: new QuestReferenceInfo[] { "IH_LEVEL_08_HUNT" })
+					{ Name = "IH_LEVEL_08_LEARN", IsActiveByDefault = true, Location = new[] { "IH_LEVEL_08_INFOWOLF" } },
+				new QuestInfo(802,
+					conditions: new ConditionInfo[] { new LeadWolfDiedConditionInfo("anml_wolf_1") },
+					completedTriggers: new TriggerInfo[] { new AddPointsTriggerInfo(100), new LeaveGameTriggerInfo(3f) })
+					{ Name = "IH_LEVEL_08_HUNT", Location = new[] { "anml_wolf_1" } }
+			}) { Name = "IH_LEVEL_08" };
 		}
 
 		/// <summary>
