@@ -23,15 +23,15 @@ namespace Evolution.Host
 			{
 				Item<WalkByPickupItem>("IH_LEVEL_01_TRAIL", new Vector3(0f, 0f, 4f), IH_ItemType.TRAIL).Points = 20;
 				InfoSign("IH_LEVEL_01_TIPI", new Vector3(1.5f, 0f, 10f), IH_ItemType.IH_LEVEL_01_TIPI);
-				WorldTriggers(11f, player);
-				Zone("IH_LEVEL_01_CAMP", new Vector3(0f, 1.5f, 22f), new Vector3(12f, 3f, 3f)).AddComponent<TriggerActionSender>();
+				WorldTriggers(12f, player);
+				Zone("IH_LEVEL_01_CAMP", new Vector3(0f, 1.5f, 23f), new Vector3(12f, 3f, 3f)).AddComponent<TriggerActionSender>();
 			}
 			else if (level == Level.Level_06)
 			{
 				// Behind the start: a zone that sends the level's horses away to a place.
 				var place = new GameObject("HorsePlace");
-				place.transform.position = new Vector3(20f, 0f, -4f);
-				NpcActionTrigger npcs = Zone("NpcActionZone", new Vector3(0f, 1.5f, -4f), new Vector3(12f, 3f, 1f)).AddComponent<NpcActionTrigger>();
+				place.transform.position = new Vector3(20f, 0f, -8f);
+				NpcActionTrigger npcs = Zone("NpcActionZone", new Vector3(0f, 1.5f, -2f), new Vector3(16f, 3f, 1f)).AddComponent<NpcActionTrigger>();
 				npcs.NPCs = Object.FindObjectsOfType<HorseExtension>().Select(h => h.gameObject).ToArray();
 				npcs.Target = place;
 			}
@@ -39,14 +39,17 @@ namespace Evolution.Host
 			{
 				IH_ItemType[] parts = { IH_ItemType.IH_LEVEL_07_BOW_WOOD, IH_ItemType.IH_LEVEL_07_BOW_ORNAMENTS, IH_ItemType.IH_LEVEL_07_BOW_LINEN, IH_ItemType.IH_LEVEL_07_BOW_STRING };
 				for (int i = 0; i < parts.Length; i++)
-					Item<WalkByPickupItem>(parts[i].ToString(), new Vector3(-4f, 0f, 3f + 3f * i), parts[i]).Points = 10;
-				InfoSign("IH_LEVEL_07_BIBER", new Vector3(-2.5f, 0f, 14f), IH_ItemType.IH_LEVEL_07_BIBER);
-				Zone("IH_LEVEL_07_CAMP", new Vector3(-4f, 1.5f, 18f), new Vector3(6f, 3f, 3f)).AddComponent<TriggerActionSender>();
+					Item<WalkByPickupItem>(parts[i].ToString(), new Vector3(0f, 0f, 1f + i), parts[i]).Points = 10;
+				InfoSign("IH_LEVEL_07_BIBER", new Vector3(1.5f, 0f, 6.5f), IH_ItemType.IH_LEVEL_07_BIBER);
+			}
+			else if (level == Level.Level_08)
+			{
+				InfoSign("IH_LEVEL_08_INFOWOLF", new Vector3(1.5f, 0f, 5f), IH_ItemType.IH_LEVEL_08_INFOWOLF);
 			}
 			else if (level == Level.Challenge_01)
 			{
 				for (int i = 1; i <= 3; i++)
-					Item<WalkByPickupItem>("IH_CHALLENGE_01_TRAIL_" + i, new Vector3(0f, 0f, 4f * i), IH_ItemType.TRAIL).Points = 50;
+					Item<WalkByPickupItem>("IH_CHALLENGE_01_TRAIL_" + i, new Vector3(0f, 0f, 2.5f * i), IH_ItemType.TRAIL).Points = 50;
 			}
 		}
 
@@ -79,10 +82,14 @@ namespace Evolution.Host
 			}
 		}
 
-		/// <summary>An item of the given type with a trigger box: T is PickupItem (tap) or WalkByPickupItem (walk over).</summary>
+		/// <summary>
+		/// An item of the given type with a trigger box: T is PickupItem (tapped: rays hit it) or WalkByPickupItem
+		/// (walked over: rays pass it, as they pass the zones).
+		/// </summary>
 		private static T Item<T>(string name, Vector3 position, IH_ItemType type) where T : Component
 		{
 			GameObject item = Zone(name, position + new Vector3(0f, 0.25f, 0f), new Vector3(0.5f, 0.5f, 0.5f));
+			if (typeof(T) == typeof(PickupItem)) item.layer = 0;
 			item.AddComponent<ItemTypeInfo>().ItemType = type;
 			return item.AddComponent<T>();
 		}
@@ -96,10 +103,10 @@ namespace Evolution.Host
 			sign.AddComponent<InfoItem>();
 		}
 
-		/// <summary>A trigger box on the ground.</summary>
+		/// <summary>A trigger box on the ground, on the layer rays (taps, aiming) pass.</summary>
 		private static GameObject Zone(string name, Vector3 center, Vector3 size)
 		{
-			var zone = new GameObject(name);
+			var zone = new GameObject(name) { layer = LayerMask.NameToLayer("Ignore Raycast") };
 			zone.transform.position = center;
 			BoxCollider box = zone.AddComponent<BoxCollider>();
 			box.size = size;
@@ -108,15 +115,14 @@ namespace Evolution.Host
 		}
 
 		/// <summary>
-		/// The world triggers, each a zone across the way ahead, from z on, 1.5 apart: a noise zone that damps the
-		/// player's noise, a music zone, a one-shot sound, a zone that removes the brushwood behind it, a camera cut
+		/// The world triggers, each a zone across the way ahead, from z on, 1.5 apart: a loud zone (a stream) that
+		/// raises the player's noise, a music zone, a one-shot sound, a zone that removes the brushwood behind it, a camera cut
 		/// scene. (Level_06 has the NPC action.)
 		/// </summary>
 		private static void WorldTriggers(float z, GameObject player)
 		{
 			Vector3 across = new Vector3(12f, 3f, 1f);
-			NoiseTrigger noise = Zone("NoiseZone", new Vector3(0f, 1.5f, z), across).AddComponent<NoiseTrigger>();
-			noise.Modifier = 0.5f;
+			Zone("NoiseZone", new Vector3(0f, 1.5f, z - 0.5f), new Vector3(12f, 3f, 2f)).AddComponent<NoiseTrigger>().NoiseInDecibel = 60f;
 
 			var music = new GameObject("MusicController");
 			music.AddComponent<AudioSource>().playOnAwake = false;
