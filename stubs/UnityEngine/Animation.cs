@@ -92,17 +92,7 @@ namespace UnityEngine
 
 		public bool isPlaying { get { return States.Any(s => s.enabled); } }
 
-		public int GetClipCount() { return States.Count(); }
-
 		public AnimationClip GetClip(string name) { return State(name).clip; }
-
-		public void AddClip(AnimationClip clip, string newName)
-		{
-			_States.RemoveAll(s => s.name == newName);
-			_States.Add(new AnimationState { name = newName, clip = clip, wrapMode = clip.wrapMode });
-		}
-
-		public void RemoveClip(string clipName) { _States.RemoveAll(s => s.name == clipName); }
 
 		public bool IsPlaying(string name)
 		{
@@ -127,18 +117,6 @@ namespace UnityEngine
 
 		public void CrossFade(string animation, float fadeLength = 0.3f, PlayMode mode = PlayMode.StopSameLayer) { Play(animation, mode); }
 
-		public AnimationState CrossFadeQueued(string animation, float fadeLength = 0.3f, QueueMode queue = QueueMode.CompleteOthers, PlayMode mode = PlayMode.StopSameLayer)
-		{
-			Play(animation, mode);
-			return State(animation);
-		}
-
-		public AnimationState PlayQueued(string animation, QueueMode queue = QueueMode.CompleteOthers, PlayMode mode = PlayMode.StopSameLayer)
-		{
-			Play(animation, mode);
-			return State(animation);
-		}
-
 		public void Blend(string animation, float targetWeight = 1f, float fadeLength = 0.3f)
 		{
 			AnimationState s = State(animation);
@@ -159,13 +137,6 @@ namespace UnityEngine
 			s.time = 0f;
 			s.weight = 0f;
 		}
-
-		public void Rewind()
-		{
-			foreach (AnimationState s in States) s.time = 0f;
-		}
-
-		public void Rewind(string name) { State(name).time = 0f; }
 
 		public void Sample() { }
 
@@ -221,12 +192,6 @@ namespace UnityEngine
 	{
 		StopSameLayer = 0,
 		StopAll = 4
-	}
-
-	public enum QueueMode
-	{
-		CompleteOthers = 0,
-		PlayNow = 2
 	}
 
 	public enum AnimationBlendMode

@@ -31,8 +31,6 @@ namespace UnityEngine
 		/// <summary>Registers what a scene holds: the builder creates its objects when the scene loads.</summary>
 		public static void RegisterScene(string name, Action build) { _Scenes[name] = build; }
 
-		public static bool HasScene(string name) { return _Scenes.ContainsKey(name); }
-
 		/// <summary>Builds a scene at once (the host's first scene); later loads go through Application.LoadLevel.</summary>
 		public static void LoadScene(string name)
 		{

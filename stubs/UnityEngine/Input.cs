@@ -50,24 +50,6 @@ namespace UnityEngine
 		public static bool GetKeyDown(string name) { return GetKeyDown(KeyFromName(name)); }
 		public static bool GetKeyUp(string name) { return GetKeyUp(KeyFromName(name)); }
 
-		/// <summary>"Horizontal" (A/D, arrows left/right) and "Vertical" (W/S, arrows up/down), -1 to 1.</summary>
-		public static float GetAxis(string axisName)
-		{
-			switch (axisName)
-			{
-				case "Horizontal":
-					return (GetKey(KeyCode.D) || GetKey(KeyCode.RightArrow) ? 1f : 0f) - (GetKey(KeyCode.A) || GetKey(KeyCode.LeftArrow) ? 1f : 0f);
-				case "Vertical":
-					return (GetKey(KeyCode.W) || GetKey(KeyCode.UpArrow) ? 1f : 0f) - (GetKey(KeyCode.S) || GetKey(KeyCode.DownArrow) ? 1f : 0f);
-			}
-			return 0f;
-		}
-
-		public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
-
-		public static bool GetButton(string buttonName) { return buttonName == "Fire1" ? GetMouseButton(0) : buttonName == "Jump" && GetKey(KeyCode.Space); }
-		public static bool GetButtonDown(string buttonName) { return buttonName == "Fire1" ? GetMouseButtonDown(0) : buttonName == "Jump" && GetKeyDown(KeyCode.Space); }
-
 		private static KeyCode KeyFromName(string name)
 		{
 			switch (name)

@@ -8,7 +8,7 @@ namespace UnityEngine
 	public partial class MonoBehaviour : Behaviour
 	{
 		[NonSerialized] internal readonly List<Coroutine> _Coroutines = new List<Coroutine>();
-		[NonSerialized] internal readonly List<KeyValuePair<string, float[]>> _Invokes = new List<KeyValuePair<string, float[]>>();
+		[NonSerialized] internal readonly List<KeyValuePair<string, float>> _Invokes = new List<KeyValuePair<string, float>>();
 
 		public bool useGUILayout = true;
 
@@ -23,8 +23,6 @@ namespace UnityEngine
 			object routine = Engine.Call(this, methodName, value);
 			return StartCoroutine(routine as IEnumerator, methodName);
 		}
-
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
 
 		private Coroutine StartCoroutine(IEnumerator routine, string methodName)
 		{
@@ -70,30 +68,16 @@ namespace UnityEngine
 
 		public void Invoke(string methodName, float time)
 		{
-			_Invokes.Add(new KeyValuePair<string, float[]>(methodName, new[] { Time.time + time, -1f }));
+			_Invokes.Add(new KeyValuePair<string, float>(methodName, Time.time + time));
 		}
-
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
-		{
-			_Invokes.Add(new KeyValuePair<string, float[]>(methodName, new[] { Time.time + time, repeatRate }));
-		}
-
-		public void CancelInvoke() { _Invokes.Clear(); }
-
-		public void CancelInvoke(string methodName) { _Invokes.RemoveAll(i => i.Key == methodName); }
-
-		public bool IsInvoking(string methodName) { return _Invokes.Exists(i => i.Key == methodName); }
-
-		public static void print(object message) { Debug.Log(message); }
 
 		/// <summary>Runs the delayed calls that are due; called once a frame by the player loop.</summary>
 		internal void RunInvokes()
 		{
 			foreach (var invoke in _Invokes.ToArray())
 			{
-				if (invoke.Value[0] > Time.time || !_Invokes.Contains(invoke)) continue;
-				if (invoke.Value[1] < 0f) _Invokes.Remove(invoke);
-				else invoke.Value[0] += Mathf.Max(invoke.Value[1], 0.0001f);
+				if (invoke.Value > Time.time || !_Invokes.Contains(invoke)) continue;
+				_Invokes.Remove(invoke);
 				Engine.Invoke(this, invoke.Key, null);
 			}
 		}

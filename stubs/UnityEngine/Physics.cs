@@ -13,7 +13,6 @@ namespace UnityEngine
 	public static partial class Physics
 	{
 		private static readonly HashSet<long> _Ignored = new HashSet<long>();
-		private static readonly HashSet<int> _IgnoredLayers = new HashSet<int>();
 		private static Dictionary<long, bool> _Touching = new Dictionary<long, bool>();
 		private static readonly Dictionary<long, Collider[]> _Pairs = new Dictionary<long, Collider[]>();
 
@@ -32,13 +31,6 @@ namespace UnityEngine
 		{
 			if (ignore) _Ignored.Add(Key(collider1, collider2));
 			else _Ignored.Remove(Key(collider1, collider2));
-		}
-
-		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
-		{
-			int key = Math.Min(layer1, layer2) * 32 + Math.Max(layer1, layer2);
-			if (ignore) _IgnoredLayers.Add(key);
-			else _IgnoredLayers.Remove(key);
 		}
 
 		internal static IEnumerable<Collider> Colliders()
@@ -114,8 +106,7 @@ namespace UnityEngine
 
 		private static bool Ignored(Collider a, Collider b)
 		{
-			int la = a.gameObject.layer, lb = b.gameObject.layer;
-			return _Ignored.Contains(Key(a, b)) || _IgnoredLayers.Contains(Math.Min(la, lb) * 32 + Math.Max(la, lb));
+			return _Ignored.Contains(Key(a, b));
 		}
 
 		private static void Send(Collider a, Collider b, bool trigger, string phase)
@@ -207,10 +198,6 @@ namespace UnityEngine
 			return Colliders().Where(c => InMask(c, layerMask) && (Shape.ClosestPoint(c, position) - position).sqrMagnitude <= radius * radius).ToArray();
 		}
 
-		public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers)
-		{
-			return OverlapSphere(position, radius, layerMask).Length > 0;
-		}
 		#endregion
 	}
 
@@ -348,8 +335,6 @@ namespace UnityEngine
 				return new Bounds(center, world * 2f);
 			}
 		}
-
-		public Vector3 ClosestPointOnBounds(Vector3 position) { return Shape.ClosestPoint(this, position); }
 
 		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
 		{
@@ -546,18 +531,6 @@ namespace UnityEngine
 
 		public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) { AddForce(new Vector3(x, y, z), mode); }
 
-		public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) { AddForce(transform.TransformDirection(force), mode); }
-
-		public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { }
-
-		public void MovePosition(Vector3 position) { transform.position = position; }
-
-		public void MoveRotation(Quaternion rot) { transform.rotation = rot; }
-
-		public void Sleep() { velocity = Vector3.zero; }
-
-		public void WakeUp() { }
-
 		internal void Integrate(float dt)
 		{
 			if (isKinematic)
@@ -664,18 +637,6 @@ namespace UnityEngine
 			return _Names.Count - 1;
 		}
 
-		public static string LayerToName(int layer) { return layer >= 0 && layer < _Names.Count ? _Names[layer] : ""; }
-
-		public static int GetMask(params string[] layerNames)
-		{
-			int mask = 0;
-			foreach (string n in layerNames)
-			{
-				int l = NameToLayer(n);
-				if (l >= 0) mask |= 1 << l;
-			}
-			return mask;
-		}
 	}
 
 	public partial class Mesh : Object
@@ -708,8 +669,5 @@ namespace UnityEngine
 			colors = new Color[0];
 		}
 
-		public void RecalculateNormals() { }
-
-		public void RecalculateBounds() { }
 	}
 }

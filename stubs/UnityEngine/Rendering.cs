@@ -148,7 +148,6 @@ namespace UnityEngine
 			return _Properties.TryGetValue(name, out v) && v is T ? (T)v : defaultValue;
 		}
 
-		public bool HasProperty(string propertyName) { return _Properties.ContainsKey(propertyName); }
 		public Color GetColor(string propertyName) { return Get(propertyName, Color.white); }
 		public void SetColor(string propertyName, Color color) { _Properties[propertyName] = color; }
 		public float GetFloat(string propertyName) { return Get(propertyName, 0f); }
@@ -237,28 +236,6 @@ namespace UnityEngine
 			return new Vector3((nx + 1f) * 0.5f * Screen.width, (ny + 1f) * 0.5f * Screen.height, local.z);
 		}
 
-		public Vector3 ScreenToWorldPoint(Vector3 position)
-		{
-			Ray ray = ScreenPointToRay(position);
-			float cos = Vector3.Dot(ray.direction, transform.forward);
-			return ray.GetPoint(cos > 1E-6f ? position.z / cos : position.z);
-		}
-
-		public Vector3 WorldToViewportPoint(Vector3 position)
-		{
-			Vector3 s = WorldToScreenPoint(position);
-			return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z);
-		}
-
-		public Vector3 ViewportToWorldPoint(Vector3 position)
-		{
-			return ScreenToWorldPoint(new Vector3(position.x * Screen.width, position.y * Screen.height, position.z));
-		}
-
-		public Ray ViewportPointToRay(Vector3 position)
-		{
-			return ScreenPointToRay(new Vector3(position.x * Screen.width, position.y * Screen.height, position.z));
-		}
 	}
 
 	public enum CameraClearFlags
@@ -293,7 +270,6 @@ namespace UnityEngine
 		public void Stop(bool withChildren) { _Playing = false; }
 		public void Pause() { _Playing = false; }
 		public void Clear() { }
-		public void Emit(int count) { }
 
 		private void Awake() { if (playOnAwake) _Playing = true; }
 	}

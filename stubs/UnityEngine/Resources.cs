@@ -34,17 +34,7 @@ namespace UnityEngine
 			return asset;
 		}
 
-		public static Object[] LoadAll(string path, Type systemTypeInstance)
-		{
-			string dir = Path.Combine(Root, path);
-			if (!Directory.Exists(dir)) return new Object[0];
-			return Directory.GetFiles(dir).Select(f => Path.Combine(path, Path.GetFileNameWithoutExtension(f)).Replace('\\', '/'))
-				.Distinct().Select(p => Load(p, systemTypeInstance)).Where(o => o != null).ToArray();
-		}
-
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { _IsDone = true }; }
-
-		public static void UnloadAsset(Object assetToUnload) { }
 
 		private static Object Find(string path, Type type)
 		{
@@ -137,8 +127,6 @@ namespace UnityEngine
 	/// <summary>A texture: an image file's size from its PNG header, or a blank placeholder (64 x 64) for an empty file.</summary>
 	public partial class Texture2D : Texture
 	{
-		private Color[] _Pixels;
-
 		public Texture2D(int width, int height)
 		{
 			this.width = width;
@@ -157,14 +145,6 @@ namespace UnityEngine
 				width = head[16] << 24 | head[17] << 16 | head[18] << 8 | head[19];
 				height = head[20] << 24 | head[21] << 16 | head[22] << 8 | head[23];
 			}
-		}
-
-		public Color GetPixel(int x, int y) { return _Pixels == null ? Color.clear : _Pixels[y * width + x]; }
-
-		public void SetPixel(int x, int y, Color color)
-		{
-			if (_Pixels == null) _Pixels = new Color[width * height];
-			_Pixels[y * width + x] = color;
 		}
 
 		public void Apply() { }
