@@ -15,6 +15,10 @@ namespace Evolution.Host
 		private static void RegisterLevels()
 		{
 			Prefabs.Register();
+			// Every level the menus list: one without contents of its own is the plain level (ground, wind, the player, the
+			// camera), left through the in-game menu; the levels below replace theirs.
+			for (int i = 0; i < Level.Count; i++)
+				RegisterLevel((Level)(Evolution.IndianHunter.Types.LevelID)i, new Vector3(0f, 0f, 0f), player => { });
 			// The first level: the player with spears, and off the quests' way a group of hares that wander, sense the
 			// player and flee.
 			RegisterLevel(Level.Level_01, new Vector3(0f, 0f, 0f), player =>
@@ -55,8 +59,6 @@ namespace Evolution.Host
 				Prefabs.FishStream(new Vector3(-20f, 0.5f, -10f));
 				Prefabs.Bird(new Vector3(0f, 15f, 30f));
 			});
-			// The first challenge: its tracks are quest content (LevelQuests.cs).
-			RegisterLevel(Level.Challenge_01, new Vector3(0f, 0f, 0f), player => { });
 		}
 
 		private static void RegisterLevel(Level level, Vector3 start, Action<GameObject> contents)
