@@ -15,6 +15,7 @@ namespace Evolution.Host
 		{
 			Resources.RegisterPrefab("Prefabs/Vulture", Vulture);
 			Resources.RegisterPrefab("Prefabs/Fish", Fish);
+			Resources.RegisterPrefab("Prefabs/HitSpear", () => new GameObject("HitSpear"));
 		}
 
 		/// <summary>
@@ -109,6 +110,27 @@ namespace Evolution.Host
 			trigger.AutomaticMount = false;
 			trigger.ObjectToMountOnMountPoint = mountPoint;
 			return horse;
+		}
+
+		/// <summary>
+		/// A bison herd: three bison in a row across its place (anml_bison_0 to 2, anml_bison_1 in the middle), their
+		/// backs to the player's start, and the bison waypoints around a place beyond it; tagged with the group tag when one is given.
+		/// </summary>
+		public static BisonExtension[] BisonHerd(Vector3 centre, GameObject player, string groupTag)
+		{
+			Waypoints("BisonWaypoint", centre + new Vector3(0f, 0f, 15f), 15f, 6);
+			var herd = new BisonExtension[3];
+			for (int i = 0; i < herd.Length; i++)
+			{
+				herd[i] = Animal<BisonExtension>("anml_bison_" + i, AnimalType.Bison, null, centre + new Vector3((i - 1) * 4f, 0f, 0f), player, "BisonWaypoint", 12);
+				herd[i].HitSpearPrefab = (GameObject)Resources.Load("Prefabs/HitSpear");
+				if (groupTag != null)
+				{
+					herd[i].tag = groupTag;
+					herd[i].BelongsToGroupTag = groupTag;
+				}
+			}
+			return herd;
 		}
 
 		/// <summary>The clips the player plays to get on and off a horse.</summary>

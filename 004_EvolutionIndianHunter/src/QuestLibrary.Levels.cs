@@ -20,6 +20,9 @@ namespace Evolution.IndianHunter
 		static QuestLibrary()
 		{
 			Quests[(int)Level.Level_01] = Level01();
+			Quests[(int)Level.Level_02] = Level02();
+			Quests[(int)Level.Level_04] = new QuestInfo(400, new[] { WoundBison(401, "IH_LEVEL_04_HUNT", 50, true) }) { Name = "IH_LEVEL_04" };
+			Quests[(int)Level.Level_05] = new QuestInfo(500, new[] { WoundBison(501, "IH_LEVEL_05_HUNT", 300, true) }) { Name = "IH_LEVEL_05" };
 			Quests[(int)Level.Level_06] = Level06();
 			Quests[(int)Level.Level_07] = Level07();
 			Quests[(int)Level.Level_08] = Level08();
@@ -67,6 +70,33 @@ namespace Evolution.IndianHunter
 		}
 
 		/// <summary>
+		/// Find the bison herd: that starts the hunt (the herd's LEVEL02_HUNT_BISON action); then wound the bison.
+		/// </summary>
+		private static QuestInfo Level02()
+		{
+			return new QuestInfo(200, new[]
+			{
+				new QuestInfo(201,
+					conditions: new ConditionInfo[] { new BisonFoundConditionInfo("char_child", "anml_bison_1", 10f) },
+					completedTriggers: new TriggerInfo[] { new ActionTriggerInfo("QUESTS", "LEVEL02_HUNT_BISON", ActionState.Started) },
+					completeQuestActivations: new QuestReferenceInfo[] { "IH_LEVEL_02_HUNT" })
+					{ Name = "IH_LEVEL_02_FIND", IsActiveByDefault = true, Location = new[] { "anml_bison_1" } },
+				WoundBison(202, "IH_LEVEL_02_HUNT", 50, false)
+			}) { Name = "IH_LEVEL_02" };
+		}
+
+		/// <summary>
+		/// Wound the bison anml_bison_1 for points; then the level is won.
+		/// </summary>
+		private static QuestInfo WoundBison(uint id, string name, int points, bool first)
+		{
+			return new QuestInfo(id,
+				conditions: new ConditionInfo[] { new BisonWoundedConditionInfo("anml_bison_1") },
+				completedTriggers: new TriggerInfo[] { new AddPointsTriggerInfo(points), new LeaveGameTriggerInfo(3f) })
+				{ Name = name, IsActiveByDefault = first, Location = new[] { "anml_bison_1" } };
+		}
+
+		/// <summary>
 		/// Find the bison herd (on foot or riding) and wound a bison.
 		/// </summary>
 		private static QuestInfo Level06()
@@ -74,7 +104,7 @@ namespace Evolution.IndianHunter
 			return new QuestInfo(600, new[]
 			{
 				new QuestInfo(601,
-					conditions: new ConditionInfo[] { new BisonFoundConditionInfo("char_child", "anml_bison_1", 20f) },
+					conditions: new ConditionInfo[] { new BisonFoundConditionInfo("char_child", "anml_bison_1", 10f) },
 					completeQuestActivations: new QuestReferenceInfo[] { "IH_LEVEL_06_HUNT" })
 					{ Name = "IH_LEVEL_06_FIND", IsActiveByDefault = true, Location = new[] { "anml_bison_1" } },
 				new QuestInfo(602,
