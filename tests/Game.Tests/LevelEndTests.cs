@@ -215,6 +215,45 @@ namespace Game.Tests
                 GameSession.Run("tap HighscoresBackButton");
                 Assert.Equal(UIState.MainMenu, StateManager.ActiveUI);
             }, "IH_LEVEL_02");
+
+            // The bison levels: the bison hit in Level_02 runs off to the escape point, its wound kept; in Level_04 it carries
+            // that spear, its herd flees together, and the first win there offers the demo's end, not the next level; five
+            // feathers in Level_05 give its achievement.
+            string[] hunt = { Step, Step, "wait 1", "tap combatbutton", "wait 2", "tap shootbutton", "wait 1.5" };
+            string[] keys = { "IH_FIRST_TIME_LEVEL_03", "IH_ACHIEVEMENT_Level_2_Bison", "IH_ACHIEVEMENT_Level_5_Learn", "IH_SCORE_IH_Level_02", "IH_SCORE_IH_Level_04", "IH_SCORE_IH_Level_05" };
+            try
+            {
+                Playing(() =>
+                {
+                    StateManager.LevelSucceededStates["IH_LEVEL_02"] = StateManager.LevelSucceededStates["IH_LEVEL_04"] = true;
+                    Play("Level_02", "MainMenuPlayButton", "ModeStoryButton");
+                    GameSession.Run(hunt);
+                    Assert.True(GameObject.Find("anml_bison_1").transform.position.x > 1f);
+                    GameSession.Run("wait 3", "tap HighscoresBackButton");
+                    Assert.Equal("rest", StateManager.Level2BisonWoundState.HitBodyPart);
+
+                    Play("Level_04", "MainMenuPlayButton", "ModeStoryButton");
+                    Assert.Contains(GameObject.Find("anml_bison_1").GetComponentsInChildren<Transform>(), t => t.name == "HitSpear(Clone)");
+                    GameSession.Run(hunt);
+                    Assert.All(UnityEngine.Object.FindObjectsOfType<Evolution.IndianHunter.Character.NPC.BisonExtension>(), b => Assert.True(b.IsFleeing));
+                    GameSession.Run("wait 3");
+                    Assert.False(((Lanvovio.Mobile.UI.Control)Lanvovio.Mobile.UIContext.Instance["nextLevel"]).Visible);
+                    Assert.True(((Lanvovio.Mobile.UI.Control)Lanvovio.Mobile.UIContext.Instance["gameOver"]).Visible);
+                    GameSession.Run("tap HighscoresBackButton");
+
+                    Play("Level_05", "MainMenuPlayButton", "ModeStoryButton");
+                    GameSession.Run(hunt);
+                    GameSession.Run("wait 3");
+                    Assert.Equal(5, StateManager.LevelStates.Feathers);
+                    Assert.True(AchievementManager.Instance.IsAchievementComplete(AchievementIdentifier.Level_5_Learn));
+                    GameSession.Run("tap HighscoresBackButton");
+                }, "IH_LEVEL_02", "IH_LEVEL_03", "IH_LEVEL_04", "IH_LEVEL_05", "IH_LEVEL_06");
+            }
+            finally
+            {
+                foreach (string key in keys) PlayerPrefs.DeleteKey(key);
+                StateManager.Level2BisonWoundState = new Evolution.IndianHunter.Quests.Level2BisonWoundState(Vector3.zero, Vector3.zero, Quaternion.identity, "");
+            }
         }
 
         [Fact]

@@ -88,6 +88,18 @@ namespace Game.Tests
                 Assert.Equal("char_child", Player.name);
                 Assert.True(Shows("joystick") && Shows("combat_off") && Shows("menu"));
             });
+
+            // "Next" on Level_01's result screen loads Level_02; a level without contents of its own (Challenge_02) loads.
+            string step = "drag 120 648 120 570 1";
+            WithLevelOpen("IH_LEVEL_02", () => Play("Level_01", NoMenus, () =>
+            {
+                GameSession.Run(step, step, step, "wait 0.5", "tap IH_Stone(Clone)", "wait 0.5", "tap IH_LEVEL_01_TIPI", "wait 0.5", "tap learnbox", "wait 0.5",
+                    step, step, step, step, "wait 3", step, step, step, "wait 3", "tap nextLevel", "wait 1", "tap LoadingScreen", "wait 0.5");
+                PlayerPrefs.DeleteKey("IH_ACHIEVEMENT_Level_1_Done");
+                Assert.Equal("IH_Level_02", Engine.LoadedScene);
+                Assert.Equal(UIState.IngameHUD, StateManager.ActiveUI);
+            }));
+            Play("Challenge_02", new[] { "LevelMenuBackButton", "ModeChallengeButton" }, () => { });
         }
 
         [Fact]
@@ -108,6 +120,14 @@ namespace Game.Tests
                 Vector3 camera = Player.Camera.transform.position;
                 Assert.True(camera.z < Player.transform.position.z && camera.z > start.z, camera + " / " + Player.transform.position);
             });
+            // In Level_03 the player walks searching.
+            WithLevelOpen("IH_LEVEL_03", () => Play("Level_03", NoMenus, () =>
+            {
+                bool searching = false;
+                Player.MovementStateChanged += (character, state) => searching |= Player.animation.IsPlaying("SearchWalk");
+                GameSession.Run("drag 120 648 120 570 1");
+                Assert.True(searching);
+            }));
         }
 
         [Fact]
