@@ -27,11 +27,15 @@ namespace Evolution.Host
 				for (int i = 0; i < 3; i++)
 					Prefabs.Animal<AnimalExtension>("anml_hare_" + i, AnimalType.Hare, "Prey", new Vector3(38f + i * 2f, 0f, 30f), player, "HareWaypoint", 4).GroupIdentifier = "Hares01";
 			});
-			// The bison hunt: a herd ahead; once found (the quest's hunt action), the bison hit runs off wounded to the
+			// The bison hunt: a herd grazing ahead; once found (the quest's hunt action), the bison hit runs off wounded to the
 			// escape point, and its wound is kept for Level_04.
 			RegisterLevel(Level.Level_02, new Vector3(0f, 0f, 0f), player =>
 			{
-				Prefabs.BisonHerd(new Vector3(0f, 0f, 12.5f), player, null);
+				foreach (BisonExtension bison in Prefabs.BisonHerd(new Vector3(0f, 0f, 8.5f), player, null))
+				{
+					bison.MinWaypointChangeWaitTime = 20f;
+					bison.MaxWaypointChangeWaitTime = 40f;
+				}
 				new GameObject("EscapePoint").AddComponent<BisonWaypoint>().transform.position = new Vector3(60f, 0f, 80f);
 			});
 			// The player walks searching here: the animation controller plays the SearchWalk clip.
@@ -39,10 +43,10 @@ namespace Evolution.Host
 				player.GetComponent<Animation>().clips = new[] { new AnimationClip { name = "SearchWalk", wrapMode = WrapMode.Loop } });
 			// The herd of the bison wounded in Level_02 (group Level4BisonGroup2): the wounded one carries the spear there.
 			RegisterLevel(Level.Level_04, new Vector3(0f, 0f, 0f), player =>
-				Prefabs.BisonHerd(new Vector3(0f, 0f, 12f), player, "Level4BisonGroup2")[1].IsWounded = true);
+				Prefabs.BisonHerd(new Vector3(0f, 0f, 8f), player, "Level4BisonGroup2")[1].IsWounded = true);
 			// Bison herds that move and flee together.
 			foreach (Level level in new[] { Level.Level_05, Level.Level_13 })
-				RegisterLevel(level, new Vector3(0f, 0f, 0f), player => Prefabs.BisonHerd(new Vector3(0f, 0f, 12f), player, null));
+				RegisterLevel(level, new Vector3(0f, 0f, 0f), player => Prefabs.BisonHerd(new Vector3(0f, 0f, 8f), player, null));
 			// The horse level: a horse to mount and ride, and a bison herd.
 			RegisterLevel(Level.Level_06, new Vector3(0f, 0f, 0f), player =>
 			{

@@ -77,7 +77,7 @@ namespace Evolution.IndianHunter
 			return new QuestInfo(200, new[]
 			{
 				new QuestInfo(201,
-					conditions: new ConditionInfo[] { new BisonFoundConditionInfo("char_child", "anml_bison_1", 10f) },
+					conditions: new ConditionInfo[] { new BisonFoundConditionInfo("char_child", "anml_bison_1", 8f) },
 					completedTriggers: new TriggerInfo[] { new ActionTriggerInfo("QUESTS", "LEVEL02_HUNT_BISON", ActionState.Started) },
 					completeQuestActivations: new QuestReferenceInfo[] { "IH_LEVEL_02_HUNT" })
 					{ Name = "IH_LEVEL_02_FIND", IsActiveByDefault = true, Location = new[] { "anml_bison_1" } },
@@ -104,7 +104,7 @@ namespace Evolution.IndianHunter
 			return new QuestInfo(600, new[]
 			{
 				new QuestInfo(601,
-					conditions: new ConditionInfo[] { new BisonFoundConditionInfo("char_child", "anml_bison_1", 10f) },
+					conditions: new ConditionInfo[] { new BisonFoundConditionInfo("char_child", "anml_bison_1", 20f) },
 					completeQuestActivations: new QuestReferenceInfo[] { "IH_LEVEL_06_HUNT" })
 					{ Name = "IH_LEVEL_06_FIND", IsActiveByDefault = true, Location = new[] { "anml_bison_1" } },
 				new QuestInfo(602,

@@ -212,14 +212,17 @@ namespace Game.Tests
                 Assert.True(AchievementManager.Instance.IsAchievementComplete(AchievementIdentifier.Level_1_Done));
                 Assert.True(Shows("Level 1 done"));
 
-                GameSession.Run("tap HighscoresBackButton");
-                Assert.Equal(UIState.MainMenu, StateManager.ActiveUI);
+                // "Next" loads the next level into the HUD.
+                GameSession.Run("tap nextLevel", "wait 1", "tap LoadingScreen", "wait 0.5");
+                Assert.Equal("IH_Level_02", Engine.LoadedScene);
+                Assert.Equal(UIState.IngameHUD, StateManager.ActiveUI);
+                Leave();
             }, "IH_LEVEL_02");
 
             // The bison levels: the bison hit in Level_02 runs off to the escape point, its wound kept; in Level_04 it carries
             // that spear, its herd flees together, and the first win there offers the demo's end, not the next level; five
             // feathers in Level_05 give its achievement.
-            string[] hunt = { Step, Step, "wait 1", "tap combatbutton", "wait 2", "tap shootbutton", "wait 1.5" };
+            string[] hunt = { "tap combatbutton", "wait 2", "tap shootbutton", "wait 1.5" };
             string[] keys = { "IH_FIRST_TIME_LEVEL_03", "IH_ACHIEVEMENT_Level_2_Bison", "IH_ACHIEVEMENT_Level_5_Learn", "IH_SCORE_IH_Level_02", "IH_SCORE_IH_Level_04", "IH_SCORE_IH_Level_05" };
             try
             {
@@ -227,8 +230,9 @@ namespace Game.Tests
                 {
                     StateManager.LevelSucceededStates["IH_LEVEL_02"] = StateManager.LevelSucceededStates["IH_LEVEL_04"] = true;
                     Play("Level_02", "MainMenuPlayButton", "ModeStoryButton");
+                    GameSession.Run("drag 120 648 120 618 3", "wait 1");
                     GameSession.Run(hunt);
-                    Assert.True(GameObject.Find("anml_bison_1").transform.position.x > 1f);
+                    Assert.True(GameObject.Find("anml_bison_1").transform.position.x > 1f, GameObject.Find("anml_bison_1").transform.position + " " + StateManager.LevelStates.HuntPoints + " " + Player.transform.position);
                     GameSession.Run("wait 3", "tap HighscoresBackButton");
                     Assert.Equal("rest", StateManager.Level2BisonWoundState.HitBodyPart);
 

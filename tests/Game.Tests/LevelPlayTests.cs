@@ -89,16 +89,7 @@ namespace Game.Tests
                 Assert.True(Shows("joystick") && Shows("combat_off") && Shows("menu"));
             });
 
-            // "Next" on Level_01's result screen loads Level_02; a level without contents of its own (Challenge_02) loads.
-            string step = "drag 120 648 120 570 1";
-            WithLevelOpen("IH_LEVEL_02", () => Play("Level_01", NoMenus, () =>
-            {
-                GameSession.Run(step, step, step, "wait 0.5", "tap IH_Stone(Clone)", "wait 0.5", "tap IH_LEVEL_01_TIPI", "wait 0.5", "tap learnbox", "wait 0.5",
-                    step, step, step, step, "wait 3", step, step, step, "wait 3", "tap nextLevel", "wait 1", "tap LoadingScreen", "wait 0.5");
-                PlayerPrefs.DeleteKey("IH_ACHIEVEMENT_Level_1_Done");
-                Assert.Equal("IH_Level_02", Engine.LoadedScene);
-                Assert.Equal(UIState.IngameHUD, StateManager.ActiveUI);
-            }));
+            // A level without contents of its own (the plain level) loads too ("Next" after Level_01: J21).
             Play("Challenge_02", new[] { "LevelMenuBackButton", "ModeChallengeButton" }, () => { });
         }
 
