@@ -24,7 +24,10 @@ namespace Evolution.Host
 				Item<WalkByPickupItem>("IH_LEVEL_01_TRAIL", new Vector3(0f, 0f, 4f), IH_ItemType.TRAIL).Points = 20;
 				InfoSign("IH_LEVEL_01_TIPI", new Vector3(1.5f, 0f, 10f), IH_ItemType.IH_LEVEL_01_TIPI);
 				WorldTriggers(12f, player);
-				Zone("IH_LEVEL_01_CAMP", new Vector3(0f, 1.5f, 23f), new Vector3(12f, 3f, 3f)).AddComponent<TriggerActionSender>();
+				GameObject camp = Zone("IH_LEVEL_01_CAMP", new Vector3(0f, 1.5f, 23f), new Vector3(12f, 3f, 3f));
+				camp.AddComponent<TriggerActionSender>();
+				// The camp's zone is off until its goal begins.
+				camp.AddComponent<TriggerComponentActionReceiver>().ActionName = "IH_LEVEL_01_CAMP";
 			}
 			else if (level == Level.Level_06)
 			{

@@ -26,6 +26,10 @@ namespace Evolution.Host
 				Prefabs.Waypoints("HareWaypoint", new Vector3(40f, 0f, 30f), 12f, 6);
 				for (int i = 0; i < 3; i++)
 					Prefabs.Animal<AnimalExtension>("anml_hare_" + i, AnimalType.Hare, "Prey", new Vector3(38f + i * 2f, 0f, 30f), player, "HareWaypoint", 4).GroupIdentifier = "Hares01";
+				// Beside the way: tracks that fade once walked over, the target board, the camp's fire and tipis.
+				Prefabs.Footprints(new Vector3(0f, 0f, 5.5f), player);
+				Prefabs.TargetBoard(new Vector3(-8f, 1.2f, 6f), new Vector3(0f, 0f, 6f));
+				Prefabs.Camp(new Vector3(0f, 0f, 25f), player);
 			});
 			// The horse level: a horse to mount and ride, and a bison herd.
 			RegisterLevel(Level.Level_06, new Vector3(0f, 0f, 0f), player =>
@@ -58,6 +62,9 @@ namespace Evolution.Host
 				Prefabs.VultureEmitter(new Vector3(0f, 0f, -100f));
 				Prefabs.FishStream(new Vector3(-20f, 0.5f, -10f));
 				Prefabs.Bird(new Vector3(0f, 15f, 30f));
+				// The bow's build place, and the level's border behind the stream.
+				Prefabs.BuildPlace(new Vector3(2f, 0f, 5f));
+				Prefabs.LevelBorder(new Vector3(0f, 10f, -20f), new Vector3(200f, 40f, 2f));
 			});
 		}
 

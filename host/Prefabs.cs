@@ -23,10 +23,14 @@ namespace Evolution.Host
 			Resources.RegisterPrefab("Prefabs/IH_Tomahawk", () => Weapon<TomahawkWeapon>("IH_Tomahawk", IH_ItemType.WEAPON_Tomahawk));
 			Resources.RegisterPrefab("Prefabs/PreviewMark", () => new GameObject("PreviewMark"));
 			RegisterAnimals();
+			RegisterWorld();
 		}
 
 		/// <summary>The animals' prefabs (PrefabsAnimals.cs).</summary>
 		static partial void RegisterAnimals();
+
+		/// <summary>The world's prefabs: the points' popup, the virtual weapons and their landing marks (PrefabsWorld.cs).</summary>
+		static partial void RegisterWorld();
 
 		/// <summary>The player: the riding player character with its controller, noise, animation and the child mesh.</summary>
 		public static GameObject Player(Vector3 position)

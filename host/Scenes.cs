@@ -52,6 +52,7 @@ namespace Evolution.Host
 			var ui = new GameObject("UI");
 			ui.AddComponent<UIContainer>();
 			ui.AddComponent<GameHUD>();
+			Prefabs.MainSceneData(ui);
 		}
 
 		/// <summary>The data container: the styles the layouts name, its sounds and the animals' and humans' materials (blank art).</summary>

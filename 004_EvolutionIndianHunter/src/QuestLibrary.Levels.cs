@@ -37,7 +37,8 @@ namespace Evolution.IndianHunter
 		#region Levels
 
 		/// <summary>
-		/// Walk (then the weapons may be thrown), collect the stone that appears, learn about the tipi, go to the camp.
+		/// Walk (then the weapons may be thrown, also at the target board), collect the stone that appears, learn about the
+		/// tipi, go to the camp (its zone and fire come on).
 		/// </summary>
 		private static QuestInfo Level01()
 		{
@@ -47,7 +48,7 @@ namespace Evolution.IndianHunter
 					startTriggers: new TriggerInfo[] { new TutorialTriggerInfo("IH_TUTORIAL_MOVE") },
 					conditions: new ConditionInfo[] { new MovementTutorialConditionInfo() },
 					completedTriggers: new TriggerInfo[] { new TutorialCloseTriggerInfo("IH_TUTORIAL_MOVE"), new ActionTriggerInfo("GUIINVISIBLE", "firebutton", ActionState.On), new InstantiateItemTriggerInfo(new Vector3(1.5f, 0f, 8f)) },
-					completeQuestActivations: new QuestReferenceInfo[] { "IH_LEVEL_01_COLLECT" })
+					completeQuestActivations: new QuestReferenceInfo[] { "IH_LEVEL_01_COLLECT", "IH_LEVEL_01_TARGET" })
 					{ Name = "IH_LEVEL_01_WALK", IsActiveByDefault = true },
 				new QuestInfo(102,
 					conditions: new ConditionInfo[] { new InventoryConditionInfo(ItemLibrary.GetItem(IH_ItemType.TEST_Stone)) },
@@ -59,10 +60,17 @@ namespace Evolution.IndianHunter
 					completeQuestActivations: new QuestReferenceInfo[] { "IH_LEVEL_01_CAMP" })
 					{ Name = "IH_LEVEL_01_LEARN", Location = new[] { "IH_LEVEL_01_TIPI" } },
 				new QuestInfo(104,
+					startTriggers: new TriggerInfo[] { new ActionTriggerInfo("MISC", "IH_LEVEL_01_TARGET", ActionState.Exit), new ActionTriggerInfo("TRIGGERCOMPONENTS", "IH_LEVEL_01_CAMP", ActionState.Enter), new ActionTriggerInfo("PARTICLES", "IH_LEVEL_01_CAMPFIRE", ActionState.Enter) },
 					conditions: new ConditionInfo[] { new ActionConditionInfo("TRIGGERS", "IH_LEVEL_01_CAMP", ActionState.Enter) },
 					completedTriggers: new TriggerInfo[] { new AddPointsTriggerInfo(100), new LeaveGameTriggerInfo(2f) })
 					{ Name = "IH_LEVEL_01_CAMP", Location = new[] { "IH_LEVEL_01_CAMP" } },
-				Death(105, "IH_LEVEL_01_DEATH")
+				Death(105, "IH_LEVEL_01_DEATH"),
+				// Target practice on the way: the board counts hits from the walk's end until the way to the camp begins.
+				new QuestInfo(106,
+					startTriggers: new TriggerInfo[] { new ActionTriggerInfo("MISC", "IH_LEVEL_01_TARGET", ActionState.Enter), new ActionTriggerInfo("PARTICLES", "IH_LEVEL_01_TARGET", ActionState.Started) },
+					conditions: new ConditionInfo[] { new ActionConditionInfo("MISC", "LEVEL_01_TARGET_HITS", ActionState.Updated) },
+					completedTriggers: new TriggerInfo[] { new ActionTriggerInfo("PARTICLES", "IH_LEVEL_01_TARGET", ActionState.Stopped) })
+					{ Name = "IH_LEVEL_01_TARGET", InvisibleToPlayer = true }
 			}) { Name = "IH_LEVEL_01" };
 		}
 

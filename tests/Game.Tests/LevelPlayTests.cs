@@ -137,7 +137,25 @@ namespace Game.Tests
                 Data saved = new LoadSaveProtoBuff(Path.Combine(Application.persistentDataPath, "MyNewPlayerData.byte")).Deserialize();
                 WeaponSavedData counts = saved.WeaponSaveList.Single(w => w.WeaponID == spear);
                 Assert.True(counts.ThrowCount >= 2 && counts.HitCount >= 1, counts.ThrowCount + " / " + counts.HitCount);
+
+                // Thrown high back over the level's border: the camera follows the spear, then, still in its flight, leaves it.
+                Player.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
+                Player.LeanForwardAngle = 45f;
+                CameraController camera = Player.Camera.GetComponent<CameraController>();
+                GameSession.Run("tap shootbutton", "wait 1");
+                Assert.True(camera.IsCameraFollowWeapon());
+                GameSession.Run("wait 1.4");
+                Assert.True(UnityEngine.Object.FindObjectOfType<WeaponBase>().transform.position.z < -18f && !camera.IsCameraFollowWeapon());
             }));
+
+            // Level_01's target board: after the walk its practice runs, and a hit on it counts (hunt points).
+            Play("Level_01", NoMenus, () =>
+            {
+                GameSession.Run("drag 120 648 120 570 1", "drag 120 648 120 570 1", "drag 120 648 120 570 1", "wait 0.5", "tap combatbutton", "wait 2");
+                Player.transform.LookAt(GameObject.Find("IH_LEVEL_01_TARGET").transform.position - Vector3.up * 1.2f);
+                GameSession.Run("tap shootbutton", "wait 3");
+                Assert.True(StateManager.LevelStates.HuntPoints > 0);
+            });
         }
 
         [Fact]
