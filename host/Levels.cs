@@ -28,7 +28,7 @@ namespace Evolution.Host
 					Prefabs.Animal<AnimalExtension>("anml_hare_" + i, AnimalType.Hare, "Prey", new Vector3(38f + i * 2f, 0f, 30f), player, "HareWaypoint", 4).GroupIdentifier = "Hares01";
 				// Beside the way: tracks that fade once walked over, the target board, the camp's fire and tipis.
 				Prefabs.Footprints(new Vector3(0f, 0f, 5.5f), player);
-				Prefabs.TargetBoard(new Vector3(-8f, 1.2f, 6f), new Vector3(0f, 0f, 6f));
+				Prefabs.TargetBoard(new Vector3(-5f, 1f, 7f), new Vector3(0f, 0f, 7f));
 				Prefabs.Camp(new Vector3(0f, 0f, 25f), player);
 			});
 			// The horse level: a horse to mount and ride, and a bison herd.

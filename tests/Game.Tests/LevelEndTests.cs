@@ -115,6 +115,8 @@ namespace Game.Tests
                 Assert.NotNull(GameObject.Find("IH_Stone(Clone)"));
                 Assert.True(Shows("Pick up the stone that appeared in front of you."));
                 Assert.False(Shows("Move with the joystick."));
+                // The target practice began: its mark over the board (a PARTICLES receiver) glows.
+                Assert.True(GameObject.Find("TargetGlow").GetComponent<ParticleSystem>().isPlaying);
                 Leave();
             });
         }
@@ -166,6 +168,7 @@ namespace Game.Tests
                 };
                 GameSession.Run(Steps(6));
                 Assert.True(stream > walking + 10f, stream + " / " + walking);
+                Assert.Null(GameObject.Find("Footprints"));
                 Assert.Contains("music_level (on MusicController)", Engine.SoundLog);
                 Assert.Contains("event (on SingleEventZone)", Engine.SoundLog);
 

@@ -152,9 +152,9 @@ namespace Game.Tests
             Play("Level_01", NoMenus, () =>
             {
                 GameSession.Run("drag 120 648 120 570 1", "drag 120 648 120 570 1", "drag 120 648 120 570 1", "wait 0.5", "tap combatbutton", "wait 2");
-                Player.transform.LookAt(GameObject.Find("IH_LEVEL_01_TARGET").transform.position - Vector3.up * 1.2f);
-                GameSession.Run("tap shootbutton", "wait 3");
-                Assert.True(StateManager.LevelStates.HuntPoints > 0);
+                Player.transform.LookAt(GameObject.Find("IH_LEVEL_01_TARGET").transform.position - Vector3.up);
+                string log = GameSession.Run("tap shootbutton", "wait 3");
+                Assert.True(StateManager.LevelStates.HuntPoints > 0, log + Player.transform.position + Player.SelectedWeapon.Name + WindObject.GetWindStrength());
             });
         }
 
