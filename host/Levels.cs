@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Evolution.IndianHunter;
 using Evolution.IndianHunter.Character.NPC;
 using Evolution.IndianHunter.World;
@@ -53,11 +54,49 @@ namespace Evolution.Host
 					Prefabs.Animal<AnimalExtension>("anml_hare_" + i, AnimalType.Hare, "Prey", new Vector3(i * 3f, 0f, 8f + i * 3f), player, "HareWaypoint", 4).GroupIdentifier = "Hares07";
 				Prefabs.Waypoints("CougarWaypoint", new Vector3(25f, 0f, 20f), 10f, 6);
 				Prefabs.Animal<AnimalExtension>("anml_cougar", AnimalType.Cougar, "Predator", new Vector3(15f, 0f, 12f), player, "CougarWaypoint", 12).GroupIdentifier = "Cougars";
-				Prefabs.Waypoints("CoyoteWaypoint", new Vector3(-40f, 0f, 40f), 10f, 6);
-				Prefabs.Animal(Type.GetType("Evolution.IndianHunter.Character.NPC.CoyoteExtension, EvolutionIndianHunter"), "anml_coyote", AnimalType.Coyote, null, new Vector3(-40f, 0f, 40f), player, "CoyoteWaypoint", 8);
+				// The coyote reads no tag: its waypoints are its list, as a scene sets them.
+				var coyote = Prefabs.Animal(Type.GetType("Evolution.IndianHunter.Character.NPC.CoyoteExtension, EvolutionIndianHunter"), "anml_coyote", AnimalType.Coyote, null, new Vector3(-40f, 0f, 40f), player, "", 8);
+				coyote.Waypoints = Prefabs.Waypoints("CoyoteWaypoint", new Vector3(-40f, 0f, 40f), 10f, 6);
+				// The beaver (the level's learn box) by the stream, on its own waypoints.
+				Prefabs.Waypoints("BeaverWaypoint", new Vector3(-25f, 0f, -20f), 8f, 6);
+				Prefabs.Animal<BeaverExtension>("anml_beaver", AnimalType.Beaver, null, new Vector3(-25f, 0f, -20f), player, "", 4);
 				Prefabs.VultureEmitter(new Vector3(0f, 0f, -100f));
 				Prefabs.FishStream(new Vector3(-20f, 0.5f, -10f));
 				Prefabs.Bird(new Vector3(0f, 15f, 30f));
+			});
+			// The wapiti level: a wapiti herd whose sound follows what most of them do, a carcass the vultures come to, and
+			// a womblee that walks its waypoints, plays each one's clip and idles.
+			RegisterLevel(Level.Level_09, new Vector3(0f, 0f, 0f), player =>
+			{
+				Prefabs.Waypoints("WapitiWaypoint", new Vector3(0f, 0f, 45f), 15f, 6);
+				var herd = new List<NPCBaseWithBodyParts>();
+				for (int i = 0; i < 3; i++)
+				{
+					herd.Add(Prefabs.Animal<WapitiExtension>("anml_wapiti_" + i, AnimalType.Wapiti, null, new Vector3(i * 3f, 0f, 35f), player, "", 12));
+					Prefabs.Sounds(herd[i], "Wapiti", new[] { "Walk" }, new[] { "wapiti_step" });
+				}
+				Prefabs.HerdSound("WapitiHerd", herd, new[] { "Walk", "Run" }, new[] { "wapiti_herd_walk", "wapiti_herd_run" });
+				Prefabs.VultureEmitter(new Vector3(0f, 0f, -100f));
+				Prefabs.Carcass("anml_wapiti_carcass", new Vector3(30f, 0f, 10f));
+				var stops = Prefabs.Waypoints("WombleeWaypoint", new Vector3(-30f, 0f, 20f), 6f, 4, typeof(WombleeWaypoint));
+				foreach (WombleeWaypoint stop in stops)
+					stop.DestinationPointAnimation = new AnimationClip { name = "Sniff" };
+				Prefabs.RandomIdle(Prefabs.Animal<WombleeExtension>("anml_womblee", AnimalType.Porcupine, null, new Vector3(-30f, 0f, 14f), player, "WombleeWaypoint", 4), 3);
+			});
+			// The rattlesnake level: a snake that rattles when it notices the player and bites, prairie dogs that flee
+			// together and come home, and a badger on its own waypoints.
+			RegisterLevel(Level.Level_10, new Vector3(0f, 0f, 0f), player =>
+			{
+				Prefabs.Waypoints("SnakeWaypoint", new Vector3(0f, 0f, 12f), 3f, 5);
+				Prefabs.Sounds(Prefabs.Animal<SnakeExtension>("anml_rattlesnake", AnimalType.Rattlesnake, null, new Vector3(0f, 0f, 12f), player, "", 4), "Rattlesnake", new[] { "Attention", "Attack" }, new[] { "snake_rattle", "snake_bite" });
+				Prefabs.Waypoints("PrairieDogWaypoint", new Vector3(30f, 0f, 20f), 12f, 6);
+				for (int i = 0; i < 3; i++)
+				{
+					var dog = Prefabs.Animal<PrairieDogExtension>("anml_prairiedog_" + i, AnimalType.PrairieDog, null, new Vector3(25f + i * 2f, 0f, 15f), player, "", 2);
+					dog.tag = dog.BelongsToRefugeeGroupTag = "PrairieDogs";
+				}
+				Prefabs.Waypoints("BadgerWaypoint", new Vector3(-30f, 0f, 25f), 10f, 6);
+				Prefabs.Animal<BadgerExtension>("anml_badger", AnimalType.Badger, null, new Vector3(-30f, 0f, 20f), player, "", 6);
 			});
 		}
 

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
+using System.Linq;
 using Evolution.IndianHunter;
 using Evolution.IndianHunter.AI;
+using Evolution.IndianHunter.Character;
 using Evolution.IndianHunter.Character.NPC;
 using Evolution.IndianHunter.Character.Player;
 using Evolution.IndianHunter.World.Triggers;
@@ -131,16 +133,66 @@ namespace Evolution.Host
 			return part;
 		}
 
-		/// <summary>Waypoints on a circle, tagged for the animals that wander between them.</summary>
-		public static void Waypoints(string tag, Vector3 centre, float radius, int count)
+		/// <summary>Waypoints on a circle, tagged for the animals that wander between them (of the waypoint type given, else BisonWaypoint).</summary>
+		public static List<BisonWaypoint> Waypoints(string tag, Vector3 centre, float radius, int count, System.Type kind = null)
 		{
+			var waypoints = new List<BisonWaypoint>();
 			for (int i = 0; i < count; i++)
 			{
 				float angle = i * 2f * Mathf.PI / count;
 				var go = new GameObject(tag + "_" + i) { tag = tag };
 				go.transform.position = centre + new Vector3(Mathf.Cos(angle), 0f, Mathf.Sin(angle)) * radius;
-				go.AddComponent<BisonWaypoint>().MaxDistance = 2f;
+				var waypoint = (BisonWaypoint)go.AddComponent(kind ?? typeof(BisonWaypoint));
+				waypoint.MaxDistance = 2f;
+				waypoints.Add(waypoint);
 			}
+			return waypoints;
+		}
+
+		/// <summary>
+		/// An animal's idle clips IdleA, IdleB, ... (the first is its default clip) and the controller that blends
+		/// between them at random.
+		/// </summary>
+		public static void RandomIdle(Component animal, int count)
+		{
+			var clips = new AnimationClip[count];
+			for (int i = 0; i < count; i++)
+				clips[i] = new AnimationClip { name = "Idle" + "ABCDEFG"[i] };
+			animal.animation.clips = clips;
+			animal.animation.clip = clips[0];
+			Component idle = animal.gameObject.AddComponent("RandomIdleAnimationController");
+			idle.GetType().GetField("NumberOfIdleAnimations").SetValue(idle, count);
+		}
+
+		/// <summary>The sounds an animal's clips play: each clip name's sound, at half a second into the clip.</summary>
+		public static void Sounds(Component animal, string character, string[] animations, string[] sounds)
+		{
+			var sound = animal.gameObject.AddComponent<SoundController>();
+			sound.CharacterName = character;
+			sound.AnimationNames = animations;
+			sound.AudioClips = System.Array.ConvertAll(sounds, s => (AudioClip)Resources.Load("Sounds/" + s, typeof(AudioClip)));
+			sound.AnimationEventTimes = System.Array.ConvertAll(sounds, s => 0.5f);
+			sound.AudioVolumes = System.Array.ConvertAll(sounds, s => 1f);
+			sound.AudioRandoms = new bool[sounds.Length];
+		}
+
+		/// <summary>
+		/// A herd: its animals are put under one group object, with the object whose sound follows what most of them
+		/// play (each clip name's sound).
+		/// </summary>
+		public static void HerdSound(string name, IList<NPCBaseWithBodyParts> animals, string[] animations, string[] sounds)
+		{
+			var group = new GameObject(name);
+			foreach (var animal in animals)
+				animal.transform.parent = group.transform;
+			var go = new GameObject(name + "Sound");
+			go.transform.parent = group.transform;
+			go.AddComponent<AudioSource>();
+			var sound = go.AddComponent<AnimalGroupSoundController>();
+			sound.ObjectsToObserve = animals.Select(a => a.transform).ToArray();
+			sound.AnimationNames = animations;
+			sound.AudioClips = System.Array.ConvertAll(sounds, s => (AudioClip)Resources.Load("Sounds/" + s, typeof(AudioClip)));
+			sound.AudioVolumes = System.Array.ConvertAll(sounds, s => 1f);
 		}
 
 		/// <summary>A stream with fish: the emitter that lets them out, the waypoints they swim and jump between, and where it flows.</summary>
@@ -165,6 +217,26 @@ namespace Evolution.Host
 			}
 			var flow = new GameObject("StreamFlow");
 			flow.transform.position = position + new Vector3(100f, 0f, 0f);
+			// Past the second waypoint the stream turns: a fish that swims in follows the lower waypoints and the new flow,
+			// and at the lower end it leaves the stream.
+			var lower = new GameObject("FishWaypointsLower");
+			var end = new GameObject("FishWaypointLower_0");
+			end.transform.parent = lower.transform;
+			end.transform.position = position + new Vector3(8f, 0f, -4f);
+			end.AddComponent<FishWaypoint>().ReachedAtDistance = 0.5f;
+			var lowerFlow = new GameObject("StreamFlowLower");
+			lowerFlow.transform.position = position + new Vector3(8f, 0f, -100f);
+			var turn = new GameObject("FishMovementChangeZone");
+			turn.transform.position = position + new Vector3(4f, 0f, 0f);
+			turn.AddComponent<BoxCollider>().isTrigger = true;
+			turn.GetComponent<BoxCollider>().size = new Vector3(1f, 2f, 2f);
+			var change = turn.AddComponent<FishMovementChangeZone>();
+			change.NewFishStreamTowardsTarget = lowerFlow.transform;
+			change.NewFishWaypointParentName = "FishWaypointsLower";
+			var outlet = new GameObject("FishDespawner");
+			outlet.transform.position = end.transform.position;
+			outlet.AddComponent<SphereCollider>().isTrigger = true;
+			outlet.AddComponent<FishDespawner>();
 			var emitter = new GameObject("FishEmitter").AddComponent<FishEmitter>();
 			emitter.transform.position = position;
 			emitter.FishPrefab = (GameObject)Resources.Load("Prefabs/Fish");
@@ -196,6 +268,14 @@ namespace Evolution.Host
 			bird.AddComponent<CharacterController>().radius = 0.2f;
 			bird.AddComponent<Animation>();
 			place.AddComponent<BirdAI>().Bird = bird;
+		}
+
+		/// <summary>A carcass lying in the level: it calls the vultures of the level's emitter to where it lies.</summary>
+		public static void Carcass(string name, Vector3 position)
+		{
+			var go = new GameObject(name);
+			go.transform.position = position;
+			go.AddComponent<VultureCaller>();
 		}
 
 		/// <summary>The emitter that sends vultures to the carcasses.</summary>

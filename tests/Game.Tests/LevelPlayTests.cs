@@ -147,6 +147,7 @@ namespace Game.Tests
             {
                 int wounds = 0;
                 Player.PlayerHit += () => wounds++;
+                Vector3 coyote = Animal<Transform>("anml_coyote").position, beaver = Animal<Transform>("anml_beaver").position;
                 Vector3 bird = UnityEngine.Object.FindObjectOfType<Evolution.IndianHunter.AI.BirdAI>().Bird.transform.position;
                 GameSession.Run("tap combatbutton", "wait 2", "tap shootbutton", "wait 3", "tap combatbutton");
                 Assert.Equal(CharacterState.Dead, Animal<NpcCharacter>("anml_hare_0").State);
@@ -161,6 +162,37 @@ namespace Game.Tests
                 Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType<VultureBehaviour>());
                 Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType<Evolution.IndianHunter.AI.FishAI>());
                 Assert.NotEqual(bird, UnityEngine.Object.FindObjectOfType<Evolution.IndianHunter.AI.BirdAI>().Bird.transform.position);
+
+                // The coyote and the beaver wander their waypoints; fish that swim into the stream's turn follow it to its end and leave.
+                var fish = UnityEngine.Object.FindObjectsOfType<Evolution.IndianHunter.AI.FishAI>();
+                GameSession.Run("wait 30");
+                Assert.True(Vector3.Distance(coyote, Animal<Transform>("anml_coyote").position) > 2f && Vector3.Distance(beaver, Animal<Transform>("anml_beaver").position) > 2f);
+                Assert.Contains(fish, f => !f);
+            }));
+
+            // The wapiti herd walks with its steps and its herd sound, a carcass calls the vultures, the womblee walks and idles.
+            WithLevelOpen("IH_LEVEL_09", () => Play("Level_09", new[] { "LevelMenuNextButton" }, () =>
+            {
+                Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType<VultureBehaviour>());
+                Vector3 wapiti = Animal<Transform>("anml_wapiti_1").position, womblee = Animal<Transform>("anml_womblee").position;
+                GameSession.Run("wait 10");
+                Assert.True(Vector3.Distance(wapiti, Animal<Transform>("anml_wapiti_1").position) > 2f && Vector3.Distance(womblee, Animal<Transform>("anml_womblee").position) > 2f);
+                Assert.Contains("wapiti_step (on anml_wapiti_0)", Engine.SoundLog);
+                Assert.Contains("wapiti_herd_walk (on WapitiHerdSound)", Engine.SoundLog);
+                bool idles = false;
+                for (int i = 0; i < 5 && !idles; i++, GameSession.Run("wait 0.3"))
+                    idles = new[] { "IdleA", "IdleB", "IdleC" }.Any(Animal<Animation>("anml_womblee").IsPlaying);
+                Assert.True(idles);
+            }));
+
+            // Walking up to the rattlesnake: it rattles and bites; the prairie dogs and the badger run about their waypoints.
+            WithLevelOpen("IH_LEVEL_10", () => Play("Level_10", new[] { "LevelMenuNextButton" }, () =>
+            {
+                Vector3 dog = Animal<Transform>("anml_prairiedog_0").position, badger = Animal<Transform>("anml_badger").position;
+                GameSession.Run("drag 120 648 120 560 4", "wait 6");
+                Assert.Contains("snake_rattle (on anml_rattlesnake)", Engine.SoundLog);
+                Assert.Contains("snake_bite (on anml_rattlesnake)", Engine.SoundLog);
+                Assert.True(Vector3.Distance(dog, Animal<Transform>("anml_prairiedog_0").position) > 2f && Vector3.Distance(badger, Animal<Transform>("anml_badger").position) > 2f);
             }));
         }
 
