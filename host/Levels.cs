@@ -80,7 +80,10 @@ namespace Evolution.Host
 				Prefabs.Carcass("anml_wapiti_carcass", new Vector3(30f, 0f, 10f));
 				var stops = Prefabs.Waypoints("WombleeWaypoint", new Vector3(-30f, 0f, 20f), 6f, 4, typeof(WombleeWaypoint));
 				foreach (WombleeWaypoint stop in stops)
+				{
+					stop.LookAtDirection = stop.transform.position - new Vector3(-30f, 0f, 20f);
 					stop.DestinationPointAnimation = new AnimationClip { name = "Sniff" };
+				}
 				Prefabs.RandomIdle(Prefabs.Animal<WombleeExtension>("anml_womblee", AnimalType.Porcupine, null, new Vector3(-30f, 0f, 14f), player, "WombleeWaypoint", 4), 3);
 			});
 			// The rattlesnake level: a snake that rattles when it notices the player and bites, prairie dogs that flee
