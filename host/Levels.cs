@@ -86,8 +86,8 @@ namespace Evolution.Host
 				}
 				Prefabs.RandomIdle(Prefabs.Animal<WombleeExtension>("anml_womblee", AnimalType.Porcupine, null, new Vector3(-30f, 0f, 14f), player, "WombleeWaypoint", 4), 3);
 			});
-			// The rattlesnake level: a snake that rattles when it notices the player and bites, prairie dogs that flee
-			// together and come home, and a badger on its own waypoints.
+			// The rattlesnake level: a snake that rattles when it notices the player and bites, prairie dogs that watch the
+			// player and flee as a group, and a badger on its own waypoints.
 			RegisterLevel(Level.Level_10, new Vector3(0f, 0f, 0f), player =>
 			{
 				Prefabs.Waypoints("SnakeWaypoint", new Vector3(0f, 0f, 12f), 3f, 5);
