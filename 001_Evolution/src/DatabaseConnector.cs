@@ -354,7 +354,7 @@ namespace Evolution
 									getSingleJoinQuery("INNER", "PointType", new string[] { "PointType.ID" }, new string[] { table + ".PointTypeID" }, new string[] { "=" }) },
 									                           new string[] { table + ".Points", table + ".PointTypeID", "mission.LevelID" },
 									                           new int[] { points, (int)pointType, (int)levelID }, 
-									                           new string[] { "<", "="}, true
+									                           new string[] { "<", "=", "="}, true
 									                          ) + " ORDER BY " + table + ".Points DESC LIMIT " + userCount;
 				
 			}
@@ -413,7 +413,7 @@ namespace Evolution
 								                                           getSingleJoinQuery("INNER", "PointType", new string[] { "PointType.ID" }, new string[] { table + ".PointTypeID" }, new string[] { "=" }) },
 									                        new string[] { table + ".Points", table + ".PointTypeID", "mission.LevelID" },
 									                        new int[] { points, (int)pointType, (int)levelID },
-									                        new string[] { ">=", "=" }, true) + " ORDER BY " + table + ".Points ASC LIMIT " + userCount;
+									                        new string[] { ">=", "=", "=" }, true) + " ORDER BY " + table + ".Points ASC LIMIT " + userCount;
             }
 			// ASC picks the closest scores above; reversed, the highest comes first, as the ranks
 			// below and GetSurroundingUser's layout expect.
@@ -550,7 +550,7 @@ namespace Evolution
 			
 			
 			
-			// Every mission gets a missions_start row. Lose, Quit and Won each add one more row.
+			// Every mission gets a missions_start row. Lost, Quit and Won each add one more row.
 			// Any other state adds only the closing ";".
 			query += getInsertQuery("missions_start", new string[] { "MissionID" }, new int[] { m_iDatabaseMissionID }) + ";";
 			switch (missionState)

@@ -54,7 +54,7 @@ namespace Evolution.IndianHunter
                 // PlayerPrefs is not what later reads return; -1 means nothing saved yet.
                 int currDif = PlayerPrefs.GetInt("DIFFICULTY", -1);
                 
-                // With no saved choice the default is Mittel; a saved int with no matching stage
+                // With no saved choice the default is IH_DIFF_NORMAL; a saved int with no matching stage
                 // makes the lookup throw.
                 if(currDif<0)
                     m_chosen = Stats[DifficultyStages.IH_DIFF_NORMAL];

@@ -110,8 +110,8 @@ namespace Evolution.IndianHunter
 
         /// <summary>
         /// Returns the cached top list for a level key and asks the database for the top 10 on a
-        /// cache miss. The fetched list is not stored in the dictionary, and on an exception the
-        /// result is null.
+        /// cache miss. A fetched list that has users is stored in the dictionary and the player
+        /// data is saved; on an exception the result is null.
         /// </summary>
         public static HighscoreUser[] Get(this Dictionary<int, HighscoreUser[]> dict, int key)
         {
@@ -127,6 +127,11 @@ namespace Evolution.IndianHunter
                 {
                     UnityEngine.Debug.Log("Caught Exception: " + e);
                 }                
+                if (users != null && users.Length > 0)
+                {
+                    dict.Set(key, users);
+                    StateManager.SerializePlayerData();
+                }
             }
 
             return users;

@@ -130,6 +130,12 @@ namespace Evolution.IndianHunter
             /// END
         }
 
+        private void Start()
+        {
+            // The cached highscores are filled once, for the ranking box while offline.
+            StartCoroutine(UpdateChachedHighscoreData());
+        }
+
         /// <summary>
         /// AudioNames and AudioClips are parallel arrays; a name whose index falls beyond the clip
         /// array yields false and a null sound.
@@ -228,7 +234,7 @@ namespace Evolution.IndianHunter
         }
 
         /// <summary>
-        /// Walks through every LevelID and refreshes its cached highscore, but only while the
+        /// Walks through every LevelID and fills its cached highscore where none is cached, but only while the
         /// active UI is not the in-game HUD or splash screen; otherwise it checks again every 5
         /// seconds.
         /// </summary>
@@ -241,8 +247,8 @@ namespace Evolution.IndianHunter
                 {
                     if((StateManager.ActiveUI != UIState.IngameHUD && StateManager.ActiveUI != UIState.SplashScreen) || StateManager.ActiveUI == UIState.Highscores )
                     {
-                        // The result is thrown away; Get is called only to fill the cache through
-                        // the database.
+                        // The result is not used here; Get fills the cache through the database
+                        // and saves it with the player data.
                         var data = Evolution.Data.Data.Instance.CachedHighscore.Get((int)value);
                         updated = true;
                         yield return new WaitForSeconds(5.0f);

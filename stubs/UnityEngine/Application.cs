@@ -13,25 +13,15 @@ namespace UnityEngine
 
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static bool isEditor { get { return false; } }
-		public static bool isPlaying { get { return true; } }
-		public static bool isMobilePlatform { get { return true; } }
 
 		/// <summary>The folder of the save files and preferences; the host sets it.</summary>
 		public static string persistentDataPath { get; set; } = Path.Combine(Path.GetTempPath(), "evolution-data");
-		public static string dataPath { get { return AppContext.BaseDirectory; } }
-		public static string temporaryCachePath { get { return Path.GetTempPath(); } }
 
 		/// <summary>The device's language; the host may set it.</summary>
 		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
-		public static string version { get { return "1.0"; } }
-		public static int targetFrameRate { get; set; } = 30;
-		public static bool runInBackground { get; set; }
-		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 
 		/// <summary>Set when the game asked to quit; the host ends its run.</summary>
 		public static bool QuitRequested { get; private set; }
-
-		public static string loadedLevelName { get { return Engine.LoadedScene; } }
 
 		public static int loadedLevel { get { return LevelIndex(Engine.LoadedScene); } }
 
@@ -74,13 +64,6 @@ namespace UnityEngine
 		LinuxPlayer = 13
 	}
 
-	public enum NetworkReachability
-	{
-		NotReachable,
-		ReachableViaCarrierDataNetwork,
-		ReachableViaLocalAreaNetwork
-	}
-
 	public enum SystemLanguage
 	{
 		Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian,
@@ -91,8 +74,6 @@ namespace UnityEngine
 
 	public static partial class Debug
 	{
-		public static bool isDebugBuild { get { return true; } }
-
 		/// <summary>Where the log goes; standard output unless the host says otherwise.</summary>
 		public static TextWriter Output { get; set; } = Console.Out;
 

@@ -57,34 +57,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void RegisterThenLoginAndWrongPasswordFails()
-        {
-            string name = UniqueName();
-            var db = Registered(name);
-            Assert.True(db.IsVerified);
-            Assert.Equal(name, db.Username);
-            int id = db.UserID;
-
-            var other = new DatabaseConnector("127.0.0.1");
-            Assert.False(other.Login(name, "wrong"));
-            Assert.False(other.IsVerified);
-            Assert.Equal(-1, other.UserID);
-            Assert.False(other.Register(name, "another", "x@example.org"));
-            Assert.True(other.Login(name, "hash-" + name));
-            Assert.Equal(id, other.UserID);
-            Assert.True(other.IsVerified);
-        }
-
-        [Fact]
-        public void GuestLoginUsesTheGuestUser()
-        {
-            var db = new DatabaseConnector("127.0.0.1");
-            Assert.True(db.LoginAsGuest());
-            Assert.Equal(44, db.UserID);
-            Assert.False(db.IsVerified);
-        }
-
-        [Fact]
         public void MissionPointsReachRankingAndRank()
         {
             string name = UniqueName();

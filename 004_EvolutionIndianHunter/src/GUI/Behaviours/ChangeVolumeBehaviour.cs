@@ -11,7 +11,18 @@ namespace Evolution.IndianHunter.GUI.Behaviours
     /// </summary>
     public class ChangeVolumeBehaviour : BehaviourGenericBase<Slider>
     {
-        public VolumeTarget Target { get; set; }
+        private VolumeTarget _Target;
+
+        public VolumeTarget Target
+        {
+            get { return _Target; }
+            set
+            {
+                _Target = value;
+                // The layout sets the target after the behaviour is attached: the slider takes this target's volume.
+                if (HasParent) { Deinitialize((Slider)Parent); Initialize((Slider)Parent); }
+            }
+        }
 
         protected override void Deinitialize(Slider target)
         {

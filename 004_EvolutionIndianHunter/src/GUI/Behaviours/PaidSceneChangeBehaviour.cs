@@ -46,7 +46,7 @@ namespace Evolution.IndianHunter.GUI.Behaviours
 				IAPManager iapm = IAPManager.Instance;
 				if(iapm != null)
 				{
-					iapm.purchaseProduct(IAPIdentifier.Level13, 1);
+					iapm.purchaseProduct(((PaidLevelButton)_target).Identifier, 1);
 					((PaidLevelButton)_target).ConfigurePurchasedMode();
 				}
 			}

@@ -176,7 +176,7 @@ namespace Evolution.IndianHunter.GUI.Controls
             {
                 Quest pQuest = (Quest)data.Sender;
                 // The last matching quest of any state becomes actQuest, but the goal text is only
-                // refreshed for the Running state.
+                // refreshed for the Active state.
                 actQuest = pQuest;
                 QuestState pState = (QuestState)data.Tag;
 

@@ -51,6 +51,8 @@ namespace Evolution.IndianHunter.GUI.Utilities
 				Object.DontDestroyOnLoad(go);
 				_Music = go.GetComponent<AudioSource>();
 				_Music.loop = true;
+				// The menu music stops when a level loads; the menu plays it again when it shows.
+				StateManager.LevelLoading += level => _Music.Stop();
 			}
 			_Music.volume = track.Volume * StateManager.MusicVolume;
 			if (_Music.clip != clip || !_Music.isPlaying)

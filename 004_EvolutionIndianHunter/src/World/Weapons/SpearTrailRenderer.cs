@@ -9,7 +9,7 @@ namespace Evolution.IndianHunter.World.Weapons {
 			_Speed = SpearWeapon.SpearSpeed;
 			_WindEffectStrength = 1;
 			if(StateManager.IsUpgradeAvailable(Evolution.IndianHunter.Types.IAPIdentifier.UpgradeArrowWindImmunity)) {
-				// The Stick upgrade halves the trail's wind effect, as it does for the spear.
+				// The arrow wind-immunity upgrade halves the trail's wind effect, as it does for the spear.
 				_WindEffectStrength *= 0.5f;
 			}
 		}

@@ -110,7 +110,7 @@ namespace Lanvovio.Mobile.UI
 		protected override void DrawInternal ()
 		{
 			if(!overridingAlpha)
-				Alpha = IsDisabled ? 0.25f : 1f;
+				base.Alpha = IsDisabled ? 0.25f : 1f;
 
 			var gpos = GlobalPosition;
 			var size = Size;

@@ -158,7 +158,7 @@ namespace Evolution.IndianHunter.Character.NPC.AI
 			{
 				_CurrentQuest = _Quests.Dequeue();
 
-				// A quest still Available is put back in the queue but also stays current; only an
+				// A quest still Inactive is put back in the queue but also stays current; only an
 				// Active quest gets processed.
 				if (_CurrentQuest.State == QuestState.Inactive)
 					// it needs to wait (maybe it has a pause before starting?)

@@ -35,8 +35,7 @@ namespace Evolution.IndianHunter.Character.NPC.AI
 		private enum UpdateSteps { Fast = 100, Medium = 200, Slow = 400 }
 
 		/// <summary>
-		/// Static, so shared by every NPC for the lifetime of the domain; entries are never removed
-		/// here.
+		/// Static, so shared by every NPC; the entries are cleared when a level loads.
 		/// </summary>
 		public static Dictionary<string, GroupBlackboard> groupBoardDictionary;
 
