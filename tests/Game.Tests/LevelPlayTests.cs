@@ -82,6 +82,14 @@ namespace Game.Tests
             Assert.NotEqual("IH_Level_13", Engine.LoadedScene);
             Assert.False(StateManager.IsUpgradeAvailable(IAPIdentifier.Level13));
             GameSession.Run("tap LevelMenu3BackButton", "tap LevelMenu2BackButton", "tap LevelMenuBackButton", "tap ModeBackButton");
+            WithLevelOpen("IH_LEVEL_02", () =>
+            {
+                GameSession.Run("tap MainMenuPlayButton", "tap ModeStoryButton");
+                bool drawnEnabled = Engine.GuiDraws.Any(d => d.Kind == "Button" && d.Rect.position == new Vector2(392, 170) && d.Color.a == 1f);
+                GameSession.Run("tap LevelMenuBackButton", "tap ModeBackButton");
+                Assert.True(drawnEnabled);
+            });
+            Assert.Contains("Not paid: challengemap3", GameSession.Run("tap MainMenuPlayButton", "tap ModeChallengeButton", "tap LevelButton_Challenge_03", "tap ChallengeMenuBackButton", "tap ModeBackButton"));
 
             Play("Level_01", NoMenus, () =>
             {

@@ -58,6 +58,12 @@ namespace Game.Tests
             AudioSource music = GameObject.Find("Music").GetComponent<AudioSource>();
             Assert.True(music.isPlaying && music.loop);
             Assert.Equal("menu_music", music.clip.name);
+
+            GameSession.Run("tap MainMenuPlayButton", "tap ModeStoryButton", "tap LevelButton_Level_01", "wait 1", "tap LoadingScreen", "wait 0.5");
+            bool playsInLevel = music.isPlaying;
+            GameSession.Run("tap menubutton", "tap leavebutton", "wait 3", "tap SummaryButcherBackButton");
+            Assert.False(playsInLevel);
+            Assert.True(music.isPlaying && StateManager.ActiveUI == UIState.MainMenu);
         }
 
         [Fact]
@@ -97,6 +103,7 @@ namespace Game.Tests
                 Assert.Equal(0.2f, PlayerPrefs.GetFloat("KEY_MUSIC_VOLUME"), 3);
                 string restarted = GameSession.RunProgram(GameSession.CopyOfData(), "tap MainMenuOptionsButton", "screen", "quit");
                 Assert.Contains("HorizontalSlider [562,340 300x40] \"0.2\"", restarted);
+                Assert.Contains("HorizontalSlider [562,400 300x40] \"0.8\"", restarted);
             }
             finally
             {
@@ -241,6 +248,17 @@ namespace Game.Tests
                 "tap MainMenuRankingButton", "tap OverallRankingButton", "screen", "quit");
             Assert.Contains("\"CachedHunter\"", shown);
             Assert.Contains("\"4242\"", shown);
+
+            // A Level_05 mission is on no other level's board; a first online visit caches the overall board for offline.
+            string name = "j10" + Guid.NewGuid().ToString("N").Substring(0, 10);
+            var db = new DatabaseConnector("127.0.0.1");
+            Assert.True(db.Register(name, "hash", name + "@example.org"));
+            db.InsertMissionData(LevelID.Level_05, DifficultyStages.IH_DIFF_NORMAL, new LevelStatesWrapper { Points = 777 }, MissionState.Won, 90);
+            Assert.DoesNotContain(db.GetSurroundingUser(new HighscoreUser().SetUser("me", 776), LevelID.Level_03, PointType.Overall, 2), u => u != null && u.Name == name);
+            string visited = Path.Combine(Path.GetTempPath(), "evolution-tests-" + Guid.NewGuid().ToString("N"));
+            GameSession.RunProgram(visited, "wait 215", "quit");
+            shown = GameSession.RunProgram(visited, new Dictionary<string, string> { { "HIGHSCORE_DB_PORT", "1" } }, "tap MainMenuRankingButton", "tap OverallRankingButton", "screen", "quit");
+            Assert.Contains("\"" + db.GetTopHighscoreUsers(10, LevelID.AllLevels)[0].Name + "\"", shown);
         }
     
         [Fact]
