@@ -19,7 +19,8 @@ namespace Evolution.IndianHunter.GUI.Behaviours
             set
             {
                 _Target = value;
-                // The layout sets the target after the behaviour is attached: the slider takes this target's volume.
+                // The layout sets the target after the behaviour is attached: the slider takes
+                // this target's volume.
                 if (HasParent) { Deinitialize((Slider)Parent); Initialize((Slider)Parent); }
             }
         }
