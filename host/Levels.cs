@@ -67,9 +67,9 @@ namespace Evolution.Host
 				Prefabs.VultureEmitter(new Vector3(0f, 0f, -100f));
 				Prefabs.FishStream(new Vector3(-20f, 0.5f, -10f));
 				Prefabs.Bird(new Vector3(0f, 15f, 30f));
-				// The bow's build place, and the level's border behind the stream.
+				// The bow's build place, and the level's border behind the start (east of the beaver's stream).
 				Prefabs.BuildPlace(new Vector3(2f, 0f, 5f));
-				Prefabs.LevelBorder(new Vector3(0f, 10f, -20f), new Vector3(200f, 40f, 2f));
+				Prefabs.LevelBorder(new Vector3(45f, 10f, -20f), new Vector3(110f, 40f, 2f));
 			});
 			// The wapiti level: a wapiti herd whose sound follows what most of them do, a carcass the vultures come to, and
 			// a womblee that walks its waypoints, plays each one's clip and idles.
