@@ -23,6 +23,7 @@ namespace Evolution.Host
 			{
 				Item<WalkByPickupItem>("IH_LEVEL_01_TRAIL", new Vector3(0f, 0f, 4f), IH_ItemType.TRAIL).Points = 20;
 				InfoSign("IH_LEVEL_01_TIPI", new Vector3(1.5f, 0f, 10f), IH_ItemType.IH_LEVEL_01_TIPI);
+				Zone("IH_LEVEL_01_AKECHETA", new Vector3(0f, 1.5f, 6f), new Vector3(4f, 3f, 1f)).AddComponent<TriggerActionSender>();
 				WorldTriggers(12f, player);
 				Zone("IH_LEVEL_01_CAMP", new Vector3(0f, 1.5f, 23f), new Vector3(12f, 3f, 3f)).AddComponent<TriggerActionSender>();
 			}
@@ -32,7 +33,7 @@ namespace Evolution.Host
 				var place = new GameObject("HorsePlace");
 				place.transform.position = new Vector3(20f, 0f, -8f);
 				NpcActionTrigger npcs = Zone("NpcActionZone", new Vector3(0f, 1.5f, -2f), new Vector3(16f, 3f, 1f)).AddComponent<NpcActionTrigger>();
-				npcs.NPCs = Object.FindObjectsOfType<HorseExtension>().Select(h => h.gameObject).ToArray();
+				npcs.NPCs = Object.FindObjectsOfType<HorseExtension>().Where(h => h.name == "anml_mustang").Select(h => h.gameObject).ToArray();
 				npcs.Target = place;
 			}
 			else if (level == Level.Level_07)

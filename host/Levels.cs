@@ -26,11 +26,18 @@ namespace Evolution.Host
 				Prefabs.Waypoints("HareWaypoint", new Vector3(40f, 0f, 30f), 12f, 6);
 				for (int i = 0; i < 3; i++)
 					Prefabs.Animal<AnimalExtension>("anml_hare_" + i, AnimalType.Hare, "Prey", new Vector3(38f + i * 2f, 0f, 30f), player, "HareWaypoint", 4).GroupIdentifier = "Hares01";
+				// Akecheta beside the way: his NPC quest turns him to the child and shoots the willow ring.
+				Prefabs.Person<AkechetaExtension>("char_akecheta", NPC.Akecheta, new Vector3(-5f, 0f, 6f), player);
 			});
 			// The horse level: a horse to mount and ride, and a bison herd.
 			RegisterLevel(Level.Level_06, new Vector3(0f, 0f, 0f), player =>
 			{
 				Prefabs.Horse(new Vector3(0f, 0f, 10f), player);
+				// The injured crow warrior by his horse: once he senses the child he runs to it, mounts and flees with
+				// two more horses to a far one of the horses' waypoints.
+				Prefabs.Waypoints("MustangWaypoint", new Vector3(40f, 0f, 60f), 30f, 6);
+				Prefabs.Crow("char_crow", new Vector3(8f, 0f, 15f), player, Prefabs.Horse(new Vector3(12f, 0f, 18f), player),
+					Prefabs.Horse(new Vector3(14f, 0f, 21f), player), Prefabs.Horse(new Vector3(15f, 0f, 16f), player));
 				Prefabs.Waypoints("BisonWaypoint", new Vector3(-30f, 0f, 40f), 15f, 6);
 				for (int i = 0; i < 3; i++)
 					Prefabs.Animal<BisonExtension>("anml_bison_" + i, AnimalType.Bison, null, new Vector3(-30f + i * 3f, 0f, 40f), player, "BisonWaypoint", 12);

@@ -22,6 +22,7 @@ namespace Evolution.Host
 			Resources.RegisterPrefab("Prefabs/IH_Arrow", () => Weapon<ArrowWeapon>("IH_Arrow", IH_ItemType.WEAPON_Arrow));
 			Resources.RegisterPrefab("Prefabs/IH_Tomahawk", () => Weapon<TomahawkWeapon>("IH_Tomahawk", IH_ItemType.WEAPON_Tomahawk));
 			Resources.RegisterPrefab("Prefabs/PreviewMark", () => new GameObject("PreviewMark"));
+			Resources.RegisterPrefab("Prefabs/IH_Weidenring", WillowRing);
 			RegisterAnimals();
 		}
 
@@ -82,6 +83,19 @@ namespace Evolution.Host
 			var mesh = new GameObject("fbx_spirit");
 			mesh.transform.parent = go.transform;
 			mesh.AddComponent<SkinnedMeshRenderer>();
+			return go;
+		}
+
+		/// <summary>The willow ring Akecheta shoots: it flies, and a thrown weapon that hits it on its way scores.</summary>
+		private static GameObject WillowRing()
+		{
+			var go = new GameObject("IH_Weidenring");
+			go.AddComponent<Rigidbody>();
+			SphereCollider ring = go.AddComponent<SphereCollider>();
+			ring.isTrigger = true;
+			ring.radius = 0.3f;
+			go.AddComponent<ItemTypeInfo>().ItemType = IH_ItemType.IH_LEVEL_01_WEIDENRING;
+			go.AddComponent<Weidenring>();
 			return go;
 		}
 

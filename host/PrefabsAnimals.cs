@@ -77,6 +77,20 @@ namespace Evolution.Host
 			return body;
 		}
 
+		/// <summary>A person (Akecheta, a crow warrior, Chayton): an NPC of that type with the script T, its senses and hit zones.</summary>
+		public static T Person<T>(string name, NPC type, Vector3 position, GameObject player) where T : NPCBaseWithBodyParts
+		{
+			T body = Animal<T>(name, default(AnimalType), null, position, player, "", 12);
+			body.GetComponent<NpcCharacter>().NpcType = type;
+			// Only a script that reacts to what it senses gets the senses.
+			if (!(body is ISeeSenseCallback))
+			{
+				Object.DestroyImmediate(body.GetComponent<NPCSeeSense>());
+				Object.DestroyImmediate(body.GetComponent<NPCHearSense>());
+			}
+			return body;
+		}
+
 		/// <summary>An animation that holds one named clip (a mount, unmount or attention clip).</summary>
 		private static Animation Clip(GameObject owner, string name)
 		{
@@ -109,6 +123,26 @@ namespace Evolution.Host
 			trigger.AutomaticMount = false;
 			trigger.ObjectToMountOnMountPoint = mountPoint;
 			return horse;
+		}
+
+		/// <summary>
+		/// A crow warrior (CrowExtension) facing the child, with the horse he mounts (its hip and mount point) and the
+		/// horses that flee with him. The horses are his, not the player's: they are named after him.
+		/// </summary>
+		public static CrowExtension Crow(string name, Vector3 position, GameObject player, HorseExtension horse, params HorseExtension[] others)
+		{
+			var crow = Person<CrowExtension>(name, NPC.Crow, position, player);
+			crow.transform.rotation = Quaternion.LookRotation(player.transform.position - position);
+			horse.name = name + "_horse";
+			for (int i = 0; i < others.Length; i++)
+				others[i].name = name + "_horse_" + i;
+			crow.Level6Horse = horse.gameObject;
+			crow.Level6HorseBody = horse.transform.Find("Bone_Ce_Hip_Jnt").gameObject;
+			crow.Level6HorseMountPoint = horse.transform.Find("MountPoint").gameObject;
+			crow.Level6MountAnimation = Clip(crow.gameObject, "Mount");
+			crow.Level6OtherHorsesToFleeWithUs = new List<HorseExtension>(others);
+			horse.gameObject.AddComponent<RidingAnimationController>();
+			return crow;
 		}
 
 		/// <summary>The clips the player plays to get on and off a horse.</summary>

@@ -25,8 +25,10 @@ namespace Evolution.IndianHunter
 			Quests[(int)Level.Level_08] = Level08();
 			Quests[(int)Level.Challenge_01] = Challenge01();
 
-			// Akecheta shows the willow ring shot on the first level.
-			CreateNPC(NPC.Akecheta)[(int)Level.Level_01] = new QuestInfo(1000)
+			// Akecheta shows the willow ring shot on the first level: he turns to the child and shoots while his quest
+			// runs, until the child comes to his place.
+			CreateNPC(NPC.Akecheta)[(int)Level.Level_01] = new QuestInfo(1000,
+				conditions: new ConditionInfo[] { new ActionConditionInfo("TRIGGERS", "IH_LEVEL_01_AKECHETA", ActionState.Enter) })
 			{
 				Name = "NPC_AKECHETA_LEVEL_01",
 				InvisibleToPlayer = true,

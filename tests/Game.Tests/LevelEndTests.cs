@@ -5,6 +5,7 @@ using System.Linq;
 using Evolution.Achievements;
 using Evolution.IndianHunter;
 using Evolution.IndianHunter.Character;
+using Evolution.IndianHunter.Character.NPC;
 using Evolution.IndianHunter.Character.Player;
 using Evolution.IndianHunter.GUI;
 using Evolution.Quests;
@@ -166,6 +167,8 @@ namespace Game.Tests
                 };
                 GameSession.Run(Steps(6));
                 Assert.True(stream > walking + 10f, stream + " / " + walking);
+                Assert.Equal(QuestState.Completed, GameObject.Find("char_akecheta").GetComponent<NpcCharacter>().Quests.First().State);
+                Assert.NotNull(GameObject.Find("IH_Weidenring(Clone)"));
                 Assert.Contains("music_level (on MusicController)", Engine.SoundLog);
                 Assert.Contains("event (on SingleEventZone)", Engine.SoundLog);
 
@@ -183,9 +186,12 @@ namespace Game.Tests
                 StateManager.LevelSucceededStates["IH_LEVEL_06"] = true;
                 Play("Level_06", "MainMenuPlayButton", "ModeStoryButton");
                 Transform horse = GameObject.Find("anml_mustang").transform;
+                CrowExtension crow = GameObject.Find("char_crow").GetComponent<CrowExtension>();
+                Vector3 crowHorse = crow.Level6Horse.transform.position;
                 float away = Vector3.Distance(horse.position, GameObject.Find("HorsePlace").transform.position);
                 GameSession.Run("drag 120 648 120 726 1", "drag 120 648 120 726 1", "drag 120 648 120 726 1");
                 Assert.True(Vector3.Distance(horse.position, GameObject.Find("HorsePlace").transform.position) < away - 3f);
+                Assert.True(crow.transform.parent == crow.Level6HorseBody.transform && Vector3.Distance(crow.Level6Horse.transform.position, crowHorse) > 5f);
                 Leave();
             }, "IH_LEVEL_06");
         }
