@@ -1,6 +1,8 @@
 using System;
 using Evolution.IndianHunter;
 using Evolution.IndianHunter.Character.NPC;
+using Evolution.IndianHunter.Character.Player;
+using Evolution.IndianHunter.World.Items;
 using Evolution.IndianHunter.World;
 using UnityEngine;
 
@@ -66,20 +68,76 @@ namespace Evolution.Host
 				Prefabs.FishStream(new Vector3(-20f, 0.5f, -10f));
 				Prefabs.Bird(new Vector3(0f, 15f, 30f));
 			});
+			// The ride home: the player starts on Chayton's horse, a captured horse follows; behind, two crow warriors by
+			// their horses, whom a first cut scene shows: they mount and follow. Ahead, where Akecheta waits by his horse,
+			// the end sequence: Chayton gets off, walks to Akecheta, they embrace, mount and ride off. (Nobody here
+			// senses the player: the horses and riders only follow and play the end.)
+			RegisterLevel(Level.Level_12, new Vector3(0f, 0f, 0f), player =>
+			{
+				var horse = GameObject.Find("anml_mustang@readyForRidingChayton").GetComponent<HorseExtension>();
+				HorseExtension follower = Prefabs.Horse(new Vector3(-3f, 0f, -22f), null);
+				follower.name = "anml_mustang_follow";
+				CrowExtension crowA = Prefabs.Crow("char_crow_a", new Vector3(-6f, 0f, -2f), null, Prefabs.Horse(new Vector3(-8f, 0f, -4f), null));
+				CrowExtension crowB = Prefabs.Crow("char_crow_b", new Vector3(6f, 0f, -2f), null, Prefabs.Horse(new Vector3(8f, 0f, -4f), null));
+				new GameObject("UICamera").AddComponent<Camera>().enabled = false;
+				Component crows = Zone("CutSceneZone", new Vector3(0f, 1.5f, 4f), new Vector3(20f, 3f, 1f)).AddComponent("CutSceneController");
+				Field(crows, "CameraPositionStart", Place("CutSceneCamera", new Vector3(0f, 4f, 8f)));
+				Field(crows, "CutSceneTarget", Place("CutSceneTarget", new Vector3(0f, 1f, -3f)));
+				Field(crows, "PlayerObject", player);
+				Field(crows, "CrowToFollow", new[] { crowA.gameObject, crowB.gameObject });
+				Field(crows, "CutSceneLength", 2f);
+
+				var chayton = Prefabs.Rider<CutSceneExtension>("char_chayton", NPC.Akecheta, new Vector3(0f, 0f, -30f), null, horse);
+				chayton.GetComponentInChildren<SkinnedMeshRenderer>().enabled = false;
+				var akecheta = Prefabs.Rider<CutSceneExtension>("char_akecheta", NPC.Akecheta, new Vector3(0f, 0f, 48f), null, Prefabs.Horse(new Vector3(4f, 0f, 48f), null));
+				chayton.AkechetaNPC = akecheta.gameObject;
+				chayton.ChaytonWaypoint_WalkTo_1 = Place("ChaytonWaypoint_WalkTo_1", new Vector3(0f, 0f, 45f), true);
+				chayton.ChaytonWaypoint_WalkTo_2 = Place("ChaytonWaypoint_WalkTo_2", new Vector3(-3f, 0f, 44f), true);
+				chayton.ChaytonHorse_WalkTo = Place("ChaytonHorse_WalkTo", new Vector3(-3f, 0f, 45f));
+				chayton.ChaytonWaypoint_RideTo_1 = Place("ChaytonWaypoint_RideTo_1", new Vector3(-20f, 0f, 90f));
+				chayton.AkechetaWaypoint_WalkTo_1 = Place("AkechetaWaypoint_WalkTo_1", new Vector3(0f, 0f, 46.5f), true);
+				chayton.AkechetaWaypoint_WalkTo_2 = Place("AkechetaWaypoint_WalkTo_2", new Vector3(3f, 0f, 46f), true);
+				chayton.AkechetaHorse_WalkTo = Place("AkechetaHorse_WalkTo", new Vector3(3f, 0f, 47f));
+				chayton.AkechetaWaypoint_RideTo = Place("AkechetaWaypoint_RideTo", new Vector3(-17f, 0f, 90f));
+				chayton.CameraPosition = Place("EndCamera", new Vector3(8f, 3f, 44f));
+
+				var ride = player.GetComponent<PlayerRideCharacter>();
+				ride.HorseToFollowInLevel12 = new[] { follower.gameObject };
+				ride.Akecheta = akecheta.gameObject;
+				ride.CrowAToHide = crowA.gameObject;
+				ride.CrowBToHide = crowB.gameObject;
+				ride.ChildNPC = chayton.gameObject;
+				ride.CameraPosition = Place("RideEndCamera", new Vector3(6f, 3f, 36f));
+				ride.FollowHorsePosition = Place("FollowHorsePosition", new Vector3(-6f, 0f, 40f));
+				GameObject home = Zone("IH_LEVEL_12_HOME", new Vector3(0f, 1.5f, 40f), new Vector3(20f, 3f, 2f));
+				home.AddComponent<TriggerActionSender>();
+				home.AddComponent("CutSceneTrigger");
+			}, () => Prefabs.Horse(new Vector3(0f, 0f, 0f), null).name = "anml_mustang@readyForRidingChayton");
 		}
 
-		private static void RegisterLevel(Level level, Vector3 start, Action<GameObject> contents)
+		private static void RegisterLevel(Level level, Vector3 start, Action<GameObject> contents, Action beforePlayer = null)
 		{
 			Engine.RegisterScene(level, () =>
 			{
 				BuildGround();
 				new GameObject("WindObject").AddComponent<WindObject>();
 				new GameObject("anml_spirit_enter_effect", typeof(Animation));
+				// What the player's own start reads (Level_12: the horse he starts on) wakes before him.
+				if (beforePlayer != null) beforePlayer();
 				GameObject player = Prefabs.Player(start);
 				Prefabs.PlayerCamera();
 				contents(player);
 				AddQuestContent(level, player);
 			});
+		}
+
+		/// <summary>A named place (a camera or cut-scene point), or a waypoint of the end sequence.</summary>
+		private static GameObject Place(string name, Vector3 position, bool waypoint = false)
+		{
+			var go = new GameObject(name);
+			go.transform.position = position;
+			if (waypoint) go.AddComponent<NPCLevel_12_Waypoint>().MaxDistance = 0.5f;
+			return go;
 		}
 
 		/// <summary>The ground: a big box whose top is y = 0, with a flat mesh the spirit animal reads heights from.</summary>

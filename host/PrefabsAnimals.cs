@@ -61,13 +61,17 @@ namespace Evolution.Host
 			frustum.transform.parent = eyes.transform;
 			frustum.transform.localPosition = Vector3.zero;
 			frustum.transform.localRotation = Quaternion.identity;
-			var see = go.AddComponent<NPCSeeSense>();
-			see.NPCHead = eyes;
-			see.ViewFrustumMesh = frustum.AddComponent<MeshFilter>();
-			see.Foes = new List<GameObject> { player };
-			var hear = go.AddComponent<NPCHearSense>();
-			hear.HearingThreshold = 10f;
-			hear.Foes = new List<GameObject> { player };
+			// Without a player to sense (the end sequence's riders and horses) it has no senses.
+			if (player != null)
+			{
+				var see = go.AddComponent<NPCSeeSense>();
+				see.NPCHead = eyes;
+				see.ViewFrustumMesh = frustum.AddComponent<MeshFilter>();
+				see.Foes = new List<GameObject> { player };
+				var hear = go.AddComponent<NPCHearSense>();
+				hear.HearingThreshold = 10f;
+				hear.Foes = new List<GameObject> { player };
+			}
 			var attendive = body as AttendiveBehaviour;
 			if (attendive != null)
 				attendive.AttendiveAnimations = new List<Animation> { Clip(go, "Attention") };
@@ -83,7 +87,7 @@ namespace Evolution.Host
 			T body = Animal<T>(name, default(AnimalType), null, position, player, "", 12);
 			body.GetComponent<NpcCharacter>().NpcType = type;
 			// Only a script that reacts to what it senses gets the senses.
-			if (!(body is ISeeSenseCallback))
+			if (player != null && !(body is ISeeSenseCallback))
 			{
 				Object.DestroyImmediate(body.GetComponent<NPCSeeSense>());
 				Object.DestroyImmediate(body.GetComponent<NPCHearSense>());
@@ -126,16 +130,23 @@ namespace Evolution.Host
 		}
 
 		/// <summary>
-		/// A crow warrior (CrowExtension) facing the child, with the horse he mounts (its hip and mount point) and the
-		/// horses that flee with him. The horses are his, not the player's: they are named after him.
+		/// A crow warrior facing the child, with the horse he mounts (its hip and mount point) and the horses that flee
+		/// with him. The horses are his, not the player's: they are named after him.
 		/// </summary>
 		public static CrowExtension Crow(string name, Vector3 position, GameObject player, HorseExtension horse, params HorseExtension[] others)
 		{
-			var crow = Person<CrowExtension>(name, NPC.Crow, position, player);
-			crow.transform.rotation = Quaternion.LookRotation(player.transform.position - position);
 			horse.name = name + "_horse";
 			for (int i = 0; i < others.Length; i++)
 				others[i].name = name + "_horse_" + i;
+			return Rider<CrowExtension>(name, NPC.Crow, position, player, horse, others);
+		}
+
+		/// <summary>A rider (a crow warrior, or Chayton and Akecheta at the end): T is CrowExtension or CutSceneExtension; without a player to sense he faces ahead.</summary>
+		public static T Rider<T>(string name, NPC type, Vector3 position, GameObject player, HorseExtension horse, params HorseExtension[] others) where T : CrowExtension
+		{
+			var crow = Person<T>(name, type, position, player);
+			if (player != null)
+				crow.transform.rotation = Quaternion.LookRotation(player.transform.position - position);
 			crow.Level6Horse = horse.gameObject;
 			crow.Level6HorseBody = horse.transform.Find("Bone_Ce_Hip_Jnt").gameObject;
 			crow.Level6HorseMountPoint = horse.transform.Find("MountPoint").gameObject;

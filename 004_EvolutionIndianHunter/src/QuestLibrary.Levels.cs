@@ -23,6 +23,7 @@ namespace Evolution.IndianHunter
 			Quests[(int)Level.Level_06] = Level06();
 			Quests[(int)Level.Level_07] = Level07();
 			Quests[(int)Level.Level_08] = Level08();
+			Quests[(int)Level.Level_12] = Level12();
 			Quests[(int)Level.Challenge_01] = Challenge01();
 
 			// Akecheta shows the willow ring shot on the first level: he turns to the child and shoots while his quest
@@ -137,6 +138,21 @@ namespace Evolution.IndianHunter
 					completedTriggers: new TriggerInfo[] { new AddPointsTriggerInfo(100), new LeaveGameTriggerInfo(3f) })
 					{ Name = "IH_LEVEL_08_HUNT", Location = new[] { "anml_wolf_1" } }
 			}) { Name = "IH_LEVEL_08" };
+		}
+
+		/// <summary>
+		/// Ride home: reaching Akecheta starts the end sequence (PlayerRideCharacter.StartEndSequenceInLevel12); the level
+		/// ends once it has played.
+		/// </summary>
+		private static QuestInfo Level12()
+		{
+			return new QuestInfo(1200, new[]
+			{
+				new QuestInfo(1201,
+					conditions: new ConditionInfo[] { new ActionConditionInfo("TRIGGERS", "IH_LEVEL_12_HOME", ActionState.Enter) },
+					completedTriggers: new TriggerInfo[] { new LeaveGameTriggerInfo(30f) })
+					{ Name = "IH_LEVEL_12_HOME", IsActiveByDefault = true, Location = new[] { "IH_LEVEL_12_HOME" } }
+			}) { Name = "IH_LEVEL_12" };
 		}
 
 		/// <summary>
