@@ -221,6 +221,22 @@ namespace Game.Tests
                 GameSession.Run("tap HighscoresBackButton");
                 Assert.Equal(UIState.MainMenu, StateManager.ActiveUI);
             }, "IH_LEVEL_02");
+
+            Playing(() =>
+            {
+                StateManager.LevelSucceededStates["IH_LEVEL_12"] = true;
+                Play("Level_12", "MainMenuPlayButton", "ModeStoryButton", "LevelMenuNextButton");
+                GameSession.Run(Steps(10));
+                GameSession.Run("wait 18");
+                Assert.NotNull(GameObject.Find("char_chayton").transform.parent);
+                GameSession.Run("wait 16");
+                Assert.Equal(UIState.Highscores, StateManager.ActiveUI);
+                GameSession.Run("tap gameOver");
+                Assert.Equal(UIState.GameOverScreen, StateManager.ActiveUI);
+                Assert.True(Shows("Chayton is home again. Akecheta is proud of him: the story is over. Thank you for playing!"), GameSession.Host.Screen());
+                GameSession.Run("tap GameOverBackButton");
+                Assert.Equal(UIState.MainMenu, StateManager.ActiveUI);
+            }, "IH_LEVEL_12");
         }
 
         [Fact]
