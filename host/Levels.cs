@@ -68,6 +68,30 @@ namespace Evolution.Host
 				Prefabs.FishStream(new Vector3(-20f, 0.5f, -10f));
 				Prefabs.Bird(new Vector3(0f, 15f, 30f));
 			});
+			// The crows' camp ahead: a crow warrior by the camp fire (his home waypoint: he carves there) walks between the
+			// fire, the watch, the pee place and the horses, and follows and attacks the child he senses.
+			RegisterLevel(Level.Level_11, new Vector3(0f, 0f, 0f), player =>
+			{
+				Vector3 camp = new Vector3(0f, 0f, 60f);
+				CrowExtension crow = Prefabs.Person<CrowExtension>("char_crow", NPC.Crow, camp + new Vector3(0f, 0f, -2f), player);
+				string[] names = { "HomeWaypoint", "IdleCampFireWP", "WatchWP", "PeeWP", "IdleHorsesWP" };
+				Vector3[] places = { new Vector3(0f, 0f, -2f), new Vector3(2f, 0f, 0f), new Vector3(0f, 0f, -10f), new Vector3(10f, 0f, 5f), new Vector3(-10f, 0f, 5f) };
+				for (int i = 0; i < names.Length; i++)
+				{
+					var point = new GameObject(names[i]) { tag = "CrowWaypoint" };
+					point.transform.position = camp + places[i];
+					var waypoint = point.AddComponent<CrowLevel_11_Waypoint>();
+					waypoint.MaxDistance = 0.2f;
+					waypoint.LookAtDirection = -places[i].normalized;
+					if (i == 0) crow.HomeWaypoint = waypoint;
+				}
+				crow.CarvingTools = new[] { new GameObject("CarvingKnife"), new GameObject("CarvingWood") };
+				foreach (GameObject tool in crow.CarvingTools)
+				{
+					tool.transform.parent = crow.transform;
+					tool.SetActive(false);
+				}
+			});
 			// The ride home: the player starts on Chayton's horse, a captured horse follows; behind, two crow warriors by
 			// their horses, whom a first cut scene shows: they mount and follow. Ahead, where Akecheta waits by his horse,
 			// the end sequence: Chayton gets off, walks to Akecheta, they embrace, mount and ride off. (Nobody here
