@@ -63,19 +63,37 @@ namespace Evolution.Host
 			frustum.transform.parent = eyes.transform;
 			frustum.transform.localPosition = Vector3.zero;
 			frustum.transform.localRotation = Quaternion.identity;
-			var see = go.AddComponent<NPCSeeSense>();
-			see.NPCHead = eyes;
-			see.ViewFrustumMesh = frustum.AddComponent<MeshFilter>();
-			see.Foes = new List<GameObject> { player };
-			var hear = go.AddComponent<NPCHearSense>();
-			hear.HearingThreshold = 10f;
-			hear.Foes = new List<GameObject> { player };
+			// Without a player to sense (the end sequence's riders and horses) it has no senses.
+			if (player != null)
+			{
+				var see = go.AddComponent<NPCSeeSense>();
+				see.NPCHead = eyes;
+				see.ViewFrustumMesh = frustum.AddComponent<MeshFilter>();
+				see.Foes = new List<GameObject> { player };
+				var hear = go.AddComponent<NPCHearSense>();
+				hear.HearingThreshold = 10f;
+				hear.Foes = new List<GameObject> { player };
+			}
 			var attendive = body as AttendiveBehaviour;
 			if (attendive != null)
 				attendive.AttendiveAnimations = new List<Animation> { Clip(go, "Attention") };
 			var attacker = body as AttackBehaviour;
 			if (attacker != null)
 				attacker.AttackAnimation = Clip(go, "Attack");
+			return body;
+		}
+
+		/// <summary>A person (Akecheta, a crow warrior, Chayton): an NPC of that type with the script T, its senses and hit zones.</summary>
+		public static T Person<T>(string name, NPC type, Vector3 position, GameObject player) where T : NPCBaseWithBodyParts
+		{
+			T body = Animal<T>(name, default(AnimalType), null, position, player, "", 12);
+			body.GetComponent<NpcCharacter>().NpcType = type;
+			// Only a script that reacts to what it senses gets the senses.
+			if (player != null && !(body is ISeeSenseCallback))
+			{
+				Object.DestroyImmediate(body.GetComponent<NPCSeeSense>());
+				Object.DestroyImmediate(body.GetComponent<NPCHearSense>());
+			}
 			return body;
 		}
 
@@ -111,6 +129,33 @@ namespace Evolution.Host
 			trigger.AutomaticMount = false;
 			trigger.ObjectToMountOnMountPoint = mountPoint;
 			return horse;
+		}
+
+		/// <summary>
+		/// A crow warrior facing the child, with the horse he mounts (its hip and mount point) and the horses that flee
+		/// with him. The horses are his, not the player's: they are named after him.
+		/// </summary>
+		public static CrowExtension Crow(string name, Vector3 position, GameObject player, HorseExtension horse, params HorseExtension[] others)
+		{
+			horse.name = name + "_horse";
+			for (int i = 0; i < others.Length; i++)
+				others[i].name = name + "_horse_" + i;
+			return Rider<CrowExtension>(name, NPC.Crow, position, player, horse, others);
+		}
+
+		/// <summary>A rider (a crow warrior, or Chayton and Akecheta at the end): T is CrowExtension or CutSceneExtension; without a player to sense he faces ahead.</summary>
+		public static T Rider<T>(string name, NPC type, Vector3 position, GameObject player, HorseExtension horse, params HorseExtension[] others) where T : CrowExtension
+		{
+			var crow = Person<T>(name, type, position, player);
+			if (player != null)
+				crow.transform.rotation = Quaternion.LookRotation(player.transform.position - position);
+			crow.Level6Horse = horse.gameObject;
+			crow.Level6HorseBody = horse.transform.Find("Bone_Ce_Hip_Jnt").gameObject;
+			crow.Level6HorseMountPoint = horse.transform.Find("MountPoint").gameObject;
+			crow.Level6MountAnimation = Clip(crow.gameObject, "Mount");
+			crow.Level6OtherHorsesToFleeWithUs = new List<HorseExtension>(others);
+			horse.gameObject.AddComponent<RidingAnimationController>();
+			return crow;
 		}
 
 		/// <summary>The clips the player plays to get on and off a horse.</summary>

@@ -5,6 +5,7 @@ using System.Linq;
 using Evolution.Achievements;
 using Evolution.IndianHunter;
 using Evolution.IndianHunter.Character;
+using Evolution.IndianHunter.Character.NPC;
 using Evolution.IndianHunter.Character.Player;
 using Evolution.IndianHunter.GUI;
 using Evolution.Quests;
@@ -169,6 +170,8 @@ namespace Game.Tests
                 GameSession.Run(Steps(6));
                 Assert.True(stream > walking + 10f, stream + " / " + walking);
                 Assert.Null(GameObject.Find("Footprints"));
+                Assert.Equal(QuestState.Completed, GameObject.Find("char_akecheta").GetComponent<NpcCharacter>().Quests.First().State);
+                Assert.NotNull(GameObject.Find("IH_Weidenring(Clone)"));
                 Assert.Contains("music_level (on MusicController)", Engine.SoundLog);
                 Assert.Contains("event (on SingleEventZone)", Engine.SoundLog);
 
@@ -186,9 +189,12 @@ namespace Game.Tests
                 StateManager.LevelSucceededStates["IH_LEVEL_06"] = true;
                 Play("Level_06", "MainMenuPlayButton", "ModeStoryButton");
                 Transform horse = GameObject.Find("anml_mustang").transform;
+                CrowExtension crow = GameObject.Find("char_crow").GetComponent<CrowExtension>();
+                Vector3 crowHorse = crow.Level6Horse.transform.position;
                 float away = Vector3.Distance(horse.position, GameObject.Find("HorsePlace").transform.position);
                 GameSession.Run("drag 120 648 120 726 1", "drag 120 648 120 726 1", "drag 120 648 120 726 1");
                 Assert.True(Vector3.Distance(horse.position, GameObject.Find("HorsePlace").transform.position) < away - 3f);
+                Assert.True(crow.transform.parent == crow.Level6HorseBody.transform && Vector3.Distance(crow.Level6Horse.transform.position, crowHorse) > 5f);
                 Leave();
             }, "IH_LEVEL_06");
         }
@@ -218,6 +224,22 @@ namespace Game.Tests
                 GameSession.Run("tap HighscoresBackButton");
                 Assert.Equal(UIState.MainMenu, StateManager.ActiveUI);
             }, "IH_LEVEL_02");
+
+            Playing(() =>
+            {
+                StateManager.LevelSucceededStates["IH_LEVEL_12"] = true;
+                Play("Level_12", "MainMenuPlayButton", "ModeStoryButton", "LevelMenuNextButton");
+                GameSession.Run(Steps(10));
+                GameSession.Run("wait 18");
+                Assert.NotNull(GameObject.Find("char_chayton").transform.parent);
+                GameSession.Run("wait 16");
+                Assert.Equal(UIState.Highscores, StateManager.ActiveUI);
+                GameSession.Run("tap gameOver");
+                Assert.Equal(UIState.GameOverScreen, StateManager.ActiveUI);
+                Assert.True(Shows("Chayton is home again. Akecheta is proud of him: the story is over. Thank you for playing!"), GameSession.Host.Screen());
+                GameSession.Run("tap GameOverBackButton");
+                Assert.Equal(UIState.MainMenu, StateManager.ActiveUI);
+            }, "IH_LEVEL_12");
         }
 
         [Fact]
