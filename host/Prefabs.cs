@@ -22,11 +22,16 @@ namespace Evolution.Host
 			Resources.RegisterPrefab("Prefabs/IH_Arrow", () => Weapon<ArrowWeapon>("IH_Arrow", IH_ItemType.WEAPON_Arrow));
 			Resources.RegisterPrefab("Prefabs/IH_Tomahawk", () => Weapon<TomahawkWeapon>("IH_Tomahawk", IH_ItemType.WEAPON_Tomahawk));
 			Resources.RegisterPrefab("Prefabs/PreviewMark", () => new GameObject("PreviewMark"));
+			Resources.RegisterPrefab("Prefabs/IH_Weidenring", WillowRing);
 			RegisterAnimals();
+			RegisterWorld();
 		}
 
 		/// <summary>The animals' prefabs (PrefabsAnimals.cs).</summary>
 		static partial void RegisterAnimals();
+
+		/// <summary>The world's prefabs: the points' popup, the virtual weapons and their landing marks (PrefabsWorld.cs).</summary>
+		static partial void RegisterWorld();
 
 		/// <summary>The player: the riding player character with its controller, noise, animation and the child mesh.</summary>
 		public static GameObject Player(Vector3 position)
@@ -82,6 +87,19 @@ namespace Evolution.Host
 			var mesh = new GameObject("fbx_spirit");
 			mesh.transform.parent = go.transform;
 			mesh.AddComponent<SkinnedMeshRenderer>();
+			return go;
+		}
+
+		/// <summary>The willow ring Akecheta shoots: it flies, and a thrown weapon that hits it on its way scores.</summary>
+		private static GameObject WillowRing()
+		{
+			var go = new GameObject("IH_Weidenring");
+			go.AddComponent<Rigidbody>();
+			SphereCollider ring = go.AddComponent<SphereCollider>();
+			ring.isTrigger = true;
+			ring.radius = 0.3f;
+			go.AddComponent<ItemTypeInfo>().ItemType = IH_ItemType.IH_LEVEL_01_WEIDENRING;
+			go.AddComponent<Weidenring>();
 			return go;
 		}
 

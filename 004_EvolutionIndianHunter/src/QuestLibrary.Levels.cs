@@ -26,10 +26,13 @@ namespace Evolution.IndianHunter
 			Quests[(int)Level.Level_06] = Level06();
 			Quests[(int)Level.Level_07] = Level07();
 			Quests[(int)Level.Level_08] = Level08();
+			Quests[(int)Level.Level_12] = Level12();
 			Quests[(int)Level.Challenge_01] = Challenge01();
 
-			// Akecheta shows the willow ring shot on the first level.
-			CreateNPC(NPC.Akecheta)[(int)Level.Level_01] = new QuestInfo(1000)
+			// Akecheta shows the willow ring shot on the first level: he turns to the child and shoots while his quest
+			// runs, until the child comes to his place.
+			CreateNPC(NPC.Akecheta)[(int)Level.Level_01] = new QuestInfo(1000,
+				conditions: new ConditionInfo[] { new ActionConditionInfo("TRIGGERS", "IH_LEVEL_01_AKECHETA", ActionState.Enter) })
 			{
 				Name = "NPC_AKECHETA_LEVEL_01",
 				InvisibleToPlayer = true,
@@ -40,7 +43,8 @@ namespace Evolution.IndianHunter
 		#region Levels
 
 		/// <summary>
-		/// Walk (then the weapons may be thrown), collect the stone that appears, learn about the tipi, go to the camp.
+		/// Walk (then the weapons may be thrown, also at the target board), collect the stone that appears, learn about the
+		/// tipi, go to the camp (its zone and fire come on).
 		/// </summary>
 		private static QuestInfo Level01()
 		{
@@ -50,7 +54,7 @@ namespace Evolution.IndianHunter
 					startTriggers: new TriggerInfo[] { new TutorialTriggerInfo("IH_TUTORIAL_MOVE") },
 					conditions: new ConditionInfo[] { new MovementTutorialConditionInfo() },
 					completedTriggers: new TriggerInfo[] { new TutorialCloseTriggerInfo("IH_TUTORIAL_MOVE"), new ActionTriggerInfo("GUIINVISIBLE", "firebutton", ActionState.On), new InstantiateItemTriggerInfo(new Vector3(1.5f, 0f, 8f)) },
-					completeQuestActivations: new QuestReferenceInfo[] { "IH_LEVEL_01_COLLECT" })
+					completeQuestActivations: new QuestReferenceInfo[] { "IH_LEVEL_01_COLLECT", "IH_LEVEL_01_TARGET" })
 					{ Name = "IH_LEVEL_01_WALK", IsActiveByDefault = true },
 				new QuestInfo(102,
 					conditions: new ConditionInfo[] { new InventoryConditionInfo(ItemLibrary.GetItem(IH_ItemType.TEST_Stone)) },
@@ -62,10 +66,17 @@ namespace Evolution.IndianHunter
 					completeQuestActivations: new QuestReferenceInfo[] { "IH_LEVEL_01_CAMP" })
 					{ Name = "IH_LEVEL_01_LEARN", Location = new[] { "IH_LEVEL_01_TIPI" } },
 				new QuestInfo(104,
+					startTriggers: new TriggerInfo[] { new ActionTriggerInfo("MISC", "IH_LEVEL_01_TARGET", ActionState.Exit), new ActionTriggerInfo("TRIGGERCOMPONENTS", "IH_LEVEL_01_CAMP", ActionState.Enter), new ActionTriggerInfo("PARTICLES", "IH_LEVEL_01_CAMPFIRE", ActionState.Enter) },
 					conditions: new ConditionInfo[] { new ActionConditionInfo("TRIGGERS", "IH_LEVEL_01_CAMP", ActionState.Enter) },
 					completedTriggers: new TriggerInfo[] { new AddPointsTriggerInfo(100), new LeaveGameTriggerInfo(2f) })
 					{ Name = "IH_LEVEL_01_CAMP", Location = new[] { "IH_LEVEL_01_CAMP" } },
-				Death(105, "IH_LEVEL_01_DEATH")
+				Death(105, "IH_LEVEL_01_DEATH"),
+				// Target practice on the way: the board counts hits from the walk's end until the way to the camp begins.
+				new QuestInfo(106,
+					startTriggers: new TriggerInfo[] { new ActionTriggerInfo("MISC", "IH_LEVEL_01_TARGET", ActionState.Enter), new ActionTriggerInfo("PARTICLES", "IH_LEVEL_01_TARGET", ActionState.Started) },
+					conditions: new ConditionInfo[] { new ActionConditionInfo("MISC", "LEVEL_01_TARGET_HITS", ActionState.Updated) },
+					completedTriggers: new TriggerInfo[] { new ActionTriggerInfo("PARTICLES", "IH_LEVEL_01_TARGET", ActionState.Stopped) })
+					{ Name = "IH_LEVEL_01_TARGET", InvisibleToPlayer = true }
 			}) { Name = "IH_LEVEL_01" };
 		}
 
@@ -165,6 +176,21 @@ namespace Evolution.IndianHunter
 					completedTriggers: new TriggerInfo[] { new AddPointsTriggerInfo(100), new LeaveGameTriggerInfo(3f) })
 					{ Name = "IH_LEVEL_08_HUNT", Location = new[] { "anml_wolf_1" } }
 			}) { Name = "IH_LEVEL_08" };
+		}
+
+		/// <summary>
+		/// Ride home: reaching Akecheta starts the end sequence (PlayerRideCharacter.StartEndSequenceInLevel12); the level
+		/// ends once it has played.
+		/// </summary>
+		private static QuestInfo Level12()
+		{
+			return new QuestInfo(1200, new[]
+			{
+				new QuestInfo(1201,
+					conditions: new ConditionInfo[] { new ActionConditionInfo("TRIGGERS", "IH_LEVEL_12_HOME", ActionState.Enter) },
+					completedTriggers: new TriggerInfo[] { new LeaveGameTriggerInfo(30f) })
+					{ Name = "IH_LEVEL_12_HOME", IsActiveByDefault = true, Location = new[] { "IH_LEVEL_12_HOME" } }
+			}) { Name = "IH_LEVEL_12" };
 		}
 
 		/// <summary>

@@ -5,6 +5,7 @@ using System.Linq;
 using Evolution.Achievements;
 using Evolution.IndianHunter;
 using Evolution.IndianHunter.Character;
+using Evolution.IndianHunter.Character.NPC;
 using Evolution.IndianHunter.Character.Player;
 using Evolution.IndianHunter.GUI;
 using Evolution.Quests;
@@ -115,6 +116,8 @@ namespace Game.Tests
                 Assert.NotNull(GameObject.Find("IH_Stone(Clone)"));
                 Assert.True(Shows("Pick up the stone that appeared in front of you."));
                 Assert.False(Shows("Move with the joystick."));
+                // The target practice began: its mark over the board (a PARTICLES receiver) glows.
+                Assert.True(GameObject.Find("TargetGlow").GetComponent<ParticleSystem>().isPlaying);
                 Leave();
             });
         }
@@ -166,6 +169,9 @@ namespace Game.Tests
                 };
                 GameSession.Run(Steps(6));
                 Assert.True(stream > walking + 10f, stream + " / " + walking);
+                Assert.Null(GameObject.Find("Footprints"));
+                Assert.Equal(QuestState.Completed, GameObject.Find("char_akecheta").GetComponent<NpcCharacter>().Quests.First().State);
+                Assert.NotNull(GameObject.Find("IH_Weidenring(Clone)"));
                 Assert.Contains("music_level (on MusicController)", Engine.SoundLog);
                 Assert.Contains("event (on SingleEventZone)", Engine.SoundLog);
 
@@ -183,9 +189,12 @@ namespace Game.Tests
                 StateManager.LevelSucceededStates["IH_LEVEL_06"] = true;
                 Play("Level_06", "MainMenuPlayButton", "ModeStoryButton");
                 Transform horse = GameObject.Find("anml_mustang").transform;
+                CrowExtension crow = GameObject.Find("char_crow").GetComponent<CrowExtension>();
+                Vector3 crowHorse = crow.Level6Horse.transform.position;
                 float away = Vector3.Distance(horse.position, GameObject.Find("HorsePlace").transform.position);
                 GameSession.Run("drag 120 648 120 726 1", "drag 120 648 120 726 1", "drag 120 648 120 726 1");
                 Assert.True(Vector3.Distance(horse.position, GameObject.Find("HorsePlace").transform.position) < away - 3f);
+                Assert.True(crow.transform.parent == crow.Level6HorseBody.transform && Vector3.Distance(crow.Level6Horse.transform.position, crowHorse) > 5f);
                 Leave();
             }, "IH_LEVEL_06");
         }
@@ -219,6 +228,22 @@ namespace Game.Tests
                 Leave();
             }, "IH_LEVEL_02");
 
+            Playing(() =>
+            {
+                StateManager.LevelSucceededStates["IH_LEVEL_12"] = true;
+                Play("Level_12", "MainMenuPlayButton", "ModeStoryButton", "LevelMenuNextButton");
+                GameSession.Run(Steps(10));
+                GameSession.Run("wait 18");
+                Assert.NotNull(GameObject.Find("char_chayton").transform.parent);
+                GameSession.Run("wait 16");
+                Assert.Equal(UIState.Highscores, StateManager.ActiveUI);
+                GameSession.Run("tap gameOver");
+                Assert.Equal(UIState.GameOverScreen, StateManager.ActiveUI);
+                Assert.True(Shows("Chayton is home again. Akecheta is proud of him: the story is over. Thank you for playing!"), GameSession.Host.Screen());
+                GameSession.Run("tap GameOverBackButton");
+                Assert.Equal(UIState.MainMenu, StateManager.ActiveUI);
+            }, "IH_LEVEL_12");
+
             // The bison levels: the bison hit in Level_02 runs off to the escape point, its wound kept; in Level_04 it carries
             // that spear, its herd flees together, and the first win there offers the demo's end, not the next level; five
             // feathers in Level_05 give its achievement.
@@ -232,7 +257,7 @@ namespace Game.Tests
                     Play("Level_02", "MainMenuPlayButton", "ModeStoryButton");
                     GameSession.Run("drag 120 648 120 618 3", "wait 1");
                     GameSession.Run(hunt);
-                    Assert.True(GameObject.Find("anml_bison_1").transform.position.x > 1f, GameObject.Find("anml_bison_1").transform.position + " " + StateManager.LevelStates.HuntPoints + " " + Player.transform.position);
+                    Assert.True(GameObject.Find("anml_bison_1").transform.position.x > 1f);
                     GameSession.Run("wait 3", "tap HighscoresBackButton");
                     Assert.Equal("rest", StateManager.Level2BisonWoundState.HitBodyPart);
 
@@ -289,7 +314,7 @@ namespace Game.Tests
                 PlayLevel01();
                 Quest level = Player.Quests.First();
                 var order = new System.Collections.Generic.List<string>();
-                Evolution.EvoApplication.ActionChannels["QUESTS"].Add(d => order.Add(((Quest)d.Sender).Info.Name + ":" + d.Tag));
+                Evolution.EvoApplication.ActionChannels["QUESTS"].Add(d => { if (d.Sender is Quest) order.Add(((Quest)d.Sender).Info.Name + ":" + d.Tag); });
 
                 int score = PlayerPrefs.GetInt("IH_SCORE_IH_Level_01");
                 Player.Wound();

@@ -82,6 +82,14 @@ namespace Game.Tests
             Assert.NotEqual("IH_Level_13", Engine.LoadedScene);
             Assert.False(StateManager.IsUpgradeAvailable(IAPIdentifier.Level13));
             GameSession.Run("tap LevelMenu3BackButton", "tap LevelMenu2BackButton", "tap LevelMenuBackButton", "tap ModeBackButton");
+            WithLevelOpen("IH_LEVEL_02", () =>
+            {
+                GameSession.Run("tap MainMenuPlayButton", "tap ModeStoryButton");
+                bool drawnEnabled = Engine.GuiDraws.Any(d => d.Kind == "Button" && d.Rect.position == new Vector2(392, 170) && d.Color.a == 1f);
+                GameSession.Run("tap LevelMenuBackButton", "tap ModeBackButton");
+                Assert.True(drawnEnabled);
+            });
+            Assert.Contains("Not paid: challengemap3", GameSession.Run("tap MainMenuPlayButton", "tap ModeChallengeButton", "tap LevelButton_Challenge_03", "tap ChallengeMenuBackButton", "tap ModeBackButton"));
 
             Play("Level_01", NoMenus, () =>
             {
@@ -148,7 +156,25 @@ namespace Game.Tests
                 Data saved = new LoadSaveProtoBuff(Path.Combine(Application.persistentDataPath, "MyNewPlayerData.byte")).Deserialize();
                 WeaponSavedData counts = saved.WeaponSaveList.Single(w => w.WeaponID == spear);
                 Assert.True(counts.ThrowCount >= 2 && counts.HitCount >= 1, counts.ThrowCount + " / " + counts.HitCount);
+
+                // Thrown high back over the level's border: the camera follows the spear, then, still in its flight, leaves it.
+                Player.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
+                Player.LeanForwardAngle = 45f;
+                CameraController camera = Player.Camera.GetComponent<CameraController>();
+                GameSession.Run("tap shootbutton", "wait 1");
+                Assert.True(camera.IsCameraFollowWeapon());
+                GameSession.Run("wait 1.4");
+                Assert.True(UnityEngine.Object.FindObjectOfType<WeaponBase>().transform.position.z < -18f && !camera.IsCameraFollowWeapon());
             }));
+
+            // Level_01's target board: after the walk its practice runs, and a hit on it counts (hunt points).
+            Play("Level_01", NoMenus, () =>
+            {
+                GameSession.Run("drag 120 648 120 570 1", "drag 120 648 120 570 1", "drag 120 648 120 570 1", "wait 0.5", "tap combatbutton", "wait 2");
+                Player.transform.LookAt(GameObject.Find("IH_LEVEL_01_TARGET").transform.position - Vector3.up);
+                string log = GameSession.Run("tap shootbutton", "wait 3");
+                Assert.True(StateManager.LevelStates.HuntPoints > 0, log + Player.transform.position + Player.SelectedWeapon.Name + WindObject.GetWindStrength());
+            });
         }
 
         [Fact]
@@ -158,6 +184,7 @@ namespace Game.Tests
             {
                 int wounds = 0;
                 Player.PlayerHit += () => wounds++;
+                Vector3 coyote = Animal<Transform>("anml_coyote").position, beaver = Animal<Transform>("anml_beaver").position;
                 Vector3 bird = UnityEngine.Object.FindObjectOfType<Evolution.IndianHunter.AI.BirdAI>().Bird.transform.position;
                 GameSession.Run("tap combatbutton", "wait 2", "tap shootbutton", "wait 3", "tap combatbutton");
                 Assert.Equal(CharacterState.Dead, Animal<NpcCharacter>("anml_hare_0").State);
@@ -172,6 +199,37 @@ namespace Game.Tests
                 Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType<VultureBehaviour>());
                 Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType<Evolution.IndianHunter.AI.FishAI>());
                 Assert.NotEqual(bird, UnityEngine.Object.FindObjectOfType<Evolution.IndianHunter.AI.BirdAI>().Bird.transform.position);
+
+                // The coyote and the beaver wander their waypoints; fish that swim into the stream's turn follow it to its end and leave.
+                var fish = UnityEngine.Object.FindObjectsOfType<Evolution.IndianHunter.AI.FishAI>();
+                GameSession.Run("wait 30");
+                Assert.True(Vector3.Distance(coyote, Animal<Transform>("anml_coyote").position) > 2f && Vector3.Distance(beaver, Animal<Transform>("anml_beaver").position) > 2f);
+                Assert.Contains(fish, f => !f);
+            }));
+
+            // The wapiti herd walks with its steps and its herd sound, a carcass calls the vultures, the womblee walks and idles.
+            WithLevelOpen("IH_LEVEL_09", () => Play("Level_09", new[] { "LevelMenuNextButton" }, () =>
+            {
+                Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType<VultureBehaviour>());
+                Vector3 wapiti = Animal<Transform>("anml_wapiti_1").position, womblee = Animal<Transform>("anml_womblee").position;
+                GameSession.Run("wait 10");
+                Assert.True(Vector3.Distance(wapiti, Animal<Transform>("anml_wapiti_1").position) > 2f && Vector3.Distance(womblee, Animal<Transform>("anml_womblee").position) > 2f);
+                Assert.Contains("wapiti_step (on anml_wapiti_0)", Engine.SoundLog);
+                Assert.Contains("wapiti_herd_walk (on WapitiHerdSound)", Engine.SoundLog);
+                bool idles = false;
+                for (int i = 0; i < 5 && !idles; i++, GameSession.Run("wait 0.3"))
+                    idles = new[] { "IdleA", "IdleB", "IdleC" }.Any(Animal<Animation>("anml_womblee").IsPlaying);
+                Assert.True(idles);
+            }));
+
+            // Walking up to the rattlesnake: it rattles and bites; the prairie dogs and the badger run about their waypoints.
+            WithLevelOpen("IH_LEVEL_10", () => Play("Level_10", new[] { "LevelMenuNextButton" }, () =>
+            {
+                Vector3 dog = Animal<Transform>("anml_prairiedog_0").position, badger = Animal<Transform>("anml_badger").position;
+                GameSession.Run("drag 120 648 120 560 4", "wait 6");
+                Assert.Contains("snake_rattle (on anml_rattlesnake)", Engine.SoundLog);
+                Assert.Contains("snake_bite (on anml_rattlesnake)", Engine.SoundLog);
+                Assert.True(Vector3.Distance(dog, Animal<Transform>("anml_prairiedog_0").position) > 2f && Vector3.Distance(badger, Animal<Transform>("anml_badger").position) > 2f);
             }));
         }
 

@@ -38,7 +38,7 @@ namespace Game.Tests
             var posted = new List<string>();
             var states = new List<string>();
             EvoApplication.ActionChannels["QT"].Add(d => posted.Add(d.Name));
-            EvoApplication.ActionChannels["QUESTS"].Add(d => states.Add(((Quest)d.Sender).Info.Name + ":" + d.Tag));
+            EvoApplication.ActionChannels["QUESTS"].Add(d => { if (d.Sender is Quest) states.Add(((Quest)d.Sender).Info.Name + ":" + d.Tag); });
             var gate = new QuestInfo(2, conditions: new[] { new ActionConditionInfo("QT", "GATE_OPEN") },
                 completedTriggers: new[] { new ActionTriggerInfo("QT", "SHOW_BISON", ActionState.Started) },
                 completeQuestActivations: new QuestReferenceInfo[] { "QT_HUNT" }) { Name = "QT_GATE", IsActiveByDefault = true };
