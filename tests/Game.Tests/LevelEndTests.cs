@@ -267,8 +267,10 @@ namespace Game.Tests
                     Assert.All(UnityEngine.Object.FindObjectsOfType<Evolution.IndianHunter.Character.NPC.BisonExtension>(), b => Assert.True(b.IsFleeing));
                     GameSession.Run("wait 3");
                     Assert.False(((Lanvovio.Mobile.UI.Control)Lanvovio.Mobile.UIContext.Instance["nextLevel"]).Visible);
-                    Assert.True(((Lanvovio.Mobile.UI.Control)Lanvovio.Mobile.UIContext.Instance["gameOver"]).Visible);
-                    GameSession.Run("tap HighscoresBackButton");
+                    GameSession.Run("tap gameOver");
+                    Assert.Equal(UIState.DemoEndScreen, StateManager.ActiveUI);
+                    Assert.True(Shows("The first part of Chayton's story is over.") && Shows("Next"), GameSession.Host.Screen());
+                    GameSession.Run("tap DemoEndBackButton");
 
                     Play("Level_05", "MainMenuPlayButton", "ModeStoryButton");
                     GameSession.Run(hunt);

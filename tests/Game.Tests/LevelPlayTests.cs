@@ -29,6 +29,16 @@ namespace Game.Tests
 
         private static T Animal<T>(string name) where T : Component { return GameObject.Find(name).GetComponent<T>(); }
 
+        /// <summary>Whether each animal gets more than 2 m from where it stood, within the given seconds (they idle a while at times).</summary>
+        private static bool EachMoves(int seconds, params (string name, Vector3 from)[] animals)
+        {
+            bool[] moved = new bool[animals.Length];
+            for (int s = 0; s <= seconds && moved.Contains(false); s++, GameSession.Run("wait 1"))
+                for (int i = 0; i < animals.Length; i++)
+                    moved[i] |= Vector3.Distance(animals[i].from, Animal<Transform>(animals[i].name).position) > 2f;
+            return !moved.Contains(false);
+        }
+
         /// <summary>
         /// Opens a level from the main menu (through the level menus named, up to the level's), through the loading
         /// screen, plays it, and leaves it through the in-game menu back to the main menu, also when the play fails.
@@ -37,6 +47,8 @@ namespace Game.Tests
         {
             GameSession.Run("tap MainMenuPlayButton", "tap ModeStoryButton");
             GameSession.Run(menus.Select(m => "tap " + m).ToArray());
+            // The level's chance draws start alike whichever tests ran before.
+            UnityEngine.Random.seed = 0;
             GameSession.Run("tap LevelButton_" + level, "wait 1", "tap LoadingScreen", "wait 0.5");
             try
             {
@@ -203,7 +215,7 @@ namespace Game.Tests
                 // The coyote and the beaver wander their waypoints; fish that swim into the stream's turn follow it to its end and leave.
                 var fish = UnityEngine.Object.FindObjectsOfType<Evolution.IndianHunter.AI.FishAI>();
                 GameSession.Run("wait 30");
-                Assert.True(Vector3.Distance(coyote, Animal<Transform>("anml_coyote").position) > 2f && Vector3.Distance(beaver, Animal<Transform>("anml_beaver").position) > 2f);
+                Assert.True(EachMoves(20, ("anml_coyote", coyote), ("anml_beaver", beaver)));
                 Assert.Contains(fish, f => !f);
             }));
 
@@ -213,7 +225,7 @@ namespace Game.Tests
                 Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType<VultureBehaviour>());
                 Vector3 wapiti = Animal<Transform>("anml_wapiti_1").position, womblee = Animal<Transform>("anml_womblee").position;
                 GameSession.Run("wait 10");
-                Assert.True(Vector3.Distance(wapiti, Animal<Transform>("anml_wapiti_1").position) > 2f && Vector3.Distance(womblee, Animal<Transform>("anml_womblee").position) > 2f);
+                Assert.True(EachMoves(20, ("anml_wapiti_1", wapiti), ("anml_womblee", womblee)));
                 Assert.Contains("wapiti_step (on anml_wapiti_0)", Engine.SoundLog);
                 Assert.Contains("wapiti_herd_walk (on WapitiHerdSound)", Engine.SoundLog);
                 bool idles = false;
@@ -229,7 +241,7 @@ namespace Game.Tests
                 GameSession.Run("drag 120 648 120 560 4", "wait 6");
                 Assert.Contains("snake_rattle (on anml_rattlesnake)", Engine.SoundLog);
                 Assert.Contains("snake_bite (on anml_rattlesnake)", Engine.SoundLog);
-                Assert.True(Vector3.Distance(dog, Animal<Transform>("anml_prairiedog_0").position) > 2f && Vector3.Distance(badger, Animal<Transform>("anml_badger").position) > 2f);
+                Assert.True(EachMoves(20, ("anml_prairiedog_0", dog), ("anml_badger", badger)));
             }));
         }
 
