@@ -173,7 +173,7 @@ namespace Game.Tests
                 Player.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
                 Player.LeanForwardAngle = 45f;
                 CameraController camera = Player.Camera.GetComponent<CameraController>();
-                GameSession.Run("tap shootbutton", "wait 1");
+                GameSession.Run("wait 1", "tap shootbutton", "wait 1");
                 Assert.True(camera.IsCameraFollowWeapon());
                 GameSession.Run("wait 1.4");
                 Assert.True(UnityEngine.Object.FindObjectOfType<WeaponBase>().transform.position.z < -18f && !camera.IsCameraFollowWeapon());
