@@ -108,7 +108,7 @@ namespace Evolution.Host
 		}
 
 		/// <summary>A trigger box on the ground, on the layer rays (taps, aiming) pass.</summary>
-		private static GameObject Zone(string name, Vector3 center, Vector3 size)
+		internal static GameObject Zone(string name, Vector3 center, Vector3 size)
 		{
 			var zone = new GameObject(name) { layer = LayerMask.NameToLayer("Ignore Raycast") };
 			zone.transform.position = center;

@@ -93,7 +93,7 @@ namespace Evolution.Host
 				tipi.transform.localPosition = new Vector3(i * 6f - 3f, 0f, 0f);
 				tipi.AddComponent<MeshRenderer>().enabled = false;
 			}
-			var view = WorldZone("CampViewZone", position + new Vector3(0f, 1.5f, -4.5f), new Vector3(12f, 3f, 1f)).AddComponent<SimpleSwitchRendererOnTrigger>();
+			var view = Scenes.Zone("CampViewZone", position + new Vector3(0f, 1.5f, -4.5f), new Vector3(12f, 3f, 1f)).AddComponent<SimpleSwitchRendererOnTrigger>();
 			view.ToBeTriggeredBy = player;
 			view.ParentWithChildrenToBeSwitchedOn = tipis;
 		}
@@ -103,7 +103,7 @@ namespace Evolution.Host
 		{
 			var tracks = new GameObject("Footprints", typeof(MeshRenderer));
 			tracks.transform.position = position;
-			GameObject zone = WorldZone("FootprintsZone", position + new Vector3(0f, 1.5f, 0f), new Vector3(4f, 3f, 1f));
+			GameObject zone = Scenes.Zone("FootprintsZone", position + new Vector3(0f, 1.5f, 0f), new Vector3(4f, 3f, 1f));
 			zone.transform.parent = tracks.transform;
 			DestroyTimer timer = zone.AddComponent<DestroyTimer>();
 			timer.triggeredBy = player;
@@ -122,20 +122,9 @@ namespace Evolution.Host
 		/// <summary>The invisible border on one side of a level: a thrown weapon that crosses it hands the camera back to the player.</summary>
 		public static void LevelBorder(Vector3 center, Vector3 size)
 		{
-			GameObject border = WorldZone("WeaponLevelBorder", center, size);
+			GameObject border = Scenes.Zone("WeaponLevelBorder", center, size);
 			border.layer = LayerMask.NameToLayer("LevelBorderTrigger");
 			border.AddComponent<WeaponLevelBorder>();
-		}
-
-		/// <summary>A trigger box on the layer rays (taps, aiming) pass.</summary>
-		private static GameObject WorldZone(string name, Vector3 center, Vector3 size)
-		{
-			var zone = new GameObject(name) { layer = LayerMask.NameToLayer("Ignore Raycast") };
-			zone.transform.position = center;
-			BoxCollider box = zone.AddComponent<BoxCollider>();
-			box.size = size;
-			box.isTrigger = true;
-			return zone;
 		}
 	}
 }
