@@ -1,6 +1,4 @@
 using UnityEngine;
-using Lanvovio;
-using Lanvovio.Mobile.UI;
 using Evolution.Common;
 
 namespace Evolution.IndianHunter.GUI.Controls
@@ -10,7 +8,7 @@ namespace Evolution.IndianHunter.GUI.Controls
     /// finger's offset from the image centre divided by Radius (-1 to 1 each, up is positive),
     /// and 0, 0 once the finger is lifted.
     /// </summary>
-    public class Joystick : Image, ITouchListener, IPriorityItem
+    public class Joystick : TouchControl
     {
         public event InputUpdateHandler UpdateInput
         {
@@ -18,30 +16,12 @@ namespace Evolution.IndianHunter.GUI.Controls
             remove { _InputUpdateInvoker -= value; }
         }
 
-        #region Variables
-
         /// <summary>
         /// Distance from the centre, in pixels, that gives full input.
         /// </summary>
         public int Radius { get; set; }
 
-        /// <summary>
-        /// Figer ID associated to the touch input.
-        /// The value is -1 when no input is given.
-        /// </summary>
-        int _LastFingerId = -1;
-
         InputUpdateHandler _InputUpdateInvoker;
-
-        int IPriorityItem.Priority
-        {
-            get
-            {
-                return 1;
-            }
-        }
-
-        #endregion Variables
 
         /// <summary>
         /// Registers input listener and sets default values.
@@ -50,56 +30,29 @@ namespace Evolution.IndianHunter.GUI.Controls
         public Joystick(string name = null) : base(name)
         {
             Radius = 50;
-            TouchManager.Instance.AddListener(this);
         }
 
-        bool ITouchListener.IsInRange(Touch touch)
+        protected override int Priority
         {
-            if (!Visible) return false;
-
-            // Allow joysticks which are already locked.
-            if (touch.fingerId == _LastFingerId) return true;
-
-            Vector2 pos = touch.position;
-            pos.y = Screen.height - pos.y;
-            Vector2 min = GlobalPosition;
-            Vector2 max = GlobalPosition + Size;
-            return min.x <= pos.x && pos.x <= max.x && min.y <= pos.y && pos.y <= max.y;
+            get { return 1; }
         }
 
-        bool ITouchListener.ProcessTouchInput(Touch touch)
+        protected override void ProcessFinger(Touch touch, bool lifted)
         {
-            if (_LastFingerId == -1)
+            Vector2 offset = Vector2.zero;
+            if (!lifted)
             {
-                _LastFingerId = touch.fingerId;
-                TouchManager.Instance.AddLock(_LastFingerId, this);
+                Vector2 pos = touch.position;
+                pos.y = Screen.height - pos.y;
+                offset = (pos - (GlobalPosition + Size * 0.5f)) / Radius;
+                if (offset.magnitude > 1f) offset = offset.normalized;
             }
 
-            // Only one touch location responding per joystick
-            if (_LastFingerId == touch.fingerId)
+            if (_InputUpdateInvoker != null)
             {
-                Vector2 offset = Vector2.zero;
-                if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
-                {
-                    TouchManager.Instance.RemoveLock(_LastFingerId);
-                    _LastFingerId = -1;
-                }
-                else
-                {
-                    Vector2 pos = touch.position;
-                    pos.y = Screen.height - pos.y;
-                    offset = (pos - (GlobalPosition + Size * 0.5f)) / Radius;
-                    if (offset.magnitude > 1f) offset = offset.normalized;
-                }
-
-                if (_InputUpdateInvoker != null)
-                {
-                    // GUI y grows downwards, so pushing the stick up gives a positive vertical value.
-                    _InputUpdateInvoker(offset.x, -offset.y);
-                }
+                // GUI y grows downwards, so pushing the stick up gives a positive vertical value.
+                _InputUpdateInvoker(offset.x, -offset.y);
             }
-
-            return true;
         }
     }
 }
