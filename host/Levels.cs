@@ -106,9 +106,12 @@ namespace Evolution.Host
 			{
 				Prefabs.Waypoints("WapitiWaypoint", new Vector3(0f, 0f, 45f), 15f, 6);
 				var herd = new List<NPCBaseWithBodyParts>();
+				// The herd shares its looping walk and run clips, as a prefab's animals do: the step event goes on them once.
+				AnimationClip[] clips = { new AnimationClip { name = "Walk", wrapMode = WrapMode.Loop }, new AnimationClip { name = "Run", wrapMode = WrapMode.Loop } };
 				for (int i = 0; i < 3; i++)
 				{
 					herd.Add(Prefabs.Animal<WapitiExtension>("anml_wapiti_" + i, AnimalType.Wapiti, null, new Vector3(i * 3f, 0f, 35f), player, "", 12));
+					herd[i].animation.clips = clips;
 					Prefabs.Sounds(herd[i], "Wapiti", new[] { "Walk" }, new[] { "wapiti_step" });
 				}
 				Prefabs.HerdSound("WapitiHerd", herd, new[] { "Walk", "Run" }, new[] { "wapiti_herd_walk", "wapiti_herd_run" });

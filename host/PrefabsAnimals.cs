@@ -217,14 +217,14 @@ namespace Evolution.Host
 		}
 
 		/// <summary>
-		/// An animal's idle clips IdleA, IdleB, ... (the first is its default clip) and the controller that blends
-		/// between them at random.
+		/// An animal's idle clips IdleA, IdleB, ... (looping, the first is its default clip) and the controller that
+		/// blends between them at random.
 		/// </summary>
 		public static void RandomIdle(Component animal, int count)
 		{
 			var clips = new AnimationClip[count];
 			for (int i = 0; i < count; i++)
-				clips[i] = new AnimationClip { name = "Idle" + "ABCDEFG"[i] };
+				clips[i] = new AnimationClip { name = "Idle" + "ABCDEFG"[i], wrapMode = WrapMode.Loop };
 			animal.animation.clips = clips;
 			animal.animation.clip = clips[0];
 			Component idle = animal.gameObject.AddComponent("RandomIdleAnimationController");

@@ -57,14 +57,15 @@ namespace Evolution.Host
 
 		/// <summary>
 		/// Level 01's target board on its stand, its face turned to the given point, with the mark above it that shows
-		/// (a flag turned to the player and a glow) while the practice runs.
+		/// (a flag turned to the player and a glow) while the practice runs. The face is 1.6 m square, so that every point
+		/// of it lies within the 1.2 m that Darthboard scores.
 		/// </summary>
 		public static void TargetBoard(Vector3 position, Vector3 facing)
 		{
 			var board = new GameObject("IH_LEVEL_01_TARGET");
 			board.transform.position = position;
 			board.transform.LookAt(new Vector3(facing.x, position.y, facing.z));
-			board.AddComponent<BoxCollider>().size = new Vector3(2f, 2f, 0.2f);
+			board.AddComponent<BoxCollider>().size = new Vector3(1.6f, 1.6f, 0.2f);
 			board.AddComponent<MeshRenderer>();
 			board.AddComponent<Darthboard>().ActionName = "IH_LEVEL_01_TARGET";
 
@@ -82,7 +83,7 @@ namespace Evolution.Host
 			var fire = new GameObject("IH_LEVEL_01_CAMPFIRE");
 			fire.transform.position = position + new Vector3(3f, 0f, 0f);
 			fire.AddComponent<ParticleEmitterActionReceiver>().ActionName = "IH_LEVEL_01_CAMPFIRE";
-			fire.GetComponent<ParticleSystem>().Stop();
+			fire.GetComponent<ParticleSystem>().playOnAwake = false;
 
 			var tipis = new GameObject("CampTipis");
 			tipis.transform.position = position + new Vector3(0f, 0f, 4f);

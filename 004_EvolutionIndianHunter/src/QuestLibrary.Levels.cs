@@ -66,12 +66,13 @@ namespace Evolution.IndianHunter
 					completeQuestActivations: new QuestReferenceInfo[] { "IH_LEVEL_01_CAMP" })
 					{ Name = "IH_LEVEL_01_LEARN", Location = new[] { "IH_LEVEL_01_TIPI" } },
 				new QuestInfo(104,
-					startTriggers: new TriggerInfo[] { new ActionTriggerInfo("MISC", "IH_LEVEL_01_TARGET", ActionState.Exit), new ActionTriggerInfo("TRIGGERCOMPONENTS", "IH_LEVEL_01_CAMP", ActionState.Enter), new ActionTriggerInfo("PARTICLES", "IH_LEVEL_01_CAMPFIRE", ActionState.Enter) },
+					startTriggers: new TriggerInfo[] { new ActionTriggerInfo("MISC", "IH_LEVEL_01_TARGET", ActionState.Exit), new ActionTriggerInfo("PARTICLES", "IH_LEVEL_01_TARGET", ActionState.Stopped), new ActionTriggerInfo("TRIGGERCOMPONENTS", "IH_LEVEL_01_CAMP", ActionState.Enter), new ActionTriggerInfo("PARTICLES", "IH_LEVEL_01_CAMPFIRE", ActionState.Enter) },
 					conditions: new ConditionInfo[] { new ActionConditionInfo("TRIGGERS", "IH_LEVEL_01_CAMP", ActionState.Enter) },
 					completedTriggers: new TriggerInfo[] { new AddPointsTriggerInfo(100), new LeaveGameTriggerInfo(2f) })
 					{ Name = "IH_LEVEL_01_CAMP", Location = new[] { "IH_LEVEL_01_CAMP" } },
 				Death(105, "IH_LEVEL_01_DEATH"),
-				// Target practice on the way: the board counts hits from the walk's end until the way to the camp begins.
+				// Target practice on the way: the board counts hits from the walk's end until the way to the camp begins,
+				// which also puts out its mark.
 				new QuestInfo(106,
 					startTriggers: new TriggerInfo[] { new ActionTriggerInfo("MISC", "IH_LEVEL_01_TARGET", ActionState.Enter), new ActionTriggerInfo("PARTICLES", "IH_LEVEL_01_TARGET", ActionState.Started) },
 					conditions: new ConditionInfo[] { new ActionConditionInfo("MISC", "LEVEL_01_TARGET_HITS", ActionState.Updated) },

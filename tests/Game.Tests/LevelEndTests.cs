@@ -2,12 +2,14 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using Evolution;
 using Evolution.Achievements;
 using Evolution.IndianHunter;
 using Evolution.IndianHunter.Character;
 using Evolution.IndianHunter.Character.NPC;
 using Evolution.IndianHunter.Character.Player;
 using Evolution.IndianHunter.GUI;
+using Evolution.IndianHunter.Types;
 using Evolution.Quests;
 using UnityEngine;
 using Xunit;
@@ -118,6 +120,13 @@ namespace Game.Tests
                 Assert.False(Shows("Move with the joystick."));
                 // The target practice began: its mark over the board (a PARTICLES receiver) glows.
                 Assert.True(GameObject.Find("TargetGlow").GetComponent<ParticleSystem>().isPlaying);
+                Assert.False(GameObject.Find("IH_LEVEL_01_CAMPFIRE").GetComponent<ParticleSystem>().isPlaying);
+
+                // The camp goal starts: the fire lights and the practice ends, unhit, so its mark goes out.
+                GameSession.Run("tap IH_Stone(Clone)", "wait 0.5", "tap IH_LEVEL_01_TIPI", "wait 0.5", "tap learnbox", "wait 0.5");
+                Assert.Equal(QuestState.Active, Goal("IH_LEVEL_01_CAMP"));
+                Assert.True(GameObject.Find("IH_LEVEL_01_CAMPFIRE").GetComponent<ParticleSystem>().isPlaying);
+                Assert.False(GameObject.Find("TargetGlow").GetComponent<ParticleSystem>().isPlaying);
                 Leave();
             });
         }
@@ -237,6 +246,8 @@ namespace Game.Tests
                 Assert.NotNull(GameObject.Find("char_chayton").transform.parent);
                 GameSession.Run("wait 16");
                 Assert.Equal(UIState.Highscores, StateManager.ActiveUI);
+                // "Next" would open the paid Level_13, which is not bought.
+                Assert.False(((Lanvovio.Mobile.UI.Control)Lanvovio.Mobile.UIContext.Instance["nextLevel"]).Visible);
                 GameSession.Run("tap gameOver");
                 Assert.Equal(UIState.GameOverScreen, StateManager.ActiveUI);
                 Assert.True(Shows("Chayton is home again. Akecheta is proud of him: the story is over. Thank you for playing!"), GameSession.Host.Screen());
@@ -290,6 +301,12 @@ namespace Game.Tests
         [Fact]
         public void J22_AChallengeRunsAgainstItsTimerAndEndsOnTheChallengeHighscoreScreen()
         {
+            // A score on the server for this challenge, just above what the run can reach: the result's ranking box shows
+            // this or an earlier run's such score (only this challenge's board holds them).
+            string rival = "j22" + Guid.NewGuid().ToString("N").Substring(0, 10);
+            var db = new DatabaseConnector("127.0.0.1");
+            Assert.True(db.Register(rival, "hash", rival + "@example.org"));
+            db.InsertMissionData(LevelID.Challenge_01, DifficultyStages.IH_DIFF_NORMAL, new LevelStatesWrapper { Points = 1111 }, MissionState.Won, 60);
             Playing(() =>
             {
                 Play("Challenge_01", "MainMenuPlayButton", "ModeChallengeButton");
@@ -302,6 +319,7 @@ namespace Game.Tests
                 Assert.InRange(timer, 1000 - 10 * 10, 1000 - 10 * 4);
                 Assert.True(Shows(timer.ToString()) && Shows((timer + 150).ToString()) && Shows("Challenge result"));
                 Assert.Equal(timer + 150, StateManager.Highscores[Level.Challenge_01]);
+                Assert.True(Shows("Rank") && Engine.GuiDraws.Any(d => d.Text != null && d.Text.StartsWith("j22")), GameSession.Host.Screen());
 
                 GameSession.Run("tap ChallengeHighscoresBackButton");
                 Assert.Equal(UIState.MainMenu, StateManager.ActiveUI);

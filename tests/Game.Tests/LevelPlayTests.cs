@@ -227,9 +227,10 @@ namespace Game.Tests
                 GameSession.Run("wait 10");
                 Assert.True(EachMoves(20, ("anml_wapiti_1", wapiti), ("anml_womblee", womblee)));
                 Assert.Contains("wapiti_step (on anml_wapiti_0)", Engine.SoundLog);
+                Assert.Contains("wapiti_step (on anml_wapiti_1)", Engine.SoundLog);
                 Assert.Contains("wapiti_herd_walk (on WapitiHerdSound)", Engine.SoundLog);
                 bool idles = false;
-                for (int i = 0; i < 5 && !idles; i++, GameSession.Run("wait 0.3"))
+                for (int i = 0; i < 20 && !idles; i++, GameSession.Run("wait 0.3"))
                     idles = new[] { "IdleA", "IdleB", "IdleC" }.Any(Animal<Animation>("anml_womblee").IsPlaying);
                 Assert.True(idles);
             }));

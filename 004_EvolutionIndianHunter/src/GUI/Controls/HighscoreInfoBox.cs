@@ -59,9 +59,10 @@ namespace Evolution.IndianHunter.GUI.Controls
                 IHButton nextLvlButton=UIContext.Instance.GetComponent<IHButton>("nextLevel");
 
                 // Hides "next level" on the last level in the list, on a failed level, on Level_11
-                // in the light version, and on LEVEL_11 in any version. Otherwise it targets the
-                // level whose ID is one higher, e.g. LEVEL_05 leads to LEVEL_06.
-                if (currentLVL.ArrayIndex == (Level.Count - 1)||StateManager.LevelStates.Failed||((StateManager.IsLightVersion)&& currentLVL==Level.Level_11)||currentLVL.LevelID==Evolution.IndianHunter.Types.LevelID.Level_11)
+                // in the light version, on LEVEL_11 in any version, and on Level_12 while the paid
+                // Level_13 is not owned. Otherwise it targets the level whose ID is one higher,
+                // e.g. LEVEL_05 leads to LEVEL_06.
+                if (currentLVL.ArrayIndex == (Level.Count - 1)||StateManager.LevelStates.Failed||((StateManager.IsLightVersion)&& currentLVL==Level.Level_11)||currentLVL.LevelID==Evolution.IndianHunter.Types.LevelID.Level_11||(currentLVL==Level.Level_12&&!StateManager.IsUpgradeAvailable(IAPIdentifier.Level13)))
                 {
                     nextLvlButton.Visible = false;
                 }
