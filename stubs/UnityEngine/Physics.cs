@@ -44,6 +44,8 @@ namespace UnityEngine
 		{
 			if (dt <= 0f) return;
 			Collider[] colliders = Colliders().ToArray();
+			// A body pushed out of a collider touches it, though the push leaves the two apart by a rounding error.
+			var pushed = new HashSet<long>();
 			foreach (Rigidbody body in UnityEngine.Object.FindObjectsOfType(typeof(Rigidbody)).Cast<Rigidbody>())
 			{
 				body.Integrate(dt);
@@ -59,6 +61,7 @@ namespace UnityEngine
 						if (Shape.Penetration(own, other, out push))
 						{
 							body.transform.position += push;
+							pushed.Add(Key(own, other));
 							Vector3 n = push.normalized;
 							float into = Vector3.Dot(body.velocity, n);
 							if (into < 0f) body.velocity -= n * into;
@@ -74,7 +77,7 @@ namespace UnityEngine
 					Collider a = colliders[i], b = colliders[j];
 					if (!IsBody(a) && !IsBody(b)) continue;
 					if (a.attachedRigidbody != null && a.attachedRigidbody == b.attachedRigidbody) continue;
-					if (Ignored(a, b) || !Shape.Overlaps(a, b)) continue;
+					if (Ignored(a, b) || !(Shape.Overlaps(a, b) || pushed.Contains(Key(a, b)))) continue;
 					if (!a.isTrigger && !b.isTrigger && (Passable(a) || Passable(b))) continue;
 					long key = Key(a, b);
 					now[key] = a.isTrigger || b.isTrigger;
