@@ -241,14 +241,13 @@ namespace Evolution.Achievements
 						// an increment. For example, 30 stored plus 25 reported gives 55, and 80
 						// plus 40 gives 120.
 						progress += loadedAchievement.percentCompleted;
-						if(progress >= 100){
-							// The local flag is keyed by the service identifier here, but the
-							// offline branch and IsAchievementComplete key it by the enum name, so
-							// the two key styles differ.
-							PlayerPrefs.SetInt("IH_ACHIEVEMENT_"+stringIdentifier,1);
-							Debug.Log("ACHIEVEMENTPROGRESS REPORTED IHACHIEVEMENT_"+stringIdentifier);
-							IHDebug.Instance.Log("ACHIEVEMENTPROGRESS REPORTED IHACHIEVEMENT_"+stringIdentifier);
-						}
+					}
+					if(progress >= 100){
+						// The local flag is keyed by the enum name, like the offline branch
+						// and IsAchievementComplete.
+						PlayerPrefs.SetInt("IH_ACHIEVEMENT_"+AchievementIdentifierDataMapper.identifierFromProductKey(stringIdentifier),1);
+						Debug.Log("ACHIEVEMENTPROGRESS REPORTED IHACHIEVEMENT_"+stringIdentifier);
+						IHDebug.Instance.Log("ACHIEVEMENTPROGRESS REPORTED IHACHIEVEMENT_"+stringIdentifier);
 					}
 					
 					Social.ReportProgress(stringIdentifier, progress,(success) => {
