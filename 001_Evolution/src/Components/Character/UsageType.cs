@@ -16,7 +16,7 @@ namespace Evolution.Components.Character
 		None = 0x00,
 		Misc = 0x01,
 		Weapon = 0x02,
-		Ability = 0x03,
+		Ability = 0x08,
 		Exploration = 0x04
 	}
 }
