@@ -253,9 +253,9 @@ public class FishAI : MonoBehaviour
 			{
 				cnt++;
 				_RndWaypoint = UnityEngine.Random.Range (0, _Waypoints.Count );
-				if (_Waypoints[_RndWaypoint] != _CurWaypoint) 
+				if (_Waypoints[_RndWaypoint] == _CurWaypoint) 
 				{
-					_RndWaypoint = UnityEngine.Mathf.Max(UnityEngine.Random.Range (0, _Waypoints.Count ) - 1, 0);
+					_RndWaypoint = (_RndWaypoint + 1 + UnityEngine.Random.Range (0, _Waypoints.Count - 1)) % _Waypoints.Count;
 				}
 				isValidWaypoint = true;
 			}
