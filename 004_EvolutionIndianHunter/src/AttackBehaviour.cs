@@ -63,14 +63,17 @@ public class AttackBehaviour : AttendiveBehaviour
 	{
 		if (theFoe != null)
 		{
-			// Polled each frame; starting to flee also ends the wait, and FoeReached then runs
-			// anyway.
+			// Polled each frame; starting to flee also ends the wait, and the attack is then
+			// skipped.
 			while(Vector3.Distance(gameObject.transform.position,theFoe.transform.position) > DistanceForFoeReached && IsFleeing == false)
 			{
 				yield return null;
 			}
 			
-			FoeReached(theFoe);
+			if (IsFleeing == false)
+				FoeReached(theFoe);
+			else
+				IsFollowingAndAttacking = false;
 		}
 	}
 	
