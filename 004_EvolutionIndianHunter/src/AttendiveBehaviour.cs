@@ -105,7 +105,7 @@ public abstract class AttendiveBehaviour : NPCBaseWithBodyParts, ISeeSenseCallba
 	protected Animation _GetRandomAttendiveAnimation()
 	{
 		Animation lAttendiveAnimation = null;
-		// A null or empty list yields null, and BeAttendive then fails on reading its clip.
+		// A null or empty list yields null, and BeAttendive then skips the watch.
 		if (AttendiveAnimations != null && AttendiveAnimations.Count > 0)
 		{
 			lAttendiveAnimation = AttendiveAnimations[_RandomAttendiveAnimationIndex];
@@ -135,11 +135,13 @@ public abstract class AttendiveBehaviour : NPCBaseWithBodyParts, ISeeSenseCallba
 		// watching.
 		if(NPCPart != null && IsAttendive == false)
 		{
+			Animation lAttendiveAnimation = _GetRandomAttendiveAnimation();
+			if (lAttendiveAnimation == null)
+				yield break;
 			LookToFoe(foe);
 		
 			PrepareRestorePrePostPlayAnimationState(true);
 		
-			Animation lAttendiveAnimation = _GetRandomAttendiveAnimation();
 			// Watching ends at the latest when one play of the chosen clip has finished.
 			float lTimeStampAwareAnimEnds = Time.time + lAttendiveAnimation.clip.length;
 			// The distance at the moment of noticing is the baseline that later approaches are
