@@ -36,6 +36,7 @@ namespace Evolution.IndianHunter.Character.NPC.AI.BehaviourTree
 		private float maxDistance = 25f;
 		private bool reachedFoe = false;
 		private bool escaped = false;
+		private Coroutine followRoutine;
 
 		public float Distance 
 		{
@@ -76,7 +77,7 @@ namespace Evolution.IndianHunter.Character.NPC.AI.BehaviourTree
 				State = NodeState.running;
 				// The target and limits are captured when the chase starts; later changes to the
 				// blackboard or properties do not affect it.
-				character.StartCoroutine(FollowGameObject(internalBlackboard.lastNoticedFoe, maxTimeToFollow, distance, maxDistance));
+				followRoutine = character.StartCoroutine(FollowGameObject(internalBlackboard.lastNoticedFoe, maxTimeToFollow, distance, maxDistance));
 				return NodeState.running;
 			}
 			else if (State == NodeState.running)
@@ -130,8 +131,12 @@ namespace Evolution.IndianHunter.Character.NPC.AI.BehaviourTree
 			this.reachedFoe = false;
 			this.escaped = false;
 			this.follow = false;
-			// Stopping by name only affects coroutines that were started with a name string.
-			character.StopCoroutine("FollowGameObject");
+			// The chase is stopped through the handle returned when it was started.
+			if (followRoutine != null)
+			{
+				character.StopCoroutine(followRoutine);
+				followRoutine = null;
+			}
 
 			State = NodeState.ready;
 			base.Stop();
