@@ -34,8 +34,9 @@ namespace Evolution.IndianHunter.Character.NPC.AI.BehaviourTree
 				return NodeState.running;
 			} 
 
-			// Reached only once the coroutine has set success; State stays success afterwards, so
-			// a later call returns success without turning again.
+			// Reached only once the coroutine has set success; State goes back to ready, so
+			// a later call starts a new turn.
+			State = NodeState.ready;
 			return NodeState.success;
 			
 		}
