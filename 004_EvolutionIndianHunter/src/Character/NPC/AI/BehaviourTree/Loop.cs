@@ -26,9 +26,13 @@ namespace Evolution.IndianHunter.Character.NPC.AI.BehaviourTree
 				return NodeState.error;
 			}
 			
-			// Returns only on running, fail or error; if every child always succeeds this loop
-			// never ends and freezes the frame.
+			// Returns only on running, fail or error; after one full pass of successes it returns
+			// running and the next tick starts over from the first child.
+			bool passDone = false;
 			while (true) {
+				if (passDone)
+					return NodeState.running;
+				passDone = true;
 
 				foreach (Node child in children)
 				{
@@ -74,6 +78,7 @@ namespace Evolution.IndianHunter.Character.NPC.AI.BehaviourTree
 
 		public override void Stop()
 		{
+			lastRunningNode = null;
 			foreach (var child in children)
 				child.Stop();
 		}
