@@ -41,7 +41,7 @@ namespace Evolution.IndianHunter.Character.NPC.AI.BehaviourTree
 					if (r == NodeState.success)
 					{
 						Debug.Log(child.name + " returned Success in" + name);
-						break;
+						return NodeState.running;
 					}
 						
 					
@@ -62,6 +62,7 @@ namespace Evolution.IndianHunter.Character.NPC.AI.BehaviourTree
 						return NodeState.error;
 					}
 				}
+				return NodeState.error;
 			}
 		}
 		public override void Stop()
