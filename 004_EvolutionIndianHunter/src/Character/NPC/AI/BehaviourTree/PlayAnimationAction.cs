@@ -6,7 +6,7 @@ namespace Evolution.IndianHunter.Character.NPC.AI.BehaviourTree
 {
 	/// <summary>
 	/// Plays a named animation, or a random idle when no name is set, and reports running until the
-	/// finish callback resets it.
+	/// finish callback marks it done.
 	/// </summary>
 	public sealed class PlayAnimationAction : ActionNode
 	{
@@ -145,7 +145,8 @@ namespace Evolution.IndianHunter.Character.NPC.AI.BehaviourTree
 
 			} while(_isPlayingAttackAnimation);
 
-			State = NodeState.success;
+			if (State == NodeState.running)
+				State = NodeState.success;
 		}
 
 
@@ -162,15 +163,16 @@ namespace Evolution.IndianHunter.Character.NPC.AI.BehaviourTree
 		}
 
 		/// <summary>
-		/// Clearing the attack flag here also ends the facing coroutine, which then sets State to
-		/// success.
+		/// Clearing the attack flag here also ends the facing coroutine; State becomes success
+		/// unless the node was stopped.
 		/// </summary>
 		private void HandleAnimationFinished()
 		{
 			Debug.Log("Animation Finished");
 			_isPlayingAttackAnimation = false;
 			_theController.AllowAutomaticIdleAnimations = true;
-			State = NodeState.ready;
+			if (State == NodeState.running)
+				State = NodeState.success;
 		}
 		
 		
