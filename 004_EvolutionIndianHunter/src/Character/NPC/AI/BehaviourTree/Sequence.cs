@@ -55,6 +55,7 @@ namespace Evolution.IndianHunter.Character.NPC.AI.BehaviourTree
 
 		public override void Stop()
 		{
+			lastRunningNode = null;
 			foreach (var child in children)
 				child.Stop();
 		}
