@@ -269,6 +269,11 @@ namespace UnityEngine
 			return w == 0f || w == 1f ? v : v / w;
 		}
 
+		public Vector3 MultiplyVector(Vector3 v)
+		{
+			return new Vector3(m00 * v.x + m01 * v.y + m02 * v.z, m10 * v.x + m11 * v.y + m12 * v.z, m20 * v.x + m21 * v.y + m22 * v.z);
+		}
+
 		/// <summary>The inverse, by Gauss-Jordan elimination.</summary>
 		public Matrix4x4 inverse
 		{

@@ -292,7 +292,7 @@ public class BisonExtension : EscapeBehaviour, ISeeSenseCallback, IHearSenseCall
 
 				// Stores the hit point and spear direction in the hit body part's local space so
 				// they can be re-applied to the same part later.
-				_SaveWoundStateToPlayerPrefs(theHitBodyPart.transform.worldToLocalMatrix.MultiplyPoint(thePoint), theHitBodyPart.transform.worldToLocalMatrix.MultiplyPoint(theCollider.transform.forward), theCollider.transform.localRotation, theHitBodyPart.name);
+				_SaveWoundStateToPlayerPrefs(theHitBodyPart.transform.worldToLocalMatrix.MultiplyPoint(thePoint), theHitBodyPart.transform.worldToLocalMatrix.MultiplyVector(theCollider.transform.forward), theCollider.transform.localRotation, theHitBodyPart.name);
 
 				Destroy(GetComponent<NPCHearSense>());
 				Destroy(GetComponent<NPCSeeSense>());
