@@ -42,7 +42,7 @@ public class NPCSeeSense : NPCSenseBase
 
     public override void DestroyVisuals()
         {
-        Destroy(ViewFrustumMesh.gameObject);
+        if (ViewFrustumMesh != null) Destroy(ViewFrustumMesh.gameObject);
         }
 
     #endregion
@@ -161,7 +161,7 @@ public class NPCSeeSense : NPCSenseBase
     /// </summary>
     private void _ConstructNPCViewFrustum()
         {
-        if ((ViewFrustumMesh != null && ViewFrustumMesh.mesh.vertexCount == 0) || _HasReducedEyeSightAbility != _HasReducedEyeSightAbilityOldState)
+        if (ViewFrustumMesh != null && (ViewFrustumMesh.mesh.vertexCount == 0 || _HasReducedEyeSightAbility != _HasReducedEyeSightAbilityOldState))
             {
             var indices = VertexAndIndexAllocator.AllocIndizes();
 
