@@ -189,9 +189,15 @@ namespace Evolution.IndianHunter.Character.NPC
         /// </summary>
         private void _FindNosePlane()
         {
-            // Looked up by name in the whole scene, so every NPC shares the first object found
-            // with this name.
-            _NosePlane = GameObject.Find("SmellSenseNoseCollider");
+            // Looked up by name among this NPC's own children, so each NPC uses its own nose.
+            foreach (Transform child in GetComponentsInChildren<Transform>(true))
+            {
+                if (child.name == "SmellSenseNoseCollider")
+                {
+                    _NosePlane = child.gameObject;
+                    break;
+                }
+            }
         }
 
         /// <summary>
