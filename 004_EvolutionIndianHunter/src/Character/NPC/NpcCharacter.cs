@@ -194,7 +194,7 @@ namespace Evolution.IndianHunter.Character.NPC
             }
 
             _StoppingDistance = stoppingDistance;
-            _CurrentPath = null;
+            ResetCurrentPath();
             _Seeker.StartPath(transform.position, position);
             PathPending = true;
         }
