@@ -96,7 +96,8 @@ namespace Evolution.IndianHunter.Character.NPC
         {
                 _DestinationWaypoint = _GetFleePoint();
 
-                StartCoroutine(FleeToNewWaypoint(_DestinationWaypoint));
+                StopCoroutine("FleeToNewWaypoint");
+                StartCoroutine("FleeToNewWaypoint", _DestinationWaypoint);
                 // Nearby animals are sent to the same flee point.
                 TellTheOthersToFleeToFleePoint(_DestinationWaypoint);
         }
