@@ -430,7 +430,7 @@ public class BisonExtension : EscapeBehaviour, ISeeSenseCallback, IHearSenseCall
 		{
 			// Followers get no waypoint of their own; the lead hands them its waypoint through
 			// SetCurrentWaypoint.
-			returnWaypoint = _IsLead ? GetNearestWaypointFromHere(gameObject.transform.position) : null;
+			returnWaypoint = _IsLead ? _GetAWaypointFromHere(gameObject.transform.position, false, 1) : null;
 		}
 		else
 		{

@@ -177,7 +177,7 @@ namespace Evolution.IndianHunter.Character.NPC
             // it, the wandering coroutine never starts.
             if (_Waypoints.Count > 0  && !DontBehaveLikeWanted)
             {
-                StartCoroutine (BehaveLikeWanted ());
+                StartCoroutine ("BehaveLikeWanted");
             }
 
             EvoApplication.PlayerCharacterChanged += PlayerCharacterChanged;
@@ -227,7 +227,7 @@ namespace Evolution.IndianHunter.Character.NPC
                         if (theWayPoint != null)
                         {
                             SetCurrentWaypoint(theWayPoint);
-                            yield return StartCoroutine (GotoWaypoint());
+                            yield return StartCoroutine ("GotoWaypoint");
                         }
                     }
                }
@@ -455,7 +455,7 @@ namespace Evolution.IndianHunter.Character.NPC
             }
         }
 
-        private BisonWaypoint 
+        protected BisonWaypoint 
             _GetAWaypointFromHere (Vector3 here, bool isFarthestWaypoint, int chooseOneOf)
         {
             BisonWaypoint bWaypoint = null;
@@ -506,13 +506,13 @@ namespace Evolution.IndianHunter.Character.NPC
         public BisonWaypoint 
             GetNearestWaypointFromHere (Vector3 here)
         {
-            return _GetAWaypointFromHere (here, false, 1);       
+            return _GetAWaypointFromHere (here, false, 0);       
         }
         
         public BisonWaypoint 
             GetFarthestWaypointFromHere (Vector3 here)
         {
-            return _GetAWaypointFromHere (here, true, 1);       
+            return _GetAWaypointFromHere (here, true, 0);       
         }
 
         protected virtual void 
