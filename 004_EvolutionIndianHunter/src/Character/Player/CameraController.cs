@@ -161,9 +161,9 @@ namespace Evolution.IndianHunter.Character.Player
                             FadeOutPlane.active = false;
                         }
                     }
-                    // Runs every fading frame, including the frame that finished the fade, so the
-                    // UI ends up as _ShowUIInCutscenes rather than as the true set just above.
-                    EnableGUI(_ShowUIInCutscenes);
+                    // Runs every fading frame; the frame that finished the fade keeps the true set
+                    // just above.
+                    if (_IsFadingOut) EnableGUI(_ShowUIInCutscenes);
                     FadeOutPlane.renderer.material.color = new Color(0, 0, 0, TransparenzIn);
                 }
 
@@ -178,7 +178,7 @@ namespace Evolution.IndianHunter.Character.Player
                         EnableGUI(true);
                         FadeOutPlane.active = false;
                     }
-                    EnableGUI(_ShowUIInCutscenes);
+                    if (_IsFadingIn) EnableGUI(_ShowUIInCutscenes);
                     FadeOutPlane.renderer.material.color = new Color(0, 0, 0, TransparenzIn);
                 }
             }
