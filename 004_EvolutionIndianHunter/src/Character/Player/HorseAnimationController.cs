@@ -27,10 +27,10 @@ namespace Evolution.IndianHunter.Character.Player
 
         private void OnDestroy()
         {
-            // Fetched again so the handler is removed from the current player character, which may
-            // differ from the one in Awake.
-            _Character = EvoApplication.PlayerCharacter as CharacterBase;
-            _Character.MovementStateChanged -= HandleMovementStateChanged;
+            // The handler is removed from the player character it was added to in Awake, which may
+            // differ from the current one.
+            if ( _Character != null )
+                _Character.MovementStateChanged -= HandleMovementStateChanged;
         }
 
         private void HandleMovementStateChanged( CharacterBase character , MovementState state )
