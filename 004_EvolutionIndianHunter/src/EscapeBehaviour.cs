@@ -54,9 +54,13 @@ public class EscapeBehaviour : AttendiveBehaviour
 		{
 			if (tRefugee != this && tRefugee != null)
 			{
-				// The returned enumerator is always null, so the effect comes only from the body
-				// running synchronously when the method is called.
-				StartCoroutine(tRefugee.FleeToNewWaypoint(fleePoint));
+				// The base version runs its body at the call and returns null. A subclass's coroutine
+				// version is run on the refugee by name, so the refugee's own next flee can stop it.
+				if (tRefugee.FleeToNewWaypoint(fleePoint) != null)
+				{
+					tRefugee.StopCoroutine("FleeToNewWaypoint");
+					tRefugee.StartCoroutine("FleeToNewWaypoint", fleePoint);
+				}
 			}
 		}
 	}
