@@ -67,6 +67,11 @@ namespace Evolution.IndianHunter.GUI.Behaviours
         {
             target.Click -= HandleTargetClicked;
             StateManager.MountAvailable -= HandleMountHorseChanged;
+            PlayerCharacter player = EvoApplication.PlayerCharacter as PlayerCharacter;
+            if (player != null)
+            {
+                player.StateChanged -= HandleStateChanged;
+            }
 
             _Target = null;
         }
