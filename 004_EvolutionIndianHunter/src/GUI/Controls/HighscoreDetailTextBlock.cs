@@ -45,12 +45,17 @@ namespace Evolution.IndianHunter.GUI.Controls
                 if (_TextKeyCount == 0)
                 {
                     _InternalAlpha = 0;
+                    // A reused block keeps nothing of its previous page.
+                    _TextArea.TextKey = null;
+                    _PointText.Text = null;
+                    IconImage.Texture = null;
                 }
                 else
                 {
                     // Setting a null array throws at the Count call above, before any field
                     // changes.
                     _TextArea.TextKey = _TextKeys[_TextKeyPos];
+                    setText();
                 }
             }
         }
@@ -315,6 +320,19 @@ namespace Evolution.IndianHunter.GUI.Controls
             // raises Closed.
             if (!NextKey())
             {
+                _StartVisibleTime = -1f;
+                if (_PauseWhenDisplayed)
+                {
+                    // Time is only resumed outside the in-game menu, since that menu keeps the game
+                    // paused itself.
+                    if (StateManager.UIType != UIType.IngameMenu)
+                    {
+                        Time.timeScale = 1;
+                        RaycastListener.Instance.Active = true;
+                    }
+                    ActionData pData = new ActionData(this, "pause", ActionState.Stopped, null);
+                    pData.Send("PAUSE");
+                }
                 _Closed?.Invoke();
                 this.Visible = false;
             }
