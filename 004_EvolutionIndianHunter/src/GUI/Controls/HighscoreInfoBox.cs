@@ -20,6 +20,7 @@ namespace Evolution.IndianHunter.GUI.Controls
     /// </summary>
     class HighscoreInfoBox : Container
     {
+        private HighscoreDetailTextBlock detailTextBlock;
 
 
         public HighscoreInfoBox(string name) : base(name)
@@ -232,6 +233,8 @@ namespace Evolution.IndianHunter.GUI.Controls
 
                 // On a passed level, lists detail text keys only for categories that scored above
                 // zero, in the order hunt, track, time, info, equipment.
+                if (detailTextBlock != null)
+                    detailTextBlock.Visible = false;
                 if (!StateManager.LevelStates.Failed)
                 {
                     List<string> texts =new List<string>();
@@ -249,7 +252,9 @@ namespace Evolution.IndianHunter.GUI.Controls
                     string[] textkeys = texts.ToArray();
 
 
-                   HighscoreDetailTextBlock textBlock = new HighscoreDetailTextBlock(null, 0.3f, false, 0.6f)
+                   if (detailTextBlock == null)
+                   {
+                   detailTextBlock = new HighscoreDetailTextBlock(null, 0.3f, false, 0.6f)
                    {
                        HAlign = HorizontalAlignment.Right,
                        VAlign = VerticalAlignment.Top,
@@ -260,9 +265,12 @@ namespace Evolution.IndianHunter.GUI.Controls
                        Visible = true
                    };
 
-                    // A new detail block is added every time the screen is shown, and earlier ones
-                    // are not removed here.
-                    AddChild(textBlock);
+                    // The detail block is added once and reused each time the screen is shown.
+                    AddChild(detailTextBlock);
+                   }
+                    HighscoreDetailTextBlock textBlock = detailTextBlock;
+                    textBlock.TextKeys = textkeys;
+                    textBlock.Visible = true;
                     textBlock.Alpha = Alpha;
                     textBlock.setText();
                 
