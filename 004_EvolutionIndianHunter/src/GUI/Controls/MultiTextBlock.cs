@@ -201,10 +201,18 @@ namespace Evolution.IndianHunter.GUI.Controls
 			StateManager.ButtonClicked();
 			// Past the last key, subscribers are told first, then the block hides.
 			if (!NextKey()) {
+				_StartVisibleTime = -1f;
 				if (_Closed != null) {
 					_Closed.Invoke();
 				}
 				Visible = false;
+				if (_PauseWhenDisplayed) {
+					if (StateManager.UIType != UIType.IngameMenu) {
+						Time.timeScale = 1f;
+						RaycastListener.Instance.Active = true;
+					}
+					new ActionData(this, "pause", ActionState.Stopped).Send("PAUSE");
+				}
 			}
 		}
 
