@@ -136,6 +136,8 @@ namespace Evolution.IndianHunter.GUI.Controls {
 					// Reset the Table
 					this.highscoreArray = null;
 
+					NoInternetText.Visible = false;
+
 					// Get the current PlayerPoints
 					int points = StateManager.LevelStates.Points;
 
