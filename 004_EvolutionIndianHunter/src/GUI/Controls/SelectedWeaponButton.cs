@@ -89,7 +89,7 @@ namespace Evolution.IndianHunter.GUI.Controls
                 _inventoryCount = count;
             }
 
-            DisplayWeaponCount(_sheetCount, _inventoryCount, slot.Item);
+            DisplayWeaponCount(_sheetCount, _inventoryCount, currentWeaponInfo);
         }
 
         private void HandleSelectedWeaponChanged(ItemInfo info)
