@@ -57,9 +57,9 @@ namespace Evolution.IndianHunter.GUI {
                 // Input.GetKey stays true on every frame the key is held. The one-second gap after
                 // the last accepted press stops a single long press from quitting, or from opening
                 // and closing the menu several times.
-                if (Time.time - ClickedTime > 1.0f)
+                if (Time.realtimeSinceStartup - ClickedTime > 1.0f)
                     if (Input.GetKey(KeyCode.Escape)) {
-                        ClickedTime = Time.time;
+                        ClickedTime = Time.realtimeSinceStartup;
                         // The back key only does something in the main menu, where it quits, and
                         // in the in-game HUD, where it toggles the menu. In every other state it
                         // is ignored, though the press still resets the one-second gap.
@@ -217,7 +217,7 @@ namespace Evolution.IndianHunter.GUI {
         private void Awake() {
             // Starting the timer at wake-up also ignores the back key during the first second
             // after the HUD is created.
-            ClickedTime = Time.time;
+            ClickedTime = Time.realtimeSinceStartup;
             Debug.Log("GameHUD Awakes");
             // The HUD survives scene loads, so one instance and its loaded container serve both
             // the menus and the levels.
