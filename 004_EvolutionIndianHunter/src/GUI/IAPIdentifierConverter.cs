@@ -17,8 +17,8 @@ namespace Evolution.IndianHunter.GUI
 		
 		public string ConvertBack(object value, IFormatProvider provider = null)
 		{
-			// Works only on string values; passing an IAPIdentifier would fail the cast.
-			return (string)value;
+			// Accepts an IAPIdentifier or a string and returns its name.
+			return value == null ? null : value.ToString();
 		}
 	}
 }

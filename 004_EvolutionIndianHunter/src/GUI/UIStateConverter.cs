@@ -14,8 +14,8 @@ namespace Evolution.IndianHunter.GUI
 		
 		public string ConvertBack(object value, IFormatProvider provider = null)
 		{
-			// The cast only works if value is already a string; an enum value would throw.
-			return (string)value;
+			// Accepts a UIState or a string and returns its name.
+			return value == null ? null : value.ToString();
 		}
 	}
 }
