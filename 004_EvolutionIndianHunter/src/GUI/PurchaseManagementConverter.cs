@@ -15,8 +15,8 @@ namespace Evolution.IndianHunter.GUI
 		
 		public string ConvertBack(object value, IFormatProvider provider = null)
 		{
-			// Throws unless value is already a string.
-			return (string)value;
+			// Returns the enum name, or the value itself when it is already a string.
+			return value == null ? null : value.ToString();
 		}
 	}
 }
