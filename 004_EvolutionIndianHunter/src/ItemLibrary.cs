@@ -242,13 +242,13 @@ namespace Evolution.IndianHunter
 			item = new MiscItem(itemTypeValue++) {Name = "IH_LEVEL_07_BOW_LINEN", IconLarge = "UI/items/bogen_leinen_solo"};
 			AllItems[(int)IH_ItemType.IH_LEVEL_07_BOW_LINEN] = item;
 
-			item = new MiscItem(itemTypeValue++) {Name = "IH_LEVEL_07_BOW_LINEN", IconLarge = "UI/items/bogen_verzierung_solo"};
+			item = new MiscItem(itemTypeValue++) {Name = "IH_LEVEL_07_BOW_ORNAMENTS", IconLarge = "UI/items/bogen_verzierung_solo"};
 			AllItems[(int)IH_ItemType.IH_LEVEL_07_BOW_ORNAMENTS] = item;
 
-			item = new MiscItem(itemTypeValue++) {Name = "IH_LEVEL_07_BOW_LINEN", IconLarge = "UI/items/bogen_sehne_solo"};
+			item = new MiscItem(itemTypeValue++) {Name = "IH_LEVEL_07_BOW_STRING", IconLarge = "UI/items/bogen_sehne_solo"};
 			AllItems[(int)IH_ItemType.IH_LEVEL_07_BOW_STRING] = item;
 
-			item = new MiscItem(itemTypeValue++) {Name = "IH_LEVEL_07_BOW_LINEN", IconLarge = "UI/items/bogen_holz_solo"};
+			item = new MiscItem(itemTypeValue++) {Name = "IH_LEVEL_07_BOW_WOOD", IconLarge = "UI/items/bogen_holz_solo"};
 			AllItems[(int)IH_ItemType.IH_LEVEL_07_BOW_WOOD] = item;
 
 			// The bow is created after its four parts so the GetItem calls below find them in
