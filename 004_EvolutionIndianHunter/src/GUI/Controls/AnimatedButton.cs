@@ -24,6 +24,12 @@ namespace Evolution.IndianHunter.GUI.Controls
 			UnityEngine.Object.DontDestroyOnLoad(this.tweenObject);
 		}
 		
+		public override void Dispose ()
+		{
+			UnityEngine.Object.Destroy(this.tweenObject);
+			base.Dispose();
+		}
+		
 		protected override void DrawInternal ()
 		{
 			var x = tweenObject.transform.localPosition.x;

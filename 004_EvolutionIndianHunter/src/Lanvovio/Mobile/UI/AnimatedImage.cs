@@ -57,6 +57,7 @@ namespace Lanvovio.Mobile.UI
 		
 		public override void Dispose ()
 		{
+			Object.Destroy(this.tweenObject);
 			base.Dispose();
 		}
 		
