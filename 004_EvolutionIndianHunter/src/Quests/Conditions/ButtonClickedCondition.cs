@@ -42,11 +42,11 @@ namespace Evolution.IndianHunter.Quests.Conditions
         {
 
             base.Start();
-            Resume();
 
             // The button is looked up by ID again in Stop, so the ID must resolve to the same
             // IHButton for the handler to be removed.
             UIContext.Instance.GetComponent<IHButton>(Info.ButtonID).Click += HandleClick;
+            Resume();
 
         }
 
@@ -64,7 +64,7 @@ namespace Evolution.IndianHunter.Quests.Conditions
         }
 
         /// <summary>
-        /// Pause shares Stop's teardown, and Resume does not subscribe again.
+        /// Pause shares Stop's teardown, and Resume subscribes again.
         /// </summary>
         protected override void Pause()
         {
@@ -73,6 +73,9 @@ namespace Evolution.IndianHunter.Quests.Conditions
 
         protected override void Resume()
         {
+            IHButton button = UIContext.Instance.GetComponent<IHButton>(Info.ButtonID);
+            button.Click -= HandleClick;
+            button.Click += HandleClick;
         }
     }
 }
