@@ -43,11 +43,11 @@ namespace Evolution.IndianHunter.Quests.Conditions
         {
 
             base.Start();
-            Resume();
             // The player reference is kept so Stop detaches from the same instance it subscribed
             // to.
             _PlayerCharacter = EvoApplication.PlayerCharacter as PlayerCharacter;
             _PlayerCharacter.StateChanged += HandleCharacterStateChanged;
+            Resume();
 
         }
 
@@ -83,6 +83,11 @@ namespace Evolution.IndianHunter.Quests.Conditions
 
         protected override void Resume()
         {
+            if (_PlayerCharacter == null)
+            {
+                _PlayerCharacter = EvoApplication.PlayerCharacter as PlayerCharacter;
+                _PlayerCharacter.StateChanged += HandleCharacterStateChanged;
+            }
         }
     }
 }
