@@ -61,6 +61,11 @@ namespace Evolution.IndianHunter.Quests.Conditions
 
         protected override void Resume()
         {
+            if (coyoteBehaviour != null)
+            {
+                coyoteBehaviour.GotHit -= HandleCoyoteGotHit;
+                coyoteBehaviour.GotHit += HandleCoyoteGotHit;
+            }
         }
 
         private void FindCoyoteAndRegisterHandles()
