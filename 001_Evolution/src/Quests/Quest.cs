@@ -18,7 +18,7 @@ namespace Evolution.Quests
 		private IList<Quest> _Childs = new List<Quest>();
 		private IList<Condition> _Conditions = new List<Condition>();
 		/// <summary>
-		/// Set while Start runs, so changes during Start are judged once at its end.
+		/// Set while Start or Resume runs, so changes meanwhile are judged once at its end.
 		/// </summary>
 		private bool _Starting;
 		private bool _Paused;
@@ -106,8 +106,11 @@ namespace Evolution.Quests
 		{
 			if (State != QuestState.Active || !_Paused) return;
 			_Paused = false;
+			_Starting = true;
 			foreach (Condition condition in _Conditions) condition.Resume();
 			foreach (Quest child in _Childs) child.Resume();
+			_Starting = false;
+			Evaluate();
 		}
 
 		/// <summary>

@@ -23,6 +23,7 @@ namespace Evolution.IndianHunter.Quests.Conditions
 		
 		GameObject _ThePlayer = null;
 		GameObject _Bison = null;
+		Coroutine _DistanceCheck = null;
 
 		public BisonFoundCondition(QuestContext context, BisonFoundConditionInfo info) : base(context)
 		{
@@ -50,7 +51,7 @@ namespace Evolution.IndianHunter.Quests.Conditions
 			_DetermineGameObjects();
 			// The loop runs on TouchManager's MonoBehaviour, since a Condition cannot start
 			// coroutines itself.
-			TouchManager.Instance.StartCoroutine(DistanceCheckRoutine());
+			_DistanceCheck = TouchManager.Instance.StartCoroutine(DistanceCheckRoutine());
 		}
 
 		IEnumerator DistanceCheckRoutine()
@@ -90,7 +91,9 @@ namespace Evolution.IndianHunter.Quests.Conditions
 		}
 		protected override void Stop()
 		{
-			
+			if(_DistanceCheck != null)
+				TouchManager.Instance.StopCoroutine(_DistanceCheck);
+			_DistanceCheck = null;
 		}
 		
 		protected override void Pause()
@@ -100,7 +103,8 @@ namespace Evolution.IndianHunter.Quests.Conditions
 		
 		protected override void Resume()
 		{
-			
+			if(_ThePlayer != null && Completed == false)
+				_DistanceCheck = TouchManager.Instance.StartCoroutine(DistanceCheckRoutine());
 		}
 		
 		

@@ -34,6 +34,8 @@ namespace Evolution.IndianHunter.Quests.Conditions
 		
 		GameObject _ThePlayer = null;
 		GameObject[] _TheNPCs = null;
+		Coroutine _DistanceCheck = null;
+		bool _Paused = false;
 
 		public NPCDistanceCondition(QuestContext context, NPCDistanceConditionInfo info) : base(context)
 		{
@@ -68,7 +70,7 @@ namespace Evolution.IndianHunter.Quests.Conditions
 			_DetermineGameObjects();
 			// The loop runs on TouchManager's MonoBehaviour, as a Condition cannot start
 			// coroutines itself.
-			TouchManager.Instance.StartCoroutine(DistanceCheckRoutine());
+			_DistanceCheck = TouchManager.Instance.StartCoroutine(DistanceCheckRoutine());
 		}
 		
 		void _SignalPlayerReached(GameObject npc)
@@ -128,16 +130,30 @@ namespace Evolution.IndianHunter.Quests.Conditions
 		}
 		protected override void Stop()
 		{
+			if(_DistanceCheck != null)
+			{
+				TouchManager.Instance.StopCoroutine(_DistanceCheck);
+				_DistanceCheck = null;
+			}
 			
 		}
 		
 		protected override void Pause()
 		{
 			Stop();
+			_Paused = true;
 		}
 		
 		protected override void Resume()
 		{
+			if(_Paused)
+			{
+				_Paused = false;
+				if(Completed == false)
+				{
+					_DistanceCheck = TouchManager.Instance.StartCoroutine(DistanceCheckRoutine());
+				}
+			}
 			
 		}
 		
