@@ -118,7 +118,7 @@ namespace Evolution.IndianHunter.Quests.Conditions
             {
                 // An animal counts only if its object carries an AttackBehaviour; names without
                 // one are logged and skipped.
-                if (UnityEngine.GameObject.Find(animalname).GetComponent<AttackBehaviour>() != null)
+                if (UnityEngine.GameObject.Find(animalname) != null && UnityEngine.GameObject.Find(animalname).GetComponent<AttackBehaviour>() != null)
                 {
                     _Animals.Add(UnityEngine.GameObject.Find(animalname).GetComponent<AttackBehaviour>());
                 }

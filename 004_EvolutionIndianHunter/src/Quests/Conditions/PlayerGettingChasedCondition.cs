@@ -67,8 +67,8 @@ namespace Evolution.IndianHunter.Quests.Conditions
             }
         }
         /// <summary>
-        /// Unlike HitByAnimalCondition, pausing detaches the animal handlers, and Resume does not
-        /// attach them again.
+        /// Unlike HitByAnimalCondition, pausing detaches the animal handlers, and Resume attaches
+        /// them again.
         /// </summary>
         protected override void Pause()
         {
@@ -76,6 +76,7 @@ namespace Evolution.IndianHunter.Quests.Conditions
         }
         protected override void Resume()
         {
+            if (_Animals != null) foreach (var ani in _Animals) ani.FollowTarget += HandleGettingChased;
         }
 
         /// <summary>
@@ -104,7 +105,7 @@ namespace Evolution.IndianHunter.Quests.Conditions
 
             foreach (string animalname in Info.animalNames)
             {
-                if (UnityEngine.GameObject.Find(animalname).GetComponent<AttackBehaviour>() != null)
+                if (UnityEngine.GameObject.Find(animalname) != null && UnityEngine.GameObject.Find(animalname).GetComponent<AttackBehaviour>() != null)
                 {
                     _Animals.Add(UnityEngine.GameObject.Find(animalname).GetComponent<AttackBehaviour>());
                 }
