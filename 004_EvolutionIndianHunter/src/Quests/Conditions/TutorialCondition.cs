@@ -53,6 +53,7 @@ namespace Evolution.IndianHunter.Quests.Conditions
 
             // Any action on the "TUTORIAL" channel is delivered here; only a matching name
             // completes.
+            EvoApplication.ActionChannels["TUTORIAL"].Remove(new Action<ActionData>(HandleTutorialAction));
             EvoApplication.ActionChannels["TUTORIAL"].Add(new Action<ActionData>(HandleTutorialAction));
         }
         private void HandleTutorialAction(ActionData data)
@@ -79,6 +80,8 @@ namespace Evolution.IndianHunter.Quests.Conditions
 
         protected override void Resume()
         {
+            EvoApplication.ActionChannels["TUTORIAL"].Remove(new Action<ActionData>(HandleTutorialAction));
+            EvoApplication.ActionChannels["TUTORIAL"].Add(new Action<ActionData>(HandleTutorialAction));
         }
     }
 }
