@@ -81,6 +81,23 @@ namespace Evolution.IndianHunter.Quests.Conditions
 
         protected override void Resume()
         {
+            if (Completed)
+            {
+                return;
+            }
+
+            if (leadWolfExt != null)
+            {
+                leadWolfExt.AnimalDied += HandleLeadWolfDied;
+            }
+
+            if (_Wolfes != null)
+            {
+                foreach (AnimalExtension wolf in _Wolfes)
+                {
+                    wolf.AnimalDied += HandleWolfDied;
+                }
+            }
         }
 
         /// <summary>
