@@ -18,7 +18,7 @@ namespace Evolution.IndianHunter
         public event LevelSucceededStateChangedHandler LevelSucceededStateChanged;
 
         /// <summary>
-        /// PlayerPrefs key prefix; the stored key is this prefix plus the level name as written.
+        /// PlayerPrefs key prefix; the stored key is this prefix plus the upper-cased level name.
         /// </summary>
         public static string SAVED_LEVEL_STATES_KEY = "IH_LEVEL_SUCCEEDED_";
 
@@ -38,8 +38,9 @@ namespace Evolution.IndianHunter
         {
             set
             {
-                // Throws KeyNotFoundException for names not registered in LoadSavedStates, and the
-                // set uses the name as given while get upper-cases it.
+                // Throws KeyNotFoundException for names not registered in LoadSavedStates; like
+                // get, set upper-cases the name.
+                levelName = levelName.ToUpper();
                 bool oldState = _LevelStates[levelName]; //Just to check if what state we had
                 // Success is sticky: once a level is true, later writes, including false, are
                 // ignored.
