@@ -5,6 +5,7 @@ using System.Text;
 using System.Collections.Generic;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Linq;
+using System.Globalization;
 using System.Xml;
 using System.Xml.XPath;
 using UnityEngine;
@@ -379,9 +380,9 @@ namespace Evolution.IndianHunter
 			// check for languages which need special fonts enabled
 
 			SystemLanguage tmpLanguage = Language;
-			// The font is picked from the stored preference before Unknown is replaced by the
-			// system language. So a first run with no stored language loads the Latin font,
-			// whatever the system language is.
+			if (SystemLanguage.Unknown == tmpLanguage) { tmpLanguage = Application.systemLanguage; }
+			// Unknown is replaced by the system language before the font is picked, so a first
+			// run with no stored language loads the font for the system language.
 			if (tmpLanguage == SystemLanguage.Japanese)
 			{
 				IHData.Instance.loadJapaneseFont();
@@ -1358,9 +1359,9 @@ namespace Evolution.IndianHunter
 					{
 				        // All three attributes must be present and numeric. A missing one yields
 				        // an empty string and Double.Parse throws.
-				        weaponStats.damage = (float)Double.Parse(weaponNavigator.GetAttribute("damage", ""));
-				        weaponStats.wind = (float)Double.Parse(weaponNavigator.GetAttribute("wind", ""));
-                        weaponStats.distance = (float)Double.Parse(weaponNavigator.GetAttribute("distance", ""));
+				        weaponStats.damage = (float)Double.Parse(weaponNavigator.GetAttribute("damage", ""), CultureInfo.InvariantCulture);
+				        weaponStats.wind = (float)Double.Parse(weaponNavigator.GetAttribute("wind", ""), CultureInfo.InvariantCulture);
+                        weaponStats.distance = (float)Double.Parse(weaponNavigator.GetAttribute("distance", ""), CultureInfo.InvariantCulture);
                         
 					}
 
