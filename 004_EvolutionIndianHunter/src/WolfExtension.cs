@@ -152,6 +152,7 @@ public class WolfExtension : AttackBehaviour
 		// Stops the hideout_mini loop by name; this only takes effect if that loop was started by
 		// name.
 		StopCoroutine("AttackFoe");
+		StopCoroutine("CirclePlayer");
 		
 		StopFollowing();
 		
@@ -212,7 +213,7 @@ public class WolfExtension : AttackBehaviour
 				// targetFoe is set.
 				targetFoe = foe; // this way it is more universal where the Hunter is aproaching from
 				// there could be other foes in the level that have the wolf attack as well ... but since there is only one hunter this should be ok
-				StartCoroutine(AttackFoe());
+				StartCoroutine("AttackFoe");
 			}
 		}
 		else
@@ -274,7 +275,8 @@ public class WolfExtension : AttackBehaviour
 		}
 		
 		// Together with the wait above, this waits one full clip length after the attack starts.
-		yield return new WaitForSeconds(AttackAnimation.clip.length * 0.5f);
+		if (AttackAnimation != null)
+			yield return new WaitForSeconds(AttackAnimation.clip.length * 0.5f);
 		IsAttacking = false;
 		IsFollowingAndAttacking = false;
 		// Marked circling so DestinationReached below takes the circle branch in hideout_mini
@@ -349,7 +351,7 @@ public class WolfExtension : AttackBehaviour
 	 */
 	protected IEnumerator CirclePlayer()
 	{
-		while (true)
+		while (!IsFleeing)
 		{
 			IsCircling = true;
 			MoveToWaypoint(GetCircleWaypointOnPlayer());
@@ -447,6 +449,7 @@ public class WolfExtension : AttackBehaviour
 	protected override void Die()
 	{
 		StopCoroutine("AttackFoe");
+		StopCoroutine("CirclePlayer");
 		
 		// Only kill_wolf is added, and only while not complete, so the window shows once per
 		// completion.
