@@ -40,6 +40,7 @@ namespace Evolution.IndianHunter.World.Items {
 			
 			this._InfoItem = (GameObject)Instantiate(this.InfoPrefab);
 			this._Collider = this._InfoItem.collider;
+			this._MeshRenderer = this._InfoItem.GetComponentInChildren<MeshRenderer>();
 			
 			this._InfoItem.gameObject.AddComponent<InfoItemCollider>().InfoItem = this;
 			
