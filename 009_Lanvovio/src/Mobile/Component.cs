@@ -92,7 +92,7 @@ namespace Lanvovio.Mobile
 
 		public virtual bool AddChild (params object[] childs)
 		{
-			bool res = true;
+			bool res = false;
 			foreach (var child in childs)
 				res |= AddChild (child);
 			return res;
@@ -179,15 +179,15 @@ namespace Lanvovio.Mobile
 
 		public virtual  IEnumerable<object> RemoveChilds (bool dispose = false)
 		{
-             // Iterates a copy because RemoveChild changes _Children. Each removed child that
-             // implements IDisposable is disposed.
+             // Iterates a copy because RemoveChild changes _Children. When dispose is true, each
+             // removed child that implements IDisposable is disposed.
              var childs = new List<object>(  _Children);
 				foreach (var child in childs)
 				  {
 					RemoveChild (child);
 
 					var disposable = child as IDisposable;
-					if (child is IDisposable )
+					if (dispose && child is IDisposable )
 						disposable.Dispose ();
 				}
 			return childs;
@@ -201,7 +201,7 @@ namespace Lanvovio.Mobile
 			  {
 				RemoveChild (child);
 				var disposable = child as IDisposable;
-				if (child is IDisposable)
+				if (dispose && child is IDisposable)
 					disposable.Dispose ();
 				}
 			return childs;
