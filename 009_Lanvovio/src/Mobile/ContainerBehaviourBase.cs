@@ -43,11 +43,11 @@ namespace Lanvovio.Mobile
 		}
 
 		/// <summary>
-		/// Starts at true and ORs, so the result is always true even if no child was added.
+		/// Starts at false and ORs, so the result is true only if at least one child was added.
 		/// </summary>
 		public virtual bool AddChild (params object[] childs)
 		{
-			bool result = true;
+			bool result = false;
 			foreach (var child in childs)			
 				result |= AddChild (child);			
 
@@ -83,8 +83,8 @@ namespace Lanvovio.Mobile
 				RemoveChild (child);
 
                 var disposable = child as IDisposable;
-                // Disposes every removed IDisposable child whatever the dispose argument is.
-                if (child is IDisposable)
+                // Disposes removed IDisposable children only when dispose is true.
+                if (dispose && disposable != null)
 					disposable.Dispose ();
 			}
 
