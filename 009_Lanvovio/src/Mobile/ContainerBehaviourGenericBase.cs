@@ -51,8 +51,8 @@ namespace Lanvovio.Mobile
 
 		public virtual bool AddChild (params object[] childs)
 		{
-			// Starts at true and ORs, so this always returns true.
-			bool result = true;
+			// Starts at false and ORs, so this returns true if any child was added.
+			bool result = false;
 			foreach (var child in childs)			
 				result |= AddChild (child);			
 
@@ -88,9 +88,9 @@ namespace Lanvovio.Mobile
 				RemoveChild (child);
 
                 var disposable = child as IDisposable;
-                // Every removed IDisposable child is disposed, independent of the dispose
-                // argument.
-                if (child is IDisposable)
+                // Removed IDisposable children are disposed only when the dispose
+                // argument requests it.
+                if (dispose && disposable != null)
 					disposable.Dispose ();
 			}
 
