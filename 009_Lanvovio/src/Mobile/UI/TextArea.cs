@@ -74,9 +74,11 @@ namespace Lanvovio.Mobile.UI
 			var size = Size;
 
 
-			// A null text is shown as empty. Edits are not written back to Text, so TextChanged
-			// fires only for assignments from code.
-			GUI.TextArea(new Rect(gpos.x, gpos.y, size.x, size.y), _Text ?? "", Style ?? GUIStyle.none);
+			// A null text is shown as empty. Edits are written back to Text, so TextChanged
+			// fires for typed changes as well as assignments from code.
+			string newText = GUI.TextArea(new Rect(gpos.x, gpos.y, size.x, size.y), _Text ?? "", Style ?? GUIStyle.none);
+			if (newText != (_Text ?? ""))
+				Text = newText;
 		}
 	}
 	
