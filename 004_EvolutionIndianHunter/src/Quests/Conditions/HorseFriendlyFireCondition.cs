@@ -35,9 +35,6 @@ namespace Evolution.IndianHunter.Quests.Conditions
         {
 			base.Start();
             Resume();
-			// Subscribed after Resume so the handler is attached once per Start; Stop must run to
-			// detach it from the static event.
-			StateManager.FriendlyFire += HandleStateManagerFriendlyFire;
         }
 
         void HandleStateManagerFriendlyFire(GameObject obj)
@@ -64,14 +61,12 @@ namespace Evolution.IndianHunter.Quests.Conditions
 
         protected override void Pause()
         {
-            // Pausing unsubscribes, and because Resume re-subscribes nothing, a paused condition
-            // stays deaf unless Start runs again.
             Stop();
         }
 
         protected override void Resume()
         { 
-			
+			StateManager.FriendlyFire += HandleStateManagerFriendlyFire;
         }
 	}
 }

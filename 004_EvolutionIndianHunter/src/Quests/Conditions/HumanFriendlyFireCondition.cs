@@ -35,8 +35,6 @@ namespace Evolution.IndianHunter.Quests.Conditions
         {
 			base.Start();
             Resume();
-			// The static event holds this instance until Stop unsubscribes it.
-			StateManager.FriendlyFire += HandleStateManagerFriendlyFire;
         }
 
         void HandleStateManagerFriendlyFire(GameObject obj)
@@ -63,14 +61,13 @@ namespace Evolution.IndianHunter.Quests.Conditions
 
         protected override void Pause()
         {
-            // Pausing unsubscribes, and because Resume re-subscribes nothing, a paused condition
-            // stays deaf unless Start runs again.
             Stop();
         }
 
         protected override void Resume()
         { 
-			
+			// The static event holds this instance until Stop unsubscribes it.
+			StateManager.FriendlyFire += HandleStateManagerFriendlyFire;
         }
 	}
 }

@@ -63,6 +63,7 @@ namespace Evolution.IndianHunter.Quests.Conditions
 
         protected override void Resume()
         {
+            if (wolfExt != null) wolfExt.WolfDied += HandleWolfDied;
         }
 
         /// <summary>

@@ -52,9 +52,6 @@ namespace Evolution.IndianHunter.Quests.Conditions
                 Completed = true;
             }
 
-            // The learn box is looked up by the fixed ID "learnbox" both here and in Stop.
-            UIContext.Instance.GetComponent<ItemInfoBox>("learnbox").LearnBoxClosed += HandleLearnboxClosed;
-
         }
 
         public void HandleLearnboxClosed(ItemInfo item)
@@ -80,6 +77,8 @@ namespace Evolution.IndianHunter.Quests.Conditions
 
         protected override void Resume()
         {
+            // The learn box is looked up by the fixed ID "learnbox" both here and in Stop.
+            UIContext.Instance.GetComponent<ItemInfoBox>("learnbox").LearnBoxClosed += HandleLearnboxClosed;
         }
     }
 }

@@ -35,7 +35,6 @@ namespace Evolution.IndianHunter.Quests.Conditions
             base.Start();
             Resume();
 
-            UIContext.Instance.GetComponent<LoadingScreen>("LoadingScreen").LoadingScreenClosed += HandleLoadingScreenClosed;
 
         }
 
@@ -54,7 +53,7 @@ namespace Evolution.IndianHunter.Quests.Conditions
         }
 
         /// <summary>
-        /// Pause detaches the handler, and Resume does not attach it again.
+        /// Pause detaches the handler, and Resume attaches it again.
         /// </summary>
         protected override void Pause()
         {
@@ -63,6 +62,7 @@ namespace Evolution.IndianHunter.Quests.Conditions
 
         protected override void Resume()
         {
+            UIContext.Instance.GetComponent<LoadingScreen>("LoadingScreen").LoadingScreenClosed += HandleLoadingScreenClosed;
         }
     }
 }

@@ -54,8 +54,6 @@ namespace Evolution.IndianHunter.Quests.Conditions
             {
                 Completed = true;
             }
-
-            ((PlayerCharacter)EvoApplication.PlayerCharacter).Moved += HandleCharacterMoved;
         }
         
         private void HandleCharacterMoved(CharacterBase character)
@@ -93,6 +91,7 @@ namespace Evolution.IndianHunter.Quests.Conditions
 
         protected override void Resume()
         {
+            ((PlayerCharacter)EvoApplication.PlayerCharacter).Moved += HandleCharacterMoved;
         }
     }
 }

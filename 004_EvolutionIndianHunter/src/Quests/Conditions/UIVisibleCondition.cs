@@ -46,9 +46,6 @@ namespace Evolution.IndianHunter.Quests.Conditions
             base.Start();
             Resume();
            
-            // Only clicks on the hide-UI button are observed; visibility changed any other way
-            // triggers no check.
-            UIContext.Instance.GetComponent<IHButton>("hideuibutton").Click += HideUI;
 
         }
         
@@ -90,6 +87,9 @@ namespace Evolution.IndianHunter.Quests.Conditions
 
         protected override void Resume()
         {
+            // Only clicks on the hide-UI button are observed; visibility changed any other way
+            // triggers no check.
+            UIContext.Instance.GetComponent<IHButton>("hideuibutton").Click += HideUI;
         }
     }
 }
