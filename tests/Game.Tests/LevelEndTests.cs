@@ -248,6 +248,8 @@ namespace Game.Tests
                 Assert.Equal(UIState.Highscores, StateManager.ActiveUI);
                 // "Next" would open the paid Level_13, which is not bought.
                 Assert.False(((Lanvovio.Mobile.UI.Control)Lanvovio.Mobile.UIContext.Instance["nextLevel"]).Visible);
+                // No category scored, so no detail page: nothing is left of Level_01's.
+                Assert.False(Shows("Tracking points: for the tracks and things you found on your way."), GameSession.Host.Screen());
                 GameSession.Run("tap gameOver");
                 Assert.Equal(UIState.GameOverScreen, StateManager.ActiveUI);
                 Assert.True(Shows("Chayton is home again. Akecheta is proud of him: the story is over. Thank you for playing!"), GameSession.Host.Screen());
@@ -273,7 +275,8 @@ namespace Game.Tests
                     Assert.Equal("rest", StateManager.Level2BisonWoundState.HitBodyPart);
 
                     Play("Level_04", "MainMenuPlayButton", "ModeStoryButton");
-                    Assert.Contains(GameObject.Find("anml_bison_1").GetComponentsInChildren<Transform>(), t => t.name == "HitSpear(Clone)");
+                    Transform spear = GameObject.Find("anml_bison_1").GetComponentsInChildren<Transform>().First(t => t.name == "HitSpear(Clone)");
+                    Assert.True(Vector3.Angle(spear.forward, Vector3.forward) < 45f, "the spear points along its throw");
                     GameSession.Run(hunt);
                     Assert.All(UnityEngine.Object.FindObjectsOfType<Evolution.IndianHunter.Character.NPC.BisonExtension>(), b => Assert.True(b.IsFleeing));
                     GameSession.Run("wait 3");

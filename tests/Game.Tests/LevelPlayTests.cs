@@ -381,6 +381,13 @@ namespace Game.Tests
                 Assert.Equal(UIType.Game, StateManager.UIType);
                 Assert.Equal(1f, Time.timeScale);
 
+                // The back key opens the menu and, pressed again while the game stands still, closes it.
+                GameSession.Run("key Escape", "wait 1.5");
+                Assert.Equal(UIType.IngameMenu, StateManager.UIType);
+                GameSession.Run("key Escape", "wait 0.1");
+                Assert.Equal(UIType.Game, StateManager.UIType);
+                Assert.Equal(1f, Time.timeScale);
+
                 GameObject player = Player.gameObject;
                 GameSession.Run("drag 120 648 120 560 2", "tap menubutton", "tap restartbutton", "wait 1");
                 Assert.Contains(Engine.GuiDraws, d => d.Texture == "loading");

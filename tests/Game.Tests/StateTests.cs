@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using Evolution.IndianHunter;
 using Evolution.IndianHunter.GUI.Utilities;
 using Evolution.IndianHunter.Types;
@@ -71,6 +72,23 @@ namespace Game.Tests
             Assert.Equal(500, PlayerPrefs.GetInt("IH_SCORE_IH_Level_16"));
             Assert.Equal(0, scores[Level.Level_15]);
             Assert.Equal(620, scores.OverallScore);
+        }
+
+        [Fact]
+        public void WeaponStatsReadTheDataAlikeOnADeviceWithADecimalComma()
+        {
+            CultureInfo before = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                WeaponStats stats = StateManager.GetWeaponStatsFromXML(IH_ItemType.WEAPON_Spear_0, "Spear1");
+                Assert.Equal(1.4f, stats.damage, 3);
+                Assert.Equal(16.5f, stats.distance, 3);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = before;
+            }
         }
     }
 }
