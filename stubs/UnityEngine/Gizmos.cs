@@ -1,10 +1,17 @@
-// Stand-in for Unity's UnityEngine.Gizmos (scene-view drawing in the editor): nothing is drawn.
+// Stand-in for Unity's UnityEngine.Gizmos (scene-view drawing in the editor): the spheres, lines, wire spheres and wire
+// cubes the characters draw; nothing is drawn.
 namespace UnityEngine
 {
-	public static partial class Gizmos
+	public static class Gizmos
 	{
 		public static Color color { get; set; }
 
 		public static void DrawSphere(Vector3 center, float radius) { }
+
+		public static void DrawLine(Vector3 from, Vector3 to) { }
+
+		public static void DrawWireSphere(Vector3 center, float radius) { }
+
+		public static void DrawWireCube(Vector3 center, Vector3 size) { }
 	}
 }
