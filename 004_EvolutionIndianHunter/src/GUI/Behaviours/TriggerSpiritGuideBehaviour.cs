@@ -22,7 +22,7 @@ namespace Evolution.IndianHunter.GUI.Behaviours
 	{
 		private const float ShortCooldown = 1f;
 		private readonly float LongCooldown = 3f; 
-		private bool dontBrakeMyHeart = true;
+		private bool _cooldownRunning = true;
 		
 		private bool _active;
 		
@@ -83,7 +83,7 @@ namespace Evolution.IndianHunter.GUI.Behaviours
 			// Cuts a running cooldown short on level load; the coroutine then re-enables the
 			// button without the feedback sound. Without one, the next cooldown runs in full.
 			if (_onCoolDown)
-				dontBrakeMyHeart = false;
+				_cooldownRunning = false;
 		}
 
 		private void HandleTargetClicked ()
@@ -95,9 +95,9 @@ namespace Evolution.IndianHunter.GUI.Behaviours
 				{
 					// The animal is looked up once on first click and cached; the instance name
 					// must match exactly or GetComponent is called on null.
-					GameObject shack = GameObject.Find ("SpiritAnimal(Clone)");	
+					GameObject spiritAnimalObject = GameObject.Find ("SpiritAnimal(Clone)");	
 				
-					_animal = shack.GetComponent<SpiritAnimalBehaviour>();
+					_animal = spiritAnimalObject.GetComponent<SpiritAnimalBehaviour>();
 					
 					_animal.HandleGuideSuccessfull += new Action<bool>(this.HandleGuided);
 				}
@@ -133,7 +133,7 @@ namespace Evolution.IndianHunter.GUI.Behaviours
 			_startTime = Time.time;
 			
 			
-			while ((Time.time - _startTime) < cooldown && dontBrakeMyHeart) 
+			while ((Time.time - _startTime) < cooldown && _cooldownRunning) 
 			{
 				// Remaining time shown on the button, e.g. 45 - 10 elapsed = 35.
 				_targetButton.Cooldown = cooldown - (Time.time - _startTime);
@@ -142,16 +142,16 @@ namespace Evolution.IndianHunter.GUI.Behaviours
 			
 			this.Active = true;
 			
-			if(dontBrakeMyHeart)
+			if(_cooldownRunning)
 			StateManager.CurrentPlayerCharacter.PlayFeedbackSound(PlayerCharacter.FeedbackSound.ButtonActive);	
 			
 			// Re-armed so the next cooldown is not cut short by the same level load.
-			dontBrakeMyHeart = true;
+			_cooldownRunning = true;
 		}
 
 		private void ResetButton ()
 		{
-			this.dontBrakeMyHeart = false;
+			this._cooldownRunning = false;
 		}
 	}
 }
