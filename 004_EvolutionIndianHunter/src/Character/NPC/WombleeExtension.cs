@@ -54,11 +54,11 @@ namespace Evolution.IndianHunter.Character.NPC
         private void CheckAvoidance(GameObject other) {
             // This tests whether the other root's layer bit is set in the mask. A layer of 5 tests
             // bit value 32.
-            bool ignoranceOfThatKaren = (DontPushNpcAtLayer.value & (1 << other.layer)) != 0;
+            bool pushNpc = (DontPushNpcAtLayer.value & (1 << other.layer)) != 0;
 
             // Every component under the other root that has MoveOutOfWay gets this NPC's forward
             // direction; roots without a receiver are ignored.
-            if (ignoranceOfThatKaren)
+            if (pushNpc)
                 other.transform.root.BroadcastMessage("MoveOutOfWay", transform.forward, SendMessageOptions.DontRequireReceiver);
         }
         protected override BisonWaypoint GetNextWaypointFromHere()
