@@ -148,20 +148,20 @@ namespace Evolution.IndianHunter.Character.NPC
 			Akecheta.GetComponent<LocalAvoidance>().enabled = false;
 			
 			// move to position
-			Transform up = null;
+			Transform lookTarget = null;
 			// Uses a direct child named "CamTarget" as the camera look target, falling back to
 			// this transform.
-			foreach(Transform hans in transform) {
-				if(hans.name == "CamTarget") {
-					up = hans;
+			foreach(Transform child in transform) {
+				if(child.name == "CamTarget") {
+					lookTarget = child;
 				}
 			}
 			
-			if(up == null) {
-				up = transform;
+			if(lookTarget == null) {
+				lookTarget = transform;
 			}
 			
-			_Camera.SetNewCutSceneTarget(CameraPosition.transform,up,true);
+			_Camera.SetNewCutSceneTarget(CameraPosition.transform,lookTarget,true);
 			
 			// Snaps both onto the exact waypoint positions, because arrival only means being
 			// within the waypoint's MaxDistance.
