@@ -78,9 +78,9 @@ namespace Evolution.IndianHunter.Character.NPC
                     anim = "rating_pos";
                 }
 
-                var pnpca = gameObject.GetComponent<NPCAnimationController>();
+                var animationController = gameObject.GetComponent<NPCAnimationController>();
 
-                pnpca.StartCoroutine(pnpca.StartAnimation(anim, 0f, 0.2f, () => true));
+                animationController.StartCoroutine(animationController.StartAnimation(anim, 0f, 0.2f, () => true));
 
                 AudioSource.PlayClipAtPoint(IHData.Instance.Bong, Vector3.zero, StateManager.EffectsVolume);
             }
