@@ -219,10 +219,10 @@ namespace Evolution.IndianHunter.Character.NPC
                         {
                             // The callback is only raised if the WaypointAbility on this object
                             // implements ISmellSenseCallback; otherwise the smell has no effect.
-                            ISmellSenseCallback theMobilCallback = GetComponent<WaypointAbility>() as ISmellSenseCallback;
-                            if (theMobilCallback != null)
+                            ISmellSenseCallback smellCallback = GetComponent<WaypointAbility>() as ISmellSenseCallback;
+                            if (smellCallback != null)
                             {
-                                theMobilCallback.HasSmelled(foe);
+                                smellCallback.HasSmelled(foe);
                             }
                         }
                     }
