@@ -19,7 +19,7 @@ namespace Evolution.IndianHunter.Quests.Triggers
 		/// </summary>
 		protected override void Execute ()
 		{
-            int x_xtra_wolfenabstand = 0;
+            int spawnOffsetStep = 0;
             wolfes = new GameObject[5];
             wolfes[0] = GameObject.Find("anml_wolf_1");
             wolfes[1] = GameObject.Find("anml_wolf_2");
@@ -31,7 +31,7 @@ namespace Evolution.IndianHunter.Quests.Triggers
                 // The counter goes up twice for each wolf, so wolf i is offset by 0.2i on x and
                 // 0.2i+0.1 on z. For example, the lead wolf gets +0.8 and +0.9, which keeps the
                 // wolves from stacking on one point.
-                wolf.transform.position = new Vector3(-193.1217f +0.1f *x_xtra_wolfenabstand++, 4.937542f, 301.1968f +0.1f *x_xtra_wolfenabstand++);
+                wolf.transform.position = new Vector3(-193.1217f +0.1f *spawnOffsetStep++, 4.937542f, 301.1968f +0.1f *spawnOffsetStep++);
             }
             WaitXSecondsThenAttack(5);
         }

@@ -20,7 +20,6 @@ namespace Evolution.IndianHunter.Quests.Triggers
         /// </summary>
         protected override void Execute()
         {
-            int x_xtra_wolfenabstand = 0;
             GameObject[] wolfes = new GameObject[]
         {
             GameObject.Find("anml_wolf_1"),
