@@ -28,16 +28,16 @@ namespace Evolution.IndianHunter.Character.NPC.AI.BehaviourTree
 		protected Vector3 GetCircleWaypointOnTarget()
 		{
 			Vector3 targetPosition;
-			float _degreeStep=0f;
-			// Despite its name, this is the radius, between 0 and the waypoint's MaxDistance.
-			float _degree = UnityEngine.Random.Range(0f, groupBlackboard.nextGroupWaypoint.MaxDistance);
+			float angleInDegrees=0f;
+			// Between 0 and the waypoint's MaxDistance.
+			float radius = UnityEngine.Random.Range(0f, groupBlackboard.nextGroupWaypoint.MaxDistance);
 			
 			// The angle in degrees, in the range 0 to 350.
-			_degreeStep = UnityEngine.Random.Range(0f, 350f);
+			angleInDegrees = UnityEngine.Random.Range(0f, 350f);
 				
 			
 			
-			var _posOnCircle = PointOnCircle(_degree, _degreeStep, new Vector2(groupBlackboard.nextGroupWaypoint.transform.position.x, 
+			var _posOnCircle = PointOnCircle(radius, angleInDegrees, new Vector2(groupBlackboard.nextGroupWaypoint.transform.position.x, 
 			groupBlackboard.nextGroupWaypoint.transform.position.z));
 			targetPosition = new Vector3(_posOnCircle.x, groupBlackboard.nextGroupWaypoint.transform.position.y,
 			                             _posOnCircle.y);
