@@ -87,12 +87,12 @@ public class VultureBehaviour : MonoBehaviour
 	{
 		// The orbit radius is twice FlightCircleRadius, so the vulture snaps outward when circling
 		// starts; with radius 10 it orbits at 20.
-		float angleInRad = Mathf.Cos(_GetRadiansByDegrees(angle)) * FlightCircleRadius * 2;
-		float currentAngleInRad = Mathf.Sin(_GetRadiansByDegrees(angle))  * FlightCircleRadius * 2;
+		float offsetX = Mathf.Cos(_GetRadiansByDegrees(angle)) * FlightCircleRadius * 2;
+		float offsetZ = Mathf.Sin(_GetRadiansByDegrees(angle))  * FlightCircleRadius * 2;
 		
 		Vector3 currentPointInCircle = DestinationOfDeadAnimal;
-				currentPointInCircle.x += angleInRad; 
-				currentPointInCircle.z += currentAngleInRad;
+				currentPointInCircle.x += offsetX; 
+				currentPointInCircle.z += offsetZ;
 				
 		return currentPointInCircle;
 	}
