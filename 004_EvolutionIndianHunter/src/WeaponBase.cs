@@ -134,9 +134,9 @@ public class WeaponBase : MonoBehaviour {
 
         // Recorded after the launch force, so distance is measured from the spawn point.
         _throwStartPosition = transform.position;
-        int playerLayer = LayerMask.NameToLayer("LevelBorderMask");
+        int levelBorderMaskLayer = LayerMask.NameToLayer("LevelBorderMask");
         // Moving to LevelBorderMask lets the invisible border trigger detect the weapon.
-        gameObject.layer = playerLayer;
+        gameObject.layer = levelBorderMaskLayer;
         
     }
 

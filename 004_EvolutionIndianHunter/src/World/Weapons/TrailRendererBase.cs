@@ -59,8 +59,8 @@ namespace Evolution.IndianHunter.World.Weapons
 
             throwStartPosition = transform.position;
 
-            int playerLayer = LayerMask.NameToLayer("LevelBorderMask");
-            gameObject.layer = playerLayer;
+            int levelBorderMaskLayer = LayerMask.NameToLayer("LevelBorderMask");
+            gameObject.layer = levelBorderMaskLayer;
 
             // Unknown layer names give -1, which matches no object.
             _GroundLayer = LayerMask.NameToLayer("T4MObj");
