@@ -85,36 +85,31 @@ public class NPCSeeSense : NPCSenseBase
 
     private Vector3 _GetHeadWorldSpaceVertex(Vector3 inputVertex)
         {
-        Vector3 inputLacalTo = NPCHead.transform.localToWorldMatrix.MultiplyPoint3x4(inputVertex);
-        return inputLacalTo;
+        return NPCHead.transform.localToWorldMatrix.MultiplyPoint3x4(inputVertex);
         }
 
-    private Vector3 _GHWSV(Vector3 inputVertex)
-        {
-        return _GetHeadWorldSpaceVertex(inputVertex);
-        }
     /// <summary>
     /// Call only in Update methods cause of debug line painting
     /// </summary>
     private void _DrawNPCDebugFrustum()
         {
         // Draw near plane corners
-        Debug.DrawLine(_GHWSV(_vertexLowerRight), _GHWSV(_vertexUpperRight), Color.magenta);
-        Debug.DrawLine(_GHWSV(_vertexUpperRight), _GHWSV(_vertexUpperLeft), Color.magenta);
-        Debug.DrawLine(_GHWSV(_vertexUpperLeft), _GHWSV(_vertexLowerLeft), Color.magenta);
-        Debug.DrawLine(_GHWSV(_vertexLowerLeft), _GHWSV(_vertexLowerRight), Color.magenta);
+        Debug.DrawLine(_GetHeadWorldSpaceVertex(_vertexLowerRight), _GetHeadWorldSpaceVertex(_vertexUpperRight), Color.magenta);
+        Debug.DrawLine(_GetHeadWorldSpaceVertex(_vertexUpperRight), _GetHeadWorldSpaceVertex(_vertexUpperLeft), Color.magenta);
+        Debug.DrawLine(_GetHeadWorldSpaceVertex(_vertexUpperLeft), _GetHeadWorldSpaceVertex(_vertexLowerLeft), Color.magenta);
+        Debug.DrawLine(_GetHeadWorldSpaceVertex(_vertexLowerLeft), _GetHeadWorldSpaceVertex(_vertexLowerRight), Color.magenta);
 
         // Draw far plane corners
-        Debug.DrawLine(_GHWSV(_vertexLowerRightFarPlane), _GHWSV(_vertexUpperRightFarPlane), Color.green);
-        Debug.DrawLine(_GHWSV(_vertexUpperRightFarPlane), _GHWSV(_vertexUpperLeftFarPlane), Color.green);
-        Debug.DrawLine(_GHWSV(_vertexUpperLeftFarPlane), _GHWSV(_vertexLowerLeftFarPlane), Color.green);
-        Debug.DrawLine(_GHWSV(_vertexLowerLeftFarPlane), _GHWSV(_vertexLowerRightFarPlane), Color.green);
+        Debug.DrawLine(_GetHeadWorldSpaceVertex(_vertexLowerRightFarPlane), _GetHeadWorldSpaceVertex(_vertexUpperRightFarPlane), Color.green);
+        Debug.DrawLine(_GetHeadWorldSpaceVertex(_vertexUpperRightFarPlane), _GetHeadWorldSpaceVertex(_vertexUpperLeftFarPlane), Color.green);
+        Debug.DrawLine(_GetHeadWorldSpaceVertex(_vertexUpperLeftFarPlane), _GetHeadWorldSpaceVertex(_vertexLowerLeftFarPlane), Color.green);
+        Debug.DrawLine(_GetHeadWorldSpaceVertex(_vertexLowerLeftFarPlane), _GetHeadWorldSpaceVertex(_vertexLowerRightFarPlane), Color.green);
 
         // Draw all four corner edges
-        Debug.DrawLine(_GHWSV(_vertexLowerRightFarPlane), _GHWSV(_vertexLowerRight), Color.red);
-        Debug.DrawLine(_GHWSV(_vertexUpperRightFarPlane), _GHWSV(_vertexUpperRight), Color.red);
-        Debug.DrawLine(_GHWSV(_vertexUpperLeftFarPlane), _GHWSV(_vertexUpperLeft), Color.red);
-        Debug.DrawLine(_GHWSV(_vertexLowerLeftFarPlane), _GHWSV(_vertexLowerLeft), Color.red);
+        Debug.DrawLine(_GetHeadWorldSpaceVertex(_vertexLowerRightFarPlane), _GetHeadWorldSpaceVertex(_vertexLowerRight), Color.red);
+        Debug.DrawLine(_GetHeadWorldSpaceVertex(_vertexUpperRightFarPlane), _GetHeadWorldSpaceVertex(_vertexUpperRight), Color.red);
+        Debug.DrawLine(_GetHeadWorldSpaceVertex(_vertexUpperLeftFarPlane), _GetHeadWorldSpaceVertex(_vertexUpperLeft), Color.red);
+        Debug.DrawLine(_GetHeadWorldSpaceVertex(_vertexLowerLeftFarPlane), _GetHeadWorldSpaceVertex(_vertexLowerLeft), Color.red);
         }
 
     /// <summary>
@@ -313,24 +308,24 @@ public class NPCSeeSense : NPCSenseBase
         bool resultState = false;
         // The near and far planes share the head's up vector, so the view volume has parallel
         // ends.
-        float distanceToNearPlane = _GetDistanceToPlane(_GHWSV(_vertexUpperLeft), _nearPlaneNormal, positionPoint);
-        float distanceToFarPlane = _GetDistanceToPlane(_GHWSV(_vertexUpperLeftFarPlane), -_nearPlaneNormal, positionPoint);
+        float distanceToNearPlane = _GetDistanceToPlane(_GetHeadWorldSpaceVertex(_vertexUpperLeft), _nearPlaneNormal, positionPoint);
+        float distanceToFarPlane = _GetDistanceToPlane(_GetHeadWorldSpaceVertex(_vertexUpperLeftFarPlane), -_nearPlaneNormal, positionPoint);
 
-        Vector3 _FrustumLeftPlaneNormal = Vector3.Cross(_GHWSV(_vertexLowerLeft) - _GHWSV(_vertexUpperLeft), _GHWSV(_vertexUpperLeft) - _GHWSV(_vertexUpperLeftFarPlane));
+        Vector3 _FrustumLeftPlaneNormal = Vector3.Cross(_GetHeadWorldSpaceVertex(_vertexLowerLeft) - _GetHeadWorldSpaceVertex(_vertexUpperLeft), _GetHeadWorldSpaceVertex(_vertexUpperLeft) - _GetHeadWorldSpaceVertex(_vertexUpperLeftFarPlane));
         _FrustumLeftPlaneNormal.Normalize();
-        float distanceToFrustumLeftPlane = _GetDistanceToPlane(_GHWSV(_vertexUpperLeft), _FrustumLeftPlaneNormal, positionPoint);
+        float distanceToFrustumLeftPlane = _GetDistanceToPlane(_GetHeadWorldSpaceVertex(_vertexUpperLeft), _FrustumLeftPlaneNormal, positionPoint);
 
-        Vector3 _FrustumRightPlaneNormal = Vector3.Cross(_GHWSV(_vertexUpperRight) - _GHWSV(_vertexUpperRightFarPlane), _GHWSV(_vertexLowerRight) - _GHWSV(_vertexUpperRight));
+        Vector3 _FrustumRightPlaneNormal = Vector3.Cross(_GetHeadWorldSpaceVertex(_vertexUpperRight) - _GetHeadWorldSpaceVertex(_vertexUpperRightFarPlane), _GetHeadWorldSpaceVertex(_vertexLowerRight) - _GetHeadWorldSpaceVertex(_vertexUpperRight));
         _FrustumRightPlaneNormal.Normalize();
-        float distanceToFrustumRightPlane = _GetDistanceToPlane(_GHWSV(_vertexUpperRight), _FrustumRightPlaneNormal, positionPoint);
+        float distanceToFrustumRightPlane = _GetDistanceToPlane(_GetHeadWorldSpaceVertex(_vertexUpperRight), _FrustumRightPlaneNormal, positionPoint);
 
-        Vector3 _FrustumTopPlaneNormal = -Vector3.Cross(_GHWSV(_vertexUpperLeftFarPlane) - _GHWSV(_vertexUpperLeft), _GHWSV(_vertexUpperRight) - _GHWSV(_vertexUpperLeft));
+        Vector3 _FrustumTopPlaneNormal = -Vector3.Cross(_GetHeadWorldSpaceVertex(_vertexUpperLeftFarPlane) - _GetHeadWorldSpaceVertex(_vertexUpperLeft), _GetHeadWorldSpaceVertex(_vertexUpperRight) - _GetHeadWorldSpaceVertex(_vertexUpperLeft));
         _FrustumTopPlaneNormal.Normalize();
-        float distanceToTopPlane = _GetDistanceToPlane(_GHWSV(_vertexUpperLeft), _FrustumTopPlaneNormal, positionPoint);
+        float distanceToTopPlane = _GetDistanceToPlane(_GetHeadWorldSpaceVertex(_vertexUpperLeft), _FrustumTopPlaneNormal, positionPoint);
 
-        Vector3 _FrustumBottomPlaneNormal = Vector3.Cross(_GHWSV(_vertexLowerLeftFarPlane) - _GHWSV(_vertexLowerLeft), _GHWSV(_vertexLowerRight) - _GHWSV(_vertexLowerLeft));
+        Vector3 _FrustumBottomPlaneNormal = Vector3.Cross(_GetHeadWorldSpaceVertex(_vertexLowerLeftFarPlane) - _GetHeadWorldSpaceVertex(_vertexLowerLeft), _GetHeadWorldSpaceVertex(_vertexLowerRight) - _GetHeadWorldSpaceVertex(_vertexLowerLeft));
         _FrustumBottomPlaneNormal.Normalize();
-        float distanceToBottomPlane = _GetDistanceToPlane(_GHWSV(_vertexLowerLeft), _FrustumBottomPlaneNormal, positionPoint);
+        float distanceToBottomPlane = _GetDistanceToPlane(_GetHeadWorldSpaceVertex(_vertexLowerLeft), _FrustumBottomPlaneNormal, positionPoint);
 
         if (distanceToFrustumLeftPlane > 0 && distanceToFrustumRightPlane > 0 && distanceToNearPlane > 0 && distanceToFarPlane > 0 && distanceToBottomPlane > 0 && distanceToTopPlane > 0)
             {
