@@ -95,8 +95,6 @@ namespace Evolution.IndianHunter.Character.Player
                     }
                 }
 
-                var playerCharcter = EvoApplication.PlayerCharacter;
-                var playerCwharcterBase = playerCharcter == null ? null : playerCharcter as CharacterBase;
                 // SetIsRiding must come after the horse is parented, because it shifts the horse's
                 // local position to offset the player's raised seat.
                 SetIsRiding(true);
@@ -499,8 +497,6 @@ namespace Evolution.IndianHunter.Character.Player
                 }
             }
             
-            var playerCharcter = EvoApplication.PlayerCharacter;
-            var playerCwharcterBase = playerCharcter == null ? null : playerCharcter as CharacterBase;
             SetIsRiding(true);
         }
 
@@ -518,8 +514,6 @@ namespace Evolution.IndianHunter.Character.Player
             transform.position = ObjectMountPoint.transform.position + new Vector3(0, 0.5f, 0);
             transform.rotation = ObjectMountPoint.transform.rotation;
 
-            var playerCharcter = EvoApplication.PlayerCharacter;
-            var playerCwharcterBase = playerCharcter == null ? null : playerCharcter as CharacterBase;
             SetIsRiding(false);
         }
 
