@@ -56,7 +56,7 @@ namespace Evolution.Achievements
 			
 			//Datensatz laden
 			
-			TextAsset testasset = (TextAsset)Resources.Load("config",typeof(TextAsset));
+			TextAsset configAsset = (TextAsset)Resources.Load("config",typeof(TextAsset));
 			
 			// Parse into an XMLDocument
 			XmlDocument document = new XmlDocument();
@@ -64,7 +64,7 @@ namespace Evolution.Achievements
 			// Decoding through a StreamReader removes a leading byte-order mark that LoadXml would
 			// reject. A missing "config" resource leads to an exception here, and the class then
 			// cannot be used.
-			document.LoadXml(GetTextWithoutBOM(testasset));
+			document.LoadXml(GetTextWithoutBOM(configAsset));
 			
 			string Version = GetVersionFromConfig(document);
 			
