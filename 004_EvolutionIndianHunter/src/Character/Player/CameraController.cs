@@ -137,7 +137,7 @@ namespace Evolution.IndianHunter.Character.Player
             //Fading will ALWAYS be done
             if (FadeOutPlane != null)
             {
-                float TransparenzIn = 0;
+                float fadeAlpha = 0;
 
                 //FadeOut?
                 if (_IsFadingOut)
@@ -145,14 +145,14 @@ namespace Evolution.IndianHunter.Character.Player
                     // Fade progress runs from 0 at _FadeStart to 1 after _FadeTime seconds; with a
                     // 5 second fade, 2 seconds in gives an alpha of 0.4. A _FadeTime of zero
                     // divides by zero.
-                    TransparenzIn = (Time.time - _FadeStart) / _FadeTime;
-                    if (TransparenzIn > 1.0f)
+                    fadeAlpha = (Time.time - _FadeStart) / _FadeTime;
+                    if (fadeAlpha > 1.0f)
                     {
                         // With stay-in-black the alpha is held at 1 and the plane stays active
                         // until SetCameraNormal clears the flag.
                         if (_CameraStayInBlack == true)
                         {
-                            TransparenzIn = 1f;
+                            fadeAlpha = 1f;
                         }
                         else
                         {
@@ -164,22 +164,22 @@ namespace Evolution.IndianHunter.Character.Player
                     // Runs every fading frame; the frame that finished the fade keeps the true set
                     // just above.
                     if (_IsFadingOut) EnableGUI(_ShowUIInCutscenes);
-                    FadeOutPlane.renderer.material.color = new Color(0, 0, 0, TransparenzIn);
+                    FadeOutPlane.renderer.material.color = new Color(0, 0, 0, fadeAlpha);
                 }
 
                 //FadeIn?
                 if (_IsFadingIn)
                 {
                     // Mirror of the fade out: alpha falls from 1 to 0 over _FadeTime seconds.
-                    TransparenzIn = 1f - (Time.time - _FadeStart) / _FadeTime;
-                    if (TransparenzIn < 0f)
+                    fadeAlpha = 1f - (Time.time - _FadeStart) / _FadeTime;
+                    if (fadeAlpha < 0f)
                     {
                         _IsFadingIn = false;
                         EnableGUI(true);
                         FadeOutPlane.active = false;
                     }
                     if (_IsFadingIn) EnableGUI(_ShowUIInCutscenes);
-                    FadeOutPlane.renderer.material.color = new Color(0, 0, 0, TransparenzIn);
+                    FadeOutPlane.renderer.material.color = new Color(0, 0, 0, fadeAlpha);
                 }
             }
             
