@@ -176,7 +176,7 @@ namespace Evolution.IndianHunter.GUI.Controls
         }
         public bool NextKey()
         {
-            bool pGo = true;
+            bool hasNextPage = true;
 
             // The position moves before setText, so setText already shows the next page's values.
             // Past the end, setText does nothing.
@@ -184,7 +184,7 @@ namespace Evolution.IndianHunter.GUI.Controls
             setText();
             if (_TextKeyPos >= _TextKeyCount)
             {
-                pGo = false;
+                hasNextPage = false;
             }
             else
             {
@@ -195,7 +195,7 @@ namespace Evolution.IndianHunter.GUI.Controls
                 _TextArea.TextKey = _TextKeys[_TextKeyPos];
                 Debug.Log("Act TextKey: " + _TextKeys[_TextKeyPos]);
             }
-            return pGo;
+            return hasNextPage;
         }
 
         /// <summary>
