@@ -130,8 +130,8 @@ namespace Lanvovio.Mobile.UI {
 		private void ProcessChildren(XPathNavigator node, IContainer parent) {
 			foreach (XPathNavigator child in node.SelectChildren(XPathNodeType.Element)) {
 				object instance = ProcessChild(child, parent);
-				// The child was already added inside ProcessChild, so a non-behaviour child with a
-				// parent ends up added twice.
+				// ProcessChild has already added the child; this call is refused by HasChild
+				// (behaviours by AcceptsChild) and only returns false.
 				if (instance != null && parent != null) {
 					parent.AddChild(instance);
 				}
@@ -147,20 +147,20 @@ namespace Lanvovio.Mobile.UI {
 			if (_Types.TryGetValue(name, out cmptype)) {
 				// A constructor taking the name string is preferred; a parameterless constructor
 				// is the fallback.
-				var param = cmptype.GetConstructor(new[] { typeof(string) });
-				if (param == null)//No simple constructor, try default constructor
-					param = cmptype.GetConstructor(new Type[0]);
-				if (param == null) {
+				var constructor = cmptype.GetConstructor(new[] { typeof(string) });
+				if (constructor == null)//No simple constructor, try default constructor
+					constructor = cmptype.GetConstructor(new Type[0]);
+				if (constructor == null) {
 					throw new CoreException(String.Format("Missing default component-constructor ( ctor(String) ) on type \"{0}\"", cmptype));
 				}
 				string cmpname = null;
 				var attrName = child.SelectSingleNode("./@name");
 				if (attrName != null)
 					cmpname = attrName.Value;
-				if (param.GetParameters().Length == 0)
-					instance = param.Invoke(new object[] { });
+				if (constructor.GetParameters().Length == 0)
+					instance = constructor.Invoke(new object[] { });
 				else
-					instance = param.Invoke(new[] { (object)cmpname });
+					instance = constructor.Invoke(new[] { (object)cmpname });
 				// Children are walked on a clone so this navigator stays on the element and can
 				// move to its attributes next.
 				var NavClone = child.Clone();
@@ -189,9 +189,9 @@ namespace Lanvovio.Mobile.UI {
 						if (properInfo != null) {
 							// A converter on the property always wins over enum and plain-type
 							// parsing.
-							var converater = properInfo.GetCustomAttributes(typeof(XmlTypeConverterAttribute), true) as XmlTypeConverterAttribute[];
-							if (converater.Length > 0) {
-								properInfo.SetValue(instance, converater[0].CreateConverter().ConvertTo(child.Value, null), null);
+							var converters = properInfo.GetCustomAttributes(typeof(XmlTypeConverterAttribute), true) as XmlTypeConverterAttribute[];
+							if (converters.Length > 0) {
+								properInfo.SetValue(instance, converters[0].CreateConverter().ConvertTo(child.Value, null), null);
 							} else if (properInfo.PropertyType.IsEnum) {
 								try {
 									properInfo.SetValue(instance, Enum.Parse(properInfo.PropertyType, child.Value, true), null);
