@@ -36,7 +36,7 @@ namespace Evolution.IndianHunter.GUI.Controls
 		private IHTextBlock description = null;
 		private IHTextBlock price = null;
 		private IHTextBlock damage = null;
-		private IHTextBlock windeffecniss = null;
+		private IHTextBlock windEffect = null;
 		private IHTextBlock distance = null;
 		private IHTextBlock nameBlock = null;
 		private Image nonActiveBorder = null;
@@ -209,33 +209,33 @@ namespace Evolution.IndianHunter.GUI.Controls
 			nameBlock.Position = new Vector2(55f, 60f);
 			nameBlock.Style = IHData.Instance.RegularText_18;
 
-			damage_titel = new IHTextBlock(null);
-			damage_titel.Size = new Vector2(100f, 30f);
-			damage_titel.Position = new Vector2(230f, 90f);
-			damage_titel.Style = IHData.Instance.RegularText_16;
-			damage_titel.TextKey = "IH_SHOP_UPGRADE_DAMAGE";
+			damageTitle = new IHTextBlock(null);
+			damageTitle.Size = new Vector2(100f, 30f);
+			damageTitle.Position = new Vector2(230f, 90f);
+			damageTitle.Style = IHData.Instance.RegularText_16;
+			damageTitle.TextKey = "IH_SHOP_UPGRADE_DAMAGE";
 
 			damage = new IHTextBlock(null);
 			damage.Size = new Vector2(110f, 60f);
 			damage.Position = new Vector2(350f, 90f);
 			damage.Style = IHData.Instance.RegularText_16;
 
-			windeffecniss_titel = new IHTextBlock(null);
-			windeffecniss_titel.Size = new Vector2(150f, 30f);
-			windeffecniss_titel.Position = new Vector2(230f, 120f);
-			windeffecniss_titel.Style = IHData.Instance.RegularText_16;
-			windeffecniss_titel.TextKey = "IH_SHOP_UPGRADE_WIND";
+			windEffectTitle = new IHTextBlock(null);
+			windEffectTitle.Size = new Vector2(150f, 30f);
+			windEffectTitle.Position = new Vector2(230f, 120f);
+			windEffectTitle.Style = IHData.Instance.RegularText_16;
+			windEffectTitle.TextKey = "IH_SHOP_UPGRADE_WIND";
 
-			windeffecniss = new IHTextBlock(null);
-			windeffecniss.Size = new Vector2(110f, 30f);
-			windeffecniss.Position = new Vector2(360f, 120f);
-			windeffecniss.Style = IHData.Instance.RegularText_16;
+			windEffect = new IHTextBlock(null);
+			windEffect.Size = new Vector2(110f, 30f);
+			windEffect.Position = new Vector2(360f, 120f);
+			windEffect.Style = IHData.Instance.RegularText_16;
 
-			distance_titel = new IHTextBlock(null);
-			distance_titel.Size = new Vector2(100f, 30f);
-			distance_titel.Position = new Vector2(230f, 150f);
-			distance_titel.Style = IHData.Instance.RegularText_16;
-			distance_titel.TextKey = "IH_SHOP_UPGRADE_RANGE";
+			distanceTitle = new IHTextBlock(null);
+			distanceTitle.Size = new Vector2(100f, 30f);
+			distanceTitle.Position = new Vector2(230f, 150f);
+			distanceTitle.Style = IHData.Instance.RegularText_16;
+			distanceTitle.TextKey = "IH_SHOP_UPGRADE_RANGE";
 
 			distance = new IHTextBlock(null);
 			distance.Size = new Vector2(110f, 30f);
@@ -260,13 +260,13 @@ namespace Evolution.IndianHunter.GUI.Controls
 			this.AddChild(headline);
 			this.AddChild(description);
 			this.AddChild(price);
-			this.AddChild(windeffecniss);
+			this.AddChild(windEffect);
 			this.AddChild(damage);
 			this.AddChild(distance);
 			this.AddChild(nameBlock);
-			this.AddChild(windeffecniss_titel);
-			this.AddChild(damage_titel);
-			this.AddChild(distance_titel);
+			this.AddChild(windEffectTitle);
+			this.AddChild(damageTitle);
+			this.AddChild(distanceTitle);
 
 			this.Style = new GUIStyle();
 			this.Style.stretchHeight = true;
@@ -318,9 +318,9 @@ namespace Evolution.IndianHunter.GUI.Controls
 		{
 			configurePurchasedMode();
 		}
-		private IHTextBlock damage_titel = null;
-		private IHTextBlock windeffecniss_titel = null;
-		private IHTextBlock distance_titel = null;
+		private IHTextBlock damageTitle = null;
+		private IHTextBlock windEffectTitle = null;
+		private IHTextBlock distanceTitle = null;
 
 		/// <summary>
 		/// Refreshes the price or state text and the three rating texts. This runs from the
@@ -373,23 +373,23 @@ namespace Evolution.IndianHunter.GUI.Controls
 			// Wind uses the same half-open scheme, for example 0.3 is very low, 0.5 is low and 2.0
 			// and above is very strong.
 			if (weaponStats.wind >= w0_1 && weaponStats.wind < w0_2) {
-				windeffecniss.TextKey = "IH_SHOP_WIND_VERYLOW";
+				windEffect.TextKey = "IH_SHOP_WIND_VERYLOW";
 			}
 			else if (weaponStats.wind >= w0_2 && weaponStats.wind < w1) {
-				windeffecniss.TextKey = "IH_SHOP_WIND_LOW";
+				windEffect.TextKey = "IH_SHOP_WIND_LOW";
 			}
 			else if (weaponStats.wind >= w1 && weaponStats.wind < w2) {
-				windeffecniss.TextKey = "IH_SHOP_WIND_NORMAL";
+				windEffect.TextKey = "IH_SHOP_WIND_NORMAL";
 			}
 			else if (weaponStats.wind >= w2 && weaponStats.wind < w3) {
-				windeffecniss.TextKey = "IH_SHOP_WIND_STRONG";
+				windEffect.TextKey = "IH_SHOP_WIND_STRONG";
 			} else if (weaponStats.wind >= w3) {
-				windeffecniss.TextKey = "IH_SHOP_WIND_VERYSTRONG";
+				windEffect.TextKey = "IH_SHOP_WIND_VERYSTRONG";
 			}
 			// This check comes after the range checks, so a wind value of exactly zero always
 			// shows the "no wind" text.
 			if (weaponStats.wind == 0) {
-				windeffecniss.TextKey = "IH_SHOP_WIND_NO";
+				windEffect.TextKey = "IH_SHOP_WIND_NO";
 			}
 				
 
@@ -397,21 +397,21 @@ namespace Evolution.IndianHunter.GUI.Controls
 			if (ItemLibrary.GetType (Weapon) == IH_ItemType.WEAPON_Arrow) {
 				if (weaponStats.distance == 0) {
 					distance.Visible = false;
-					distance_titel.Visible = false;
+					distanceTitle.Visible = false;
 				} else {
-					distance_titel.TextKey = "IH_MENU_SHOP_UPGRADE_ARROW_RANGE";
+					distanceTitle.TextKey = "IH_MENU_SHOP_UPGRADE_ARROW_RANGE";
 					distance.Visible = false;
-					distance_titel.Size = new Vector2 (230f, 90f);
-					distance_titel.Position = new Vector2 (230f, 170f);
+					distanceTitle.Size = new Vector2 (230f, 90f);
+					distanceTitle.Position = new Vector2 (230f, 170f);
 					description.Position = new Vector2 (230f, 215f);
 				}
 				if (weaponStats.wind == 0) {
-					windeffecniss.Visible = false;
-					windeffecniss_titel.Visible = false;
+					windEffect.Visible = false;
+					windEffectTitle.Visible = false;
 				} else {
-					windeffecniss_titel.TextKey = "IH_MENU_SHOP_UPGRADE_ARROW_WIND";
-					windeffecniss.Visible = false;
-					windeffecniss_titel.Size = new Vector2 (230f, 90f);
+					windEffectTitle.TextKey = "IH_MENU_SHOP_UPGRADE_ARROW_WIND";
+					windEffect.Visible = false;
+					windEffectTitle.Size = new Vector2 (230f, 90f);
 				}
 			}
 			// These quadratics map the stat to the displayed range number, and the int cast
