@@ -829,8 +829,7 @@ namespace Evolution
 			string query = SQLStatements[EDTS.Insert] + table + "(";
 			foreach (var item in columns)
 			{
-				object o = item;
-				query += o.ToString() + ", ";
+				query += item.ToString() + ", ";
 			}
 			// Cuts the trailing ", ". columns must not be empty, or the "(" and the last letter of
 			// the table name are cut instead.
@@ -838,8 +837,7 @@ namespace Evolution
 			query += ") VALUE (";
 			foreach (var item in values)
 			{
-				object o = item;
-				string str = checkForType(o);
+				string str = checkForType(item);
 				query += str + ", ";
 			}
 			query = query.Remove(query.Length - 2);
@@ -863,7 +861,7 @@ namespace Evolution
 		/// <summary>
 		/// A null _operator becomes a single "=", which covers only the first WHERE column.
 		/// </summary>
-		private string getSelectColumnQuery(string table, System.Collections.IEnumerable columns, System.Collections.IEnumerable wheColumns = null, System.Collections.IEnumerable wheValues = null, System.Collections.IEnumerable _operator = null, bool checkForType = true)
+		private string getSelectColumnQuery(string table, System.Collections.IEnumerable columns, System.Collections.IEnumerable whereColumns = null, System.Collections.IEnumerable whereValues = null, System.Collections.IEnumerable _operator = null, bool checkForType = true)
 		{
 			string query = "SELECT ";
 			foreach (var item in columns)
@@ -873,12 +871,12 @@ namespace Evolution
 			query = query.Remove(query.Length - 2);
 			query += " FROM " + table;
 			
-			if (wheColumns != null)
+			if (whereColumns != null)
 			{
 				query += " WHERE ";
 				if (_operator == null)
 					_operator = new string[] { "=" };
-				columnInterator(ref query, wheColumns, wheValues, _operator, checkForType);
+				columnInterator(ref query, whereColumns, whereValues, _operator, checkForType);
 			}
 			return query;
 		}
@@ -1050,19 +1048,16 @@ namespace Evolution
 				// becomes 'O''Neil'.
 				if (checkForType && ((str.Contains('@') && !str.Contains(' ')) || str.Contains('+')))
 				{
-					string rend = str;
-					return rend;
+					return str;
 				}
 				else
 				{
-					string rend = "'" + str.Replace("'", "''") + "'";
-					return rend;
+					return "'" + str.Replace("'", "''") + "'";
 				}
 			}
 			else
 			{
-				string rend = o.ToString();
-				return rend;
+				return o.ToString();
 			}
 			
 		}
