@@ -34,9 +34,9 @@ namespace Evolution.IndianHunter.Quests.Conditions
 		
 		void _DetermineGameObjects()
 		{
-			if(Info != null && Info.PlayercterName != "" && Info.BisonName != "")
+			if(Info != null && Info.PlayerCharacterName != "" && Info.BisonName != "")
 			{
-				_ThePlayer = GameObject.Find(Info.PlayercterName);
+				_ThePlayer = GameObject.Find(Info.PlayerCharacterName);
 				_Bison = GameObject.Find(Info.BisonName);
 			}
 		}

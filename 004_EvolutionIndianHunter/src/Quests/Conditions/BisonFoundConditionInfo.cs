@@ -9,7 +9,7 @@ namespace Evolution.IndianHunter.Quests.Conditions
 		/// <summary>
 		/// Name of the player's object as used by GameObject.Find.
 		/// </summary>
-		public string PlayercterName 
+		public string PlayerCharacterName 
 		{
 			get; 
 			private set;
@@ -32,7 +32,7 @@ namespace Evolution.IndianHunter.Quests.Conditions
 
 		public BisonFoundConditionInfo(string playerCharacterName, string bisonName, float theDistance)
 		{
-			PlayercterName = playerCharacterName;
+			PlayerCharacterName = playerCharacterName;
 			BisonName = bisonName;
 			TheDistance = theDistance;
 		}

@@ -46,9 +46,9 @@ namespace Evolution.IndianHunter.Quests.Conditions
 		
 		void _DetermineGameObjects()
 		{
-			if(Info != null && Info.PlayercterName != "")
+			if(Info != null && Info.PlayerCharacterName != "")
 			{
-				_ThePlayer = GameObject.Find(Info.PlayercterName);
+				_ThePlayer = GameObject.Find(Info.PlayerCharacterName);
 				// Array keeps name order; empty or unfound names leave null slots that the loop
 				// skips.
 				_TheNPCs = new GameObject[Info.NPCNames.Length];

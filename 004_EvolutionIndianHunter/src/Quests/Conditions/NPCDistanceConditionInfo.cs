@@ -9,7 +9,7 @@ namespace Evolution.IndianHunter.Quests.Conditions
 		/// <summary>
 		/// Player object name; empty skips the whole lookup.
 		/// </summary>
-		public string PlayercterName 
+		public string PlayerCharacterName 
 		{
 			get; 
 			private set;
@@ -35,7 +35,7 @@ namespace Evolution.IndianHunter.Quests.Conditions
 
 		public NPCDistanceConditionInfo(string playerCharacterName, string[] npcNames, float theDistance)
 		{
-			PlayercterName = playerCharacterName;
+			PlayerCharacterName = playerCharacterName;
 			NPCNames = npcNames;
 			TheDistance = theDistance;
 		}
