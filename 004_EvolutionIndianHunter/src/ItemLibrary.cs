@@ -196,19 +196,17 @@ namespace Evolution.IndianHunter
 			AllItems[(int)IH_ItemType.IH_LEVEL_05_BISON_SKIN] = new MiscItem(itemTypeValue++) {Name = "IH_LEVEL_05_BISON_SKIN", IconLarge = "UI/lernboxen/23_Fleisch_des_Bisons"};
 			AllItems[(int)IH_ItemType.IH_LEVEL_05_BISON_BONE] = new MiscItem(itemTypeValue++) {Name = "IH_LEVEL_05_BISON_BONE", IconLarge = "UI/lernboxen/24_Knochen_&_Sehnen_des_Bisons"};
 
-			// The chained assignment keeps item pointing at the last bottle part. The waterbag
-			// assignment below replaces it before any BuildResources are added.
-			AllItems[(int)IH_ItemType.IH_LEVEL_05_TUMBLEWEED] = item = new MiscItem(itemTypeValue++) {Name = "IH_LEVEL_05_TUMBLEWEED", IconLarge = "UI/lernboxen/25_Tumble_Weed"};
+			AllItems[(int)IH_ItemType.IH_LEVEL_05_TUMBLEWEED] = new MiscItem(itemTypeValue++) {Name = "IH_LEVEL_05_TUMBLEWEED", IconLarge = "UI/lernboxen/25_Tumble_Weed"};
 
-			AllItems[(int)IH_ItemType.IH_LEVEL_05_BOTTLE_BAND] = item = new MiscItem(itemTypeValue++) {Name = "IH_LEVEL_05_BOTTLE_BAND", IconLarge = "UI/items/solo_sehne"};
+			AllItems[(int)IH_ItemType.IH_LEVEL_05_BOTTLE_BAND] = new MiscItem(itemTypeValue++) {Name = "IH_LEVEL_05_BOTTLE_BAND", IconLarge = "UI/items/solo_sehne"};
 
-			AllItems[(int)IH_ItemType.IH_LEVEL_05_BOTTLE_KOERPER] = item = new MiscItem(itemTypeValue++) {Name = "IH_LEVEL_05_BOTTLE_KOERPER", IconLarge = "UI/items/solo_blase"};
+			AllItems[(int)IH_ItemType.IH_LEVEL_05_BOTTLE_KOERPER] = new MiscItem(itemTypeValue++) {Name = "IH_LEVEL_05_BOTTLE_KOERPER", IconLarge = "UI/items/solo_blase"};
 
-			AllItems[(int)IH_ItemType.IH_LEVEL_05_BOTTLE_KORDEL] = item = new MiscItem(itemTypeValue++) {Name = "IH_LEVEL_05_BOTTLE_KORDEL", IconLarge = "UI/items/solo_verzierung"};
+			AllItems[(int)IH_ItemType.IH_LEVEL_05_BOTTLE_KORDEL] = new MiscItem(itemTypeValue++) {Name = "IH_LEVEL_05_BOTTLE_KORDEL", IconLarge = "UI/items/solo_verzierung"};
 
-			AllItems[(int)IH_ItemType.IH_LEVEL_05_BOTTLE_MAIN] = item = new MiscItem(itemTypeValue++) {Name = "IH_LEVEL_05_BOTTLE_MAIN", IconLarge = "UI/items/solo_fell"};
+			AllItems[(int)IH_ItemType.IH_LEVEL_05_BOTTLE_MAIN] = new MiscItem(itemTypeValue++) {Name = "IH_LEVEL_05_BOTTLE_MAIN", IconLarge = "UI/items/solo_fell"};
 
-			AllItems[(int)IH_ItemType.IH_LEVEL_05_BOTTLE_STOEPSEL] = item = new MiscItem(itemTypeValue++) {Name = "IH_LEVEL_05_BOTTLE_STOEPSEL", IconLarge = "UI/items/solo_knochen"};
+			AllItems[(int)IH_ItemType.IH_LEVEL_05_BOTTLE_STOEPSEL] = new MiscItem(itemTypeValue++) {Name = "IH_LEVEL_05_BOTTLE_STOEPSEL", IconLarge = "UI/items/solo_knochen"};
 
 			// item must refer to the waterbag when the BuildResources lines below run, because
 			// they add to item.

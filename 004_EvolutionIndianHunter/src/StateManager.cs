@@ -579,10 +579,7 @@ namespace Evolution.IndianHunter
 
 		private static string GetIHLevelName(string levelName)
 		{
-			string tmp = "";
-			tmp = "IH_" + levelName.ToUpper();
-
-			return tmp;
+			return "IH_" + levelName.ToUpper();
 		}
 
 		/// <summary>

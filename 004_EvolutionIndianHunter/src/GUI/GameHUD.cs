@@ -100,8 +100,7 @@ namespace Evolution.IndianHunter.GUI {
             // The file name is the screen prefix followed by the layout name. For example, on a
             // 1136x640 screen "UI" becomes "iPhone5UI". On any size not listed, the prefix is
             // empty and the plain "UI" asset is loaded.
-            var o = (Resources.Load(GetResourcePrefix() + name));
-            var textAsset = o as TextAsset;
+            var textAsset = Resources.Load(GetResourcePrefix() + name) as TextAsset;
             using (var stream = new MemoryStream(textAsset.bytes)) {
                 // Each string is the element name used in the layout XML, so renaming one breaks
                 // every layout that uses it. Some names differ from the class, for example

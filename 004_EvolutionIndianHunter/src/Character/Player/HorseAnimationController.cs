@@ -22,7 +22,6 @@ namespace Evolution.IndianHunter.Character.Player
 
         private void Start()
         {
-            var player = _Character as PlayerCharacter;
         }
 
         private void OnDestroy()

@@ -30,10 +30,9 @@ namespace Evolution.IndianHunter.Quests.Triggers
         {
             GameObject obj = ItemLibrary.GetItemPrefab (ItemLibrary.GetItem(Info.Item));
             if (obj != null) {
-                GameObject InstantiatedPrefab = null;
                 // LookRotation of a zero vector yields the identity rotation, so the item spawns
                 // unrotated.
-                InstantiatedPrefab = (GameObject)UnityEngine.Object.Instantiate (obj, Info.Position, Quaternion.LookRotation (Vector3.zero));
+                UnityEngine.Object.Instantiate (obj, Info.Position, Quaternion.LookRotation (Vector3.zero));
             } else {
                 Debug.Log ("misconfiguration to instantiate item. Item info is: " + Info.Item
                 + ". Add the item and prefab to the corresponding character in the level ");

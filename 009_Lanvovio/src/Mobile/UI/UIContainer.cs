@@ -92,9 +92,6 @@ namespace Lanvovio.Mobile.UI
 		
 		void	OnGUI()
 		{
-			var _OldWidth = 1024f;
-			var _OldHeight = 768f;
-
 			// Children draw in list order, so a child at a higher index is drawn over earlier
 			// ones.
 			foreach (Control _Child in _Children)
