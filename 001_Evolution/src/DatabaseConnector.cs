@@ -218,7 +218,7 @@ namespace Evolution
 				checkTableID((int)area, area.ToString(), "hitzone");
 			}
 			//get id of weapon
-			int weaponID = (int)data.WeaponID;
+			int weaponID = data.WeaponID;
 			// The enum name from the IAPIdentifier cast is used as the row Name. For an undefined
 			// value, ToString gives the number's digits.
 			checkTableID(weaponID, ((IAPIdentifier)weaponID).ToString(), "weapon");

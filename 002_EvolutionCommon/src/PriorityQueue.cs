@@ -130,7 +130,7 @@ namespace Evolution.Common
             // Trims only when under 90% full. For example, length 14 gives a threshold of 12 (12.6
             // truncated), so Count 11 trims to 11 but Count 12 does nothing. Count 0 trims to an
             // empty array.
-            int threshold = (int)((double)_Items.Length * 0.9);
+            int threshold = (int)(_Items.Length * 0.9);
             if (Count < threshold)
             {
                 SetCapacity(Count);
@@ -151,7 +151,7 @@ namespace Evolution.Common
             if (_Items.Length == Count)
             {
                 // Doubles when full, adding at least 4 slots: 0 becomes 4, and 7 becomes 14.
-                int newCapacity = (int)((long)_Items.Length * 2L);
+                int newCapacity = (int)(_Items.Length * 2L);
                 if (newCapacity < _Items.Length + 4)
                 {
                     newCapacity = _Items.Length + 4;

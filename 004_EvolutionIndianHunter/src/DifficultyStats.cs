@@ -96,7 +96,7 @@ namespace Evolution.IndianHunter
             List<DifficultyStats> stats;
 
             // Without the data asset the stages come from the built-in defaults below.
-            TextAsset XmlFile = (TextAsset)Resources.Load(DifficultyXMLFilePath, typeof(TextAsset)) as TextAsset; 
+            TextAsset XmlFile = (TextAsset)Resources.Load(DifficultyXMLFilePath, typeof(TextAsset)); 
 
             if (XmlFile != null)
                 stats = (List<DifficultyStats>)serializer.Deserialize(new System.IO.MemoryStream(XmlFile.bytes));

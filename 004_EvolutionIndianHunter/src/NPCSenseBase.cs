@@ -23,7 +23,7 @@ public class NPCSenseBase : MonoBehaviour
     {
         bool doItReturnValue = false;
 
-        if (Time.time - _LastUseOfSenseTimeStamp > 1.0f/(float) UseSenseNTimesPerSecond)
+        if (Time.time - _LastUseOfSenseTimeStamp > 1.0f/UseSenseNTimesPerSecond)
             {
             _LastUseOfSenseTimeStamp = Time.time;
             doItReturnValue = true;

@@ -846,26 +846,23 @@ namespace Evolution.IndianHunter
 			
 			if(visHit != null){
 				foreach (var b in visHit.Behaviours) {
-					var behaviour = b as BehaviourBase;
-					if(behaviour is VisualizeHitZonesBehaviour){
-						(behaviour as VisualizeHitZonesBehaviour).resetButton();
+					if(b is VisualizeHitZonesBehaviour){
+						(b as VisualizeHitZonesBehaviour).resetButton();
 					}
 				}
 			}
 			
 			if(mountbutton != null){
 				foreach (var b in mountbutton.Behaviours) {
-					var behaviour = b as BehaviourBase;
-					if(behaviour is HorseMountBehaviour){
-						(behaviour as HorseMountBehaviour).resetButton();
+					if(b is HorseMountBehaviour){
+						(b as HorseMountBehaviour).resetButton();
 					}
 				}
 			}			
 			if(invisibleUIMenu != null){
 				foreach (var b in invisibleUIMenu.Behaviours) {
-					var behaviour = b as BehaviourBase;
-					if(behaviour is GUIInvisibleBehaviour){
-						(behaviour as GUIInvisibleBehaviour).resetButton();
+					if(b is GUIInvisibleBehaviour){
+						(b as GUIInvisibleBehaviour).resetButton();
 					}
 				}
 			}
@@ -1024,10 +1021,9 @@ namespace Evolution.IndianHunter
 				{
 					foreach (var b in visSense.Behaviours)
 					{
-						var behaviour = b as BehaviourBase;
-						if (behaviour is VisualizeSensesBehaviour)
+						if (b is VisualizeSensesBehaviour)
 						{
-							(behaviour as VisualizeSensesBehaviour).resetButton();
+							(b as VisualizeSensesBehaviour).resetButton();
 						}
 					}
 				}

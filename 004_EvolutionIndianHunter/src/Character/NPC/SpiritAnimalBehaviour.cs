@@ -68,7 +68,7 @@ namespace Evolution.IndianHunter.Character.NPC
 			}
 			// The spirit spawns one unit in front of the player, so a collision with the player
 			// would block it.
-			Physics.IgnoreCollision(collider, (player as Component).transform.collider);
+			Physics.IgnoreCollision(collider, player.transform.collider);
 			
 			// Starts hidden and parked far away until Guide is called.
 			Despawn();

@@ -185,7 +185,7 @@ namespace Evolution.IndianHunter.Character.Player
             _Level1ShootEnabled = false;
             // The player registers itself globally before base.Awake, so code that runs during
             // base setup can find it.
-            EvoApplication.PlayerCharacter = this as ICharacter;
+            EvoApplication.PlayerCharacter = this;
             StateManager.CurrentPlayerCharacter = this;
 
             // The spear is selected before base.Awake, so base setup already sees a weapon.

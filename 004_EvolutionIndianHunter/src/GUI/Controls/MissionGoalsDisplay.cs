@@ -253,7 +253,7 @@ namespace Evolution.IndianHunter.GUI.Controls
         /// </summary>
         private void HandleGUIInvisibleAction(ActionData data)
         {
-            if ((string)data.Name == "GUI_VISIBLE_CHANGED")
+            if (data.Name == "GUI_VISIBLE_CHANGED")
             {
                 if (data.State == ActionState.Enter)
                 {

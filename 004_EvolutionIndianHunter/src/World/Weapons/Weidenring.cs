@@ -21,7 +21,7 @@ namespace Evolution.IndianHunter.World.Weapons {
 		    // Scores once per ring, and only while both the ring and the other collider are
 		    // moving.
 		    if(!this._AlreadyHit && this.gameObject.transform.rigidbody.velocity.magnitude > 0f) {
-				ItemTypeInfo itemTypeInfo = (ItemTypeInfo) other.collider.GetComponent<ItemTypeInfo>();
+				ItemTypeInfo itemTypeInfo = other.collider.GetComponent<ItemTypeInfo>();
 				if(itemTypeInfo != null && other.collider.rigidbody.velocity.magnitude > 0f) {
 					// Other weapons score, but another ring never does.
 					if(!this._AlreadyHit && ItemLibrary.GetItem(itemTypeInfo.ItemType) is WeaponInfo && (itemTypeInfo.ItemType != IH_ItemType.IH_LEVEL_01_WEIDENRING)) {

@@ -16,7 +16,7 @@ namespace Evolution.IndianHunter.Character.NPC.AI.BehaviourTree
 		public override NodeState Execute()
 		{
 			// Unlike PlayAnimation below, the controller is not null-checked here.
-			var feedBackController=character.GetComponent<NPCAnimationController>() as NPCAnimationController;
+			var feedBackController=character.GetComponent<NPCAnimationController>();
 
 			if (feedBackController.animation.IsPlaying("Idle"))
 			{
@@ -35,7 +35,7 @@ namespace Evolution.IndianHunter.Character.NPC.AI.BehaviourTree
 		{
 			
 			
-			var feedBackComponent=character.GetComponent<NPCAnimationController>() as NPCAnimationController;
+			var feedBackComponent=character.GetComponent<NPCAnimationController>();
 			
 
 			if (feedBackComponent!=null)
@@ -47,7 +47,7 @@ namespace Evolution.IndianHunter.Character.NPC.AI.BehaviourTree
 		{
 			
 			
-			var feedBackComponent=character.GetComponent<NPCAnimationController>() as NPCAnimationController;
+			var feedBackComponent=character.GetComponent<NPCAnimationController>();
 			
 			
 			if (feedBackComponent!=null)

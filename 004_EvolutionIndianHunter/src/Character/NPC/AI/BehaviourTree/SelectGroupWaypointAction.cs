@@ -53,8 +53,8 @@ namespace Evolution.IndianHunter.Character.NPC.AI.BehaviourTree
 		protected static Vector2 PointOnCircle(float radius, float angleInDegrees, Vector2 origin)
 		{
 			
-			float x = (float)(radius * System.Math.Cos(angleInDegrees * System.Math.PI / 180F)) + (float)origin.x;
-			float y = (float)(radius * System.Math.Sin(angleInDegrees * System.Math.PI / 180F)) + (float)origin.y;
+			float x = (float)(radius * System.Math.Cos(angleInDegrees * System.Math.PI / 180F)) + origin.x;
+			float y = (float)(radius * System.Math.Sin(angleInDegrees * System.Math.PI / 180F)) + origin.y;
 			
 			return new Vector2(x, y);
 		}
