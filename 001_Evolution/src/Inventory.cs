@@ -96,7 +96,7 @@ namespace Evolution {
 		/// Pages are zero-based. With 45 items and pageSize 20, page 2 yields indices 40–44 and
 		/// page 3 yields nothing. The method is lazy, so it reads the list only when enumerated.
 		/// </summary>
-		public IEnumerable<InventorySlot> GetSlotsForPage(int page, int pageSize = 20){
+		public IEnumerable<InventorySlot> GetSlotsForPage(int page, int pageSize = Constants.DEFAULT_PAGE_SIZE){
 			if ( _Items.Count > page * pageSize){
 				var loopTo = Math.Min(pageSize * (page + 1), _Items.Count);
 				for (int i = page * pageSize; i < loopTo; i++){

@@ -58,7 +58,7 @@ namespace Evolution.IndianHunter.World
                 }
 
                 // Converts degrees to radians; for example, 90 gives about 1.571.
-                _WindAngleRad = 0.017453292f * _WindAngle;
+                _WindAngleRad = Mathf.Deg2Rad * _WindAngle;
             }
         }
 
@@ -89,7 +89,7 @@ namespace Evolution.IndianHunter.World
             }
             _WindAngle = WindDirection;
             _WindAngle %= 360;
-            _WindAngleRad = 0.017453292f * _WindAngle;
+            _WindAngleRad = Mathf.Deg2Rad * _WindAngle;
         }
 
         /// <summary>
@@ -97,7 +97,7 @@ namespace Evolution.IndianHunter.World
         /// </summary>
         public static float GetWindDirection(float objectRotation)
         {
-            return 0.017453292f * (objectRotation - _WindAngle);
+            return Mathf.Deg2Rad * (objectRotation - _WindAngle);
         }
 		
 		/// <summary>

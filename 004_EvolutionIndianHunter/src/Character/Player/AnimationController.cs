@@ -225,10 +225,10 @@ namespace Evolution.IndianHunter.Character.Player
                     _SpearLeanforward.weight = Mathf.Clamp((45f - player.LeanForwardAngle) / 45f, 0f, 1f);
 
                 if (_BowLeanBack != null)
-                    _BowLeanBack.weight = Mathf.Clamp(1f- (45f - player.LeanbackwardAngle) / 45f, 0f, 1f);
+                    _BowLeanBack.weight = Mathf.Clamp(1f- (PlayerCharacter.BOW_ANIM_LEAN_BACKWARD_MAX - player.LeanbackwardAngle) / PlayerCharacter.BOW_ANIM_LEAN_BACKWARD_MAX, 0f, 1f);
 
                 if (_TomahawkLeanBack != null)
-                    _TomahawkLeanBack.weight = Mathf.Clamp(1f - (30f - player.TomahawkAngle) / 30f, 0f, 1f);
+                    _TomahawkLeanBack.weight = Mathf.Clamp(1f - (PlayerCharacter.TOMAHAWK_LEAN_BACKWARD_MAX - player.TomahawkAngle) / PlayerCharacter.TOMAHAWK_LEAN_BACKWARD_MAX, 0f, 1f);
             }
         }
 
