@@ -6,7 +6,7 @@ using Evolution.IndianHunter.Character.NPC;
 // set to prairie dog extension for behaviour but badger model
 public class BadgerExtension : PrairieDogExtension
 {	
-	#region uinity methods
+	#region Unity methods
 	/// <summary>
 	/// Badger uses the prairie dog behaviour; its own waypoints are added after base setup.
 	/// </summary>

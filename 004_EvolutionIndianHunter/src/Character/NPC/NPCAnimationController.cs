@@ -189,7 +189,7 @@ public class NPCAnimationController : MonoBehaviour
 		}
         else if (animationName == "" && isIdle == true && gameObject.GetComponent<NpcCharacter>().AllowAutomaticIdleAnimation == false)
         {
-            // Shouldn't happen, because then the animations for that NPC get blocked. Looks like trigger OutOfAttentionRange in the Attentive component is doing that and than resets the MovementStat (HandleMovementStateChanged would set it to ""). (See Bug #1779)
+            // Shouldn't happen, because then the animations for that NPC get blocked. Looks like trigger OutOfAttentionRange in the Attentive component is doing that and than resets the MovementStat (HandleMovementStateChanged would set it to "").
             Debug.LogError("NPCAnimController:PlayAnimation >> " + this.gameObject.name + " eine RandomIdle soll gespielt werden, aber AllowAutomaticIdleAnimation ist false! In Attendive?");
         }
         else

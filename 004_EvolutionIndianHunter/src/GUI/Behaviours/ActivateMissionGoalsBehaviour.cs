@@ -21,7 +21,7 @@ namespace Evolution.IndianHunter.GUI.Behaviours
 		
 		#endregion
 		
-		#region LanvoVio-generated Methods
+		#region Lanvovio-generated Methods
 		
 		protected override void Deinitialize(IHButton target)
 		{
