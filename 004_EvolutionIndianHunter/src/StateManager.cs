@@ -400,7 +400,6 @@ namespace Evolution.IndianHunter
 				IHData.Instance.loadLatinFont();
 			}
 
-			if (SystemLanguage.Unknown == tmpLanguage) { tmpLanguage = Application.systemLanguage; }
 			// Assigning through the setter stores the language in PlayerPrefs and loads it only if
 			// the value changed. The explicit call below loads it again in every case.
 			Language = tmpLanguage;
