@@ -268,11 +268,10 @@ namespace Evolution.IndianHunter.GUI.Controls
                     // The detail block is added once and reused each time the screen is shown.
                     AddChild(detailTextBlock);
                    }
-                    HighscoreDetailTextBlock textBlock = detailTextBlock;
-                    textBlock.TextKeys = textkeys;
-                    textBlock.Visible = true;
-                    textBlock.Alpha = Alpha;
-                    textBlock.setText();
+                    detailTextBlock.TextKeys = textkeys;
+                    detailTextBlock.Visible = true;
+                    detailTextBlock.Alpha = Alpha;
+                    detailTextBlock.setText();
                 
                 }
             }
