@@ -281,6 +281,15 @@ namespace Evolution.IndianHunter.GUI.Controls
             Debug.Log("CLoseButtonClickeld");
             StateManager.ButtonClicked();
             Visible = false;
+            EndPause();
+            _Closed?.Invoke();
+        }
+
+        /// <summary>
+        /// Undoes the pause of a pausing block when it closes.
+        /// </summary>
+        private void EndPause()
+        {
             if (_PauseWhenDisplayed)
             {
                 // Time is only resumed outside the in-game menu, since that menu keeps the game
@@ -293,7 +302,6 @@ namespace Evolution.IndianHunter.GUI.Controls
                 ActionData pData = new ActionData(this, "pause", ActionState.Stopped, null);
                 pData.Send("PAUSE");
             }
-            _Closed?.Invoke();
         }
 
         private Action _Closed;
@@ -321,18 +329,7 @@ namespace Evolution.IndianHunter.GUI.Controls
             if (!NextKey())
             {
                 _StartVisibleTime = -1f;
-                if (_PauseWhenDisplayed)
-                {
-                    // Time is only resumed outside the in-game menu, since that menu keeps the game
-                    // paused itself.
-                    if (StateManager.UIType != UIType.IngameMenu)
-                    {
-                        Time.timeScale = 1;
-                        RaycastListener.Instance.Active = true;
-                    }
-                    ActionData pData = new ActionData(this, "pause", ActionState.Stopped, null);
-                    pData.Send("PAUSE");
-                }
+                EndPause();
                 _Closed?.Invoke();
                 this.Visible = false;
             }

@@ -169,6 +169,16 @@ namespace Evolution.IndianHunter.GUI.Controls
 		private void HandleCloseButtonClicked() {
 			StateManager.ButtonClicked();
 			Visible = false;
+			EndPause();
+			if (_Closed != null) {
+				_Closed.Invoke();
+			}
+		}
+
+		/// <summary>
+		/// Undoes the pause of a pausing block when it closes.
+		/// </summary>
+		private void EndPause() {
 			if (_PauseWhenDisplayed) {
 				// Leaves the game paused if the in-game menu is open, so closing here does not
 				// resume play behind it.
@@ -177,9 +187,6 @@ namespace Evolution.IndianHunter.GUI.Controls
 					RaycastListener.Instance.Active = true;
 				}
 				new ActionData(this, "pause", ActionState.Stopped).Send("PAUSE");
-			}
-			if (_Closed != null) {
-				_Closed.Invoke();
 			}
 		}
 
@@ -206,13 +213,7 @@ namespace Evolution.IndianHunter.GUI.Controls
 					_Closed.Invoke();
 				}
 				Visible = false;
-				if (_PauseWhenDisplayed) {
-					if (StateManager.UIType != UIType.IngameMenu) {
-						Time.timeScale = 1f;
-						RaycastListener.Instance.Active = true;
-					}
-					new ActionData(this, "pause", ActionState.Stopped).Send("PAUSE");
-				}
+				EndPause();
 			}
 		}
 
