@@ -143,9 +143,8 @@ public class AnimalExtension:NPCBaseWithBodyParts, ISeeSenseCallback, IHearSense
                     Lifepoints = 0;
                 }
             }
-            // Arrow3 to Arrow5 kill a bison whatever weapon hit it, because the arrow check does
-            // not need a bow.
-            if ( otherArrow.name == "Arrow4" || otherArrow.name == "Arrow5" || otherArrow.name == "Arrow3" || weapon.Stats.name == "Spear10" || weapon.Stats.name == "Tomahawk9" || weapon.Stats.name == "Tomahawk10")          //shotgun
+            // Arrow3 to Arrow5 kill a bison when a bow shot them, as in the bear branch.
+            if ( (weapon.Stats.name.Contains( "Bow" ) && (otherArrow.name == "Arrow4" || otherArrow.name == "Arrow5" || otherArrow.name == "Arrow3")) || weapon.Stats.name == "Spear10" || weapon.Stats.name == "Tomahawk9" || weapon.Stats.name == "Tomahawk10")          //shotgun
             {
                 Lifepoints  = 0;
             }

@@ -258,10 +258,12 @@ namespace Game.Tests
             }, "IH_LEVEL_12");
 
             // The bison levels: the bison hit in Level_02 runs off to the escape point, its wound kept; in Level_04 it carries
-            // that spear, its herd flees together, and the first win there offers the demo's end, not the next level; five
-            // feathers in Level_05 give its achievement.
+            // that spear, a spear hit leaves it alive though the player has a strong arrow (that counts for bow shots only),
+            // its herd flees together, and the first win there offers the demo's end, not the next level; five feathers in
+            // Level_05 give its achievement.
             string[] hunt = { "tap combatbutton", "wait 2", "tap shootbutton", "wait 1.5" };
-            string[] keys = { "IH_FIRST_TIME_LEVEL_03", "IH_ACHIEVEMENT_Level_2_Bison", "IH_ACHIEVEMENT_Level_5_Learn", "IH_SCORE_IH_Level_02", "IH_SCORE_IH_Level_04", "IH_SCORE_IH_Level_05" };
+            var setWeapon = typeof(StateManager).GetMethod("SetWeaponStats", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            string[] keys = { "WEAPON_Arrow_DAMAGE", "WEAPON_Arrow_WIND", "WEAPON_Arrow_DISTANCE", "WEAPON_Arrow_NAME", "IH_FIRST_TIME_LEVEL_03", "IH_ACHIEVEMENT_Level_2_Bison", "IH_ACHIEVEMENT_Level_5_Learn", "IH_SCORE_IH_Level_02", "IH_SCORE_IH_Level_04", "IH_SCORE_IH_Level_05" };
             try
             {
                 Playing(() =>
@@ -277,7 +279,9 @@ namespace Game.Tests
                     Play("Level_04", "MainMenuPlayButton", "ModeStoryButton");
                     Transform spear = GameObject.Find("anml_bison_1").GetComponentsInChildren<Transform>().First(t => t.name == "HitSpear(Clone)");
                     Assert.True(Vector3.Angle(spear.forward, Vector3.forward) < 45f, "the spear points along its throw");
+                    setWeapon.Invoke(null, new object[] { IH_ItemType.WEAPON_Arrow, "Arrow3" });
                     GameSession.Run(hunt);
+                    Assert.True(GameObject.Find("anml_bison_1").GetComponent<BisonExtension>().Lifepoints > 0);
                     Assert.All(UnityEngine.Object.FindObjectsOfType<Evolution.IndianHunter.Character.NPC.BisonExtension>(), b => Assert.True(b.IsFleeing));
                     GameSession.Run("wait 3");
                     Assert.False(((Lanvovio.Mobile.UI.Control)Lanvovio.Mobile.UIContext.Instance["nextLevel"]).Visible);
@@ -296,6 +300,7 @@ namespace Game.Tests
             }
             finally
             {
+                setWeapon.Invoke(null, new object[] { IH_ItemType.WEAPON_Arrow, "Arrow0" });
                 foreach (string key in keys) PlayerPrefs.DeleteKey(key);
                 StateManager.Level2BisonWoundState = new Evolution.IndianHunter.Quests.Level2BisonWoundState(Vector3.zero, Vector3.zero, Quaternion.identity, "");
             }

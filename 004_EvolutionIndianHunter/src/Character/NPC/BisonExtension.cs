@@ -548,7 +548,7 @@ public class BisonExtension : EscapeBehaviour, ISeeSenseCallback, IHearSenseCall
 
 	/// <summary>
 	/// Some weapons kill outright: the listed ones on a head or chest hit, the others anywhere. The
-	/// current arrow type counts whatever weapon actually made the hit.
+	/// current arrow type counts only when a bow made the hit.
 	/// </summary>
 	protected override void _Wound(GameObject theHitBodyPart, WeaponBase weapon)
 	{
@@ -566,7 +566,7 @@ public class BisonExtension : EscapeBehaviour, ISeeSenseCallback, IHearSenseCall
 
 		if
 		(
-			(bowStats.name == "Arrow4" || bowStats.name == "Arrow5" || bowStats.name == "Arrow3")
+			(weapon.Stats.name.Contains("Bow") && (bowStats.name == "Arrow4" || bowStats.name == "Arrow5" || bowStats.name == "Arrow3"))
 			||
 			(weapon.Stats.name == "Spear10" || weapon.Stats.name == "Tomahawk9" || weapon.Stats.name == "Tomahawk10")
 		)
