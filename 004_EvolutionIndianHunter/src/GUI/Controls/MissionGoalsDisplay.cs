@@ -229,14 +229,13 @@ namespace Evolution.IndianHunter.GUI.Controls
 
         /// <summary>
         /// Replaces the first bracketed [..] span with the first displayed condition's text. Text
-        /// with no '[' throws from Substring, because IndexOf returns -1. A quest without such a
-        /// condition returns the text unchanged.
+        /// with no '[', or a quest without such a condition, returns the text unchanged.
         /// </summary>
         private string ParseTextAndSetVariable(string p, Quest q)
         {
             foreach (ConditionInfo info in q.Info.Conditions)
             {
-                if (info is DisplayedConditionInfo)
+                if (info is DisplayedConditionInfo && p.IndexOf('[') >= 0)
                 {
                     Debug.Log("Parsing String p: " + p);
                     Debug.Log(" DisplayCondition found" + ((DisplayedConditionInfo)info).StringToDisplay);
