@@ -72,9 +72,8 @@ namespace Evolution.IndianHunter.World
 		
 		private IEnumerator _WaitForNextMusic()
 		{
-			// Waits the new track's length from now, without adding _TimeToWait, so it can start
-			// before the first track is done.
-			yield return new WaitForSeconds(MusicTracks[_Index].length);
+			// Waits for the new track to start, then its length.
+			yield return new WaitForSeconds(_TimeToWait + MusicTracks[_Index].length);
 
 			// The follow-up track always loops.
 			_Loop = true;
