@@ -190,6 +190,13 @@ namespace Game.Tests
                 Assert.False(Player.GetComponent<CharacterController>().enabled);
                 GameSession.Run("wait 3");
                 Assert.True(Player.GetComponent<CharacterController>().enabled);
+
+                // An NPC sent to a place stops at the distance it is given.
+                var akecheta = GameObject.Find("char_akecheta").GetComponent<NpcCharacter>();
+                Vector3 goal = akecheta.transform.position + new Vector3(8f, 0f, 0f);
+                akecheta.SetDestination(goal, 3f, 0.4f);
+                GameSession.Run("wait 4");
+                Assert.InRange(Vector3.Distance(goal, akecheta.transform.position), 2.5f, 3f);
                 Leave();
             });
 

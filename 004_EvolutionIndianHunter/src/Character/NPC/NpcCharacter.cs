@@ -235,8 +235,9 @@ namespace Evolution.IndianHunter.Character.NPC
         }
 
         /// <summary>
-        /// Stops at the last waypoint with a stop radius that widens over time. The radius starts
-        /// at 0.2 and grows by 0.2 each time the distance to the final point fails to shrink. An
+        /// Stops within the caller's stopping distance of the last waypoint, or within a stop radius
+        /// that widens over time, whichever is larger. The radius starts at 0.2 and grows by 0.2
+        /// each time the distance to the final point fails to shrink. An
         /// NPC that circles or overshoots the target at 0.5 units will therefore still stop after a
         /// couple of frames, once the radius passes 0.5. Distances are measured on the XZ plane, so
         /// height differences on slopes are ignored.
@@ -268,7 +269,7 @@ namespace Evolution.IndianHunter.Character.NPC
                         _CurrentMinimalDistanceFromLastWaypoint = 666.0f;
                     }
 
-                    if (dist < _MaximumDistanceOnLastWaypoint)
+                    if (dist < _MaximumDistanceOnLastWaypoint || dist < _StoppingDistance)
                     {
                         ResetCurrentPath();
                     }
