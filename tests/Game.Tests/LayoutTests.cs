@@ -25,6 +25,7 @@ namespace Game.Tests
             "<Button name='lt_btn' Position='10;10' Size='100;40'><ClickCounter/></Button>" +
             "<TextBlock name='lt_text' Position='0;100' Size='200;30' TextKey='LT_TITLE'/>" +
             "</Container>" +
+            "<ScalableContainer name='lt_scaled' Size='1024;768' HAlign='Center' VAlign='Center'><Button name='lt_scaled_btn' Size='10;10'/></ScalableContainer>" +
             "</UI>";
 
         [Fact]
@@ -38,6 +39,7 @@ namespace Game.Tests
                 p.RegisterType<Button>("Button");
                 p.RegisterType<TextBlock>("TextBlock");
                 p.RegisterType<ClickCounter>("ClickCounter");
+                p.RegisterType<ScalableContainer>("ScalableContainer");
             });
             try
             {
@@ -58,11 +60,31 @@ namespace Game.Tests
                 Engine.Frame();
                 Engine.Frame();
                 Assert.Equal(1, ClickCounter.Clicks);
+
+                // A resize of the control or of its parent moves a right or bottom aligned control; a global position
+                // set lands there, whichever way the control is aligned.
+                image.Width = 60;
+                Assert.Equal(new Vector2(440, 330), image.GlobalPosition);
+                ((Control)UIContext.Instance["lt_box"]).Size = new Vector2(500, 300);
+                Assert.Equal(new Vector2(540, 330), image.GlobalPosition);
+                image.GlobalPosition = new Vector2(500, 300);
+                Assert.Equal(new Vector2(500, 300), image.GlobalPosition);
+                var text = (TextBlock)UIContext.Instance["lt_text"];
+                text.GlobalPosition = new Vector2(120, 160);
+                Assert.Equal(new Vector2(20, 110), text.Position);
+
+                // Centred on a screen of twice the layout's height, the scaled layout fills the screen.
+                Screen.width = 2048;
+                Screen.height = 1536;
+                Engine.Frame();
+                Assert.Contains(Engine.GuiDraws, d => d.Kind == "Button" && d.ScreenRect == new Rect(0, 0, 20, 20));
             }
             finally
             {
+                Screen.width = 1024;
+                Screen.height = 768;
                 Object.DestroyImmediate(ui.gameObject);
-                foreach (string name in new[] { "lt_box", "lt_img", "lt_btn", "lt_text" })
+                foreach (string name in new[] { "lt_box", "lt_img", "lt_btn", "lt_text", "lt_scaled", "lt_scaled_btn" })
                     ((Lanvovio.Mobile.Component)UIContext.Instance[name]).Dispose();
                 // The game's texts back for the tests after this one.
                 Evolution.EvoApplication.LoadLanguage(Evolution.IndianHunter.StateManager.Language);

@@ -99,6 +99,8 @@ namespace Lanvovio.Mobile.UI
 				{
                     Vector2 oldSize = _Size;
 					_Size = value;
+					// Right, bottom and centre alignment place the control by its size.
+					_GlobalPositionCalculated = false;
 
 					if (_SizeChanged != null)
                     {
@@ -115,8 +117,9 @@ namespace Lanvovio.Mobile.UI
         [XmlTypeConverter(typeof(Vector2Converter))]
         public virtual Vector2 GlobalPosition {
 			get {
-				// The global position is cached and rebuilt only after a position, alignment or
-				// parent change clears the flag. A parent that moves does not clear it here.
+				// The global position is cached and rebuilt only after a position, size, alignment,
+				// parent or parent size change clears the flag. A parent that moves does not clear
+				// it here.
 				if (!_GlobalPositionCalculated) {
 					_GlobalPosition = CalculateGlobalPosition(Position);
 					
@@ -126,7 +129,15 @@ namespace Lanvovio.Mobile.UI
 				return _GlobalPosition;
 			}
 			set {
-				Position = value;
+				// Moves the local position by the change on the screen; against a visual parent,
+				// right and bottom alignment measure inward, so they move the other way.
+				Vector2 delta = value - GlobalPosition;
+				if (Parent is IVisualComponent)
+				{
+					if (HAlign == HorizontalAlignment.Right) delta.x = -delta.x;
+					if (VAlign == VerticalAlignment.Bottom) delta.y = -delta.y;
+				}
+				Position += delta;
 				_GlobalPositionCalculated = false;
 			}
 		}
@@ -197,6 +208,7 @@ namespace Lanvovio.Mobile.UI
 				{
 					Vector2 oldSize = _Size;
                     _Size.x = value;
+					_GlobalPositionCalculated = false;
 	
 					if (_SizeChanged != null)
                     {
@@ -216,6 +228,7 @@ namespace Lanvovio.Mobile.UI
 				{
 					Vector2 oldSize = _Size;
                     _Size.y = value;
+					_GlobalPositionCalculated = false;
 	
 					if (_SizeChanged != null)
                     {
@@ -395,6 +408,8 @@ namespace Lanvovio.Mobile.UI
 		
 		private void HandleParentSizeChanged(Vector2 newSize, Vector2 oldSize)
 		{
+			// Alignment to the parent's right, bottom or centre moves with its size.
+			_GlobalPositionCalculated = false;
 			if(FitToParent){
 				Size = newSize;
 			}

@@ -8,7 +8,7 @@ namespace Lanvovio.Mobile.UI
 
 		/// <summary>
 		/// The scale is taken from screen height against a 768 pixel reference; a 1536 high screen
-		/// gives 2.
+		/// gives 2. Aligned content is placed by its Size scaled by this ratio.
 		/// </summary>
 		public static float Ratio {
 			get {
@@ -23,14 +23,14 @@ namespace Lanvovio.Mobile.UI
 			float x = 0;
 
 			if (HAlign == HorizontalAlignment.Center)
-				x = ((Screen.width-Screen.width*Ratio)/2);
+				x = ((Screen.width-Size.x*Ratio)/2);
 			else if (HAlign == HorizontalAlignment.Right)
-				x = ((Screen.width-Screen.width*Ratio));
+				x = ((Screen.width-Size.x*Ratio));
 
 			if (VAlign == VerticalAlignment.Center)
-				y = ((Screen.height-Screen.height*Ratio)/2);
+				y = ((Screen.height-Size.y*Ratio)/2);
 			else if (VAlign == VerticalAlignment.Bottom)
-				y = ((Screen.height-Screen.height*Ratio));
+				y = ((Screen.height-Size.y*Ratio));
 			
 			translation = new Vector3(x, y, 0);
 			GUI.matrix = Matrix4x4.TRS(translation, Quaternion.identity, new Vector3(Ratio, Ratio, 1));
