@@ -120,9 +120,10 @@ namespace Evolution.IndianHunter.GUI.Behaviours
 					{
 						if (_Active)
 						{
-							// Saved here so Off can restore it; a second On before
-							// Off saves the already dimmed alpha instead.
-							_OriginalAlpha = _Target.Alpha;
+							// Saved here so Off can restore it; a control already dimmed
+							// keeps the alpha saved before.
+							if (_Target.Alpha != MinAlpha)
+								_OriginalAlpha = _Target.Alpha;
 							_Target.Alpha = MinAlpha;
 						}
 						// Set even while inactive, so a later matching named action shows the
@@ -152,7 +153,8 @@ namespace Evolution.IndianHunter.GUI.Behaviours
 				// it.
 				if (forceInvisible)
 				{
-					_OriginalAlpha = _Target.Alpha;
+					if (_Target.Alpha != MinAlpha)
+						_OriginalAlpha = _Target.Alpha;
 					_Target.Alpha = MinAlpha;
 				}
 				else
