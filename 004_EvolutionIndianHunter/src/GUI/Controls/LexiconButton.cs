@@ -42,15 +42,14 @@ namespace Evolution.IndianHunter.GUI.Controls
 
         public override void LoadAssets()
         {
-            // When ShowBorder is false, base.LoadAssets is skipped too, so the button's own assets
-            // are not loaded either.
+            // The border is loaded only when ShowBorder is set; the button's own assets always.
             if (ShowBorder)
             {
                 Texture pBorderTexture = Resources.Load("UI/lexikon/buttonborder") as Texture;
                 _Border.Visible = true;
                 _Border.Texture = pBorderTexture;
-                base.LoadAssets();
             }
+            base.LoadAssets();
 
         }
 
