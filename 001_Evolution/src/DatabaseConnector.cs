@@ -445,8 +445,8 @@ namespace Evolution
 			//so the length of the new array must be as big as the field size
 
 			HighscoreUser[] users = new HighscoreUser[userCount * 2 + 1];
-			//get the users
-			HighscoreUser[] usersAbove = GetHighscoreUserAbove(user.Points, levelID, pointType, userCount, false).ToArray();
+			//get the users; the user's own stored score, which ">=" also returns, stands only in the middle
+			HighscoreUser[] usersAbove = GetHighscoreUserAbove(user.Points, levelID, pointType, userCount, false).Where(u => u.Name != user.Name || u.Points != user.Points).ToArray();
 
 			// Free slots above are moved to the behind part. Example: userCount 5 with 2 above
 			// gives newCount 8, and 2 + 1 + 8 = 11 fills the array exactly.

@@ -94,6 +94,8 @@ namespace Game.Tests
             Assert.Equal(new[] { names[0], names[1], "me", names[2], names[3] }, around.Select(u => u.Name));
             Assert.Equal(db.GetRank(b + 200, LevelID.AllLevels, PointType.Overall), around[1].Rank);
             Assert.Equal(around[1].Rank + 2, around[3].Rank);
+            // A user whose score is stored stands there once.
+            Assert.Single(db.GetSurroundingUser(new HighscoreUser().SetUser(names[1], b + 200), LevelID.AllLevels, PointType.Overall, 2), u => u.Name == names[1]);
         }
 
         [Fact]
